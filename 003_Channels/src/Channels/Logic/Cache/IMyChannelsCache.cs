@@ -1,0 +1,15 @@
+using Bellalix.Models.Channels;
+
+namespace Bellalix.Channels.Logic.Cache
+{
+    public interface IMyChannelsCache : ICacheManager
+    {
+        void Upload(DataStorage newChannelsData);
+
+        void Upload(Channel updatedChannel);
+
+        bool ShouldUploadMychannels();
+
+        DataStorage GetDataStorage();
+    }
+}

@@ -1,0 +1,7 @@
+namespace Bellalix.Models.Channels
+{
+    public class SelectedItem
+    {
+        public int Position;
+    }
+}

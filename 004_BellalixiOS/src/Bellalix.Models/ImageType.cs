@@ -1,0 +1,11 @@
+namespace Bellalix.Models
+{
+    public enum ResolutionType
+	{
+		FullScreen,
+		Avatar,
+		Thumbnail,
+		Drop,
+		Original
+	}
+}

@@ -1,0 +1,9 @@
+namespace Bellalix.Models.Music
+{
+    public enum MusicListType
+    {
+        Playlist = 0,
+        Radiolist = 1,
+        PodcastList = 2
+    }
+}

@@ -1,0 +1,9 @@
+namespace Bellalix.Models.Server.Channels
+{
+	public enum ChannelImageMediaTypes
+	{
+		MainSource = 0,
+		Thumbnail = 1,
+		Drop = 2
+	}
+}

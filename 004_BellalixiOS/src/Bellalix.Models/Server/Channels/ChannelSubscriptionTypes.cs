@@ -1,0 +1,12 @@
+namespace Bellalix.Models.Server.Channels
+{
+    public enum ChannelSubscriptionTypes
+    {
+        Twitter = 1,
+        Facebook,
+        Instagram,
+        Channel,
+        Youtube,
+        Google
+    }
+}

@@ -1,0 +1,15 @@
+namespace Bellalix.Models.Server.Channels
+{
+    public enum ProfileContentType
+    {
+        None = 0,
+
+        Profile = 1,
+
+        Background = 2,
+
+        Signature = 3,
+
+        Logo = 4
+    }
+}

@@ -1,0 +1,8 @@
+namespace Bellalix.Models.Views.LiveFeed
+{
+    public enum TeamType
+    {
+        Home,
+        Away
+    }
+}

@@ -1,0 +1,10 @@
+namespace Bellalix.Utils.Tools
+{
+    public enum ResolutionMusicType
+    {
+        Thumbnail = 0,
+        Player = 1,
+        FullScreen = 2,
+        FullScreenHD = 3
+    }
+}

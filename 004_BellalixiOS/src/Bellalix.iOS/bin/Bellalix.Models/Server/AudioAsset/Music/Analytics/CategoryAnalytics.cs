@@ -1,0 +1,7 @@
+namespace Bellalix.Models.Server.AudioAsset.Music.Analytics
+{
+    public class CategoryAnalytics
+    {
+        public string UserId { get; set; }
+    }
+}

@@ -1,0 +1,10 @@
+namespace Bellalix.Models.Channels
+{
+    public class ReloadAsset : AssetBase
+    {
+        public ReloadAsset()
+        {
+            Type = AssetType.Reload;
+        }
+    }
+}

@@ -1,0 +1,6 @@
+namespace Bellalix.Models.Views
+{
+    public class TextPost : PostBase
+    {
+    }
+}

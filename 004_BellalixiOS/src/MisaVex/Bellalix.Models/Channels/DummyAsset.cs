@@ -1,0 +1,10 @@
+namespace Bellalix.Models.Channels
+{
+    public class DummyAsset : AssetBase
+    {
+        public DummyAsset()
+        {
+            Type = AssetType.Dummy;        
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace Bellalix.Models.Channels
+{
+    public class MivalorAsset : BuzzAsset
+    {
+        public MivalorAsset()
+        {
+            BuzzType = BuzzTypes.Mivalor;
+        }
+    }
+}

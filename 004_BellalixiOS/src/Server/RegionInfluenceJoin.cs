@@ -1,0 +1,14 @@
+namespace Bellalix.Models.RegionJoin
+{
+    public enum InfluenceJoin
+    {       
+        /// <summary>
+        /// Bélgica
+        /// </summary>
+        BE,
+        /// <summary>
+        /// Luxemburgo
+        /// </summary>
+        LU
+    }
+}

@@ -1,0 +1,12 @@
+using Bellalix.Models.Channels;
+using Bellalix.Models.Server.Channels;
+using System.Collections.Generic;
+using System.Threading.Tasks;
+
+namespace Bellalix.ServerConnection.Managers
+{
+    public interface IConnectionRecommendedManager
+    {
+        Task<IEnumerable<ChannelData>> Get(ChannelType channelType = ChannelType.Any);
+    }
+}

@@ -1,0 +1,10 @@
+namespace Bellalix.ServerConnection.Operations
+{
+    public enum ErrorCodes
+    {
+        ServerError,
+        ValidationAccountError,
+        NoDataError,
+        ChannelDataCannotBeRetrieved
+    }
+}

@@ -1,0 +1,9 @@
+using LinqToTwitter;
+
+namespace Bellalix.ServerConnection.TwitterConnection
+{
+    public interface ITwitterContextRetriever
+    {
+        TwitterContext GetContext();
+    }
+}

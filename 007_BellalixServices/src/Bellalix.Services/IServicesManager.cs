@@ -1,0 +1,9 @@
+using Ninject;
+
+namespace Bellalix.Services
+{
+    public interface IServicesManager
+    {
+        void SetUp(StandardKernel standardKernel);
+    }
+}

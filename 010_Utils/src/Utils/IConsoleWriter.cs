@@ -1,0 +1,7 @@
+namespace Bellalix.Utils
+{
+	public interface IConsoleWriter
+	{
+		void Write(string text);
+	}
+}

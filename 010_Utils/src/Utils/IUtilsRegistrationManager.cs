@@ -1,0 +1,9 @@
+using Ninject;
+
+namespace Bellalix.Utils
+{
+    public interface IUtilsRegistrationManager
+    {
+        void SetUp(StandardKernel currentKernel);
+    }
+}

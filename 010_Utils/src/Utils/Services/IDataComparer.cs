@@ -1,0 +1,6 @@
+namespace Bellalix.Utils.Tools
+{
+    public interface IDataComparer{
+        bool AreTheSame(object oldData , object newData);
+    }
+}

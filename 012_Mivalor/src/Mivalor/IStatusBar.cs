@@ -1,0 +1,9 @@
+namespace Mivalor
+{
+	public interface IStatusBar
+	{
+		void HideStatusBar ();
+
+		void ShowStatusBar ();
+	}
+}

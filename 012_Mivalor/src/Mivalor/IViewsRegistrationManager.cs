@@ -1,0 +1,7 @@
+namespace Mivalor
+{
+	public interface IViewsRegistrationManager
+	{
+		void Register ();
+	}
+}

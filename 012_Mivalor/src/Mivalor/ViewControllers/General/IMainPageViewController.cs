@@ -1,0 +1,7 @@
+namespace Mivalor.ViewControllers.General
+{
+	public interface IMainPageViewController
+	{
+		void GoEnterPhoneNumber();
+	}
+}

@@ -1,0 +1,7 @@
+namespace Mivalor.ViewControllers.Music.MusicCreator
+{
+	public interface IMusicUserCreatorViewController
+	{
+		void Load (string trackId, string imageUrl);
+	}
+}

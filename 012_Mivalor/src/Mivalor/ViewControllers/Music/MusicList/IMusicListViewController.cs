@@ -1,0 +1,9 @@
+using Bellalix.Models.Views;
+
+namespace Mivalor.ViewControllers.Music.MusicList
+{
+	public interface IMusicListViewController
+	{
+		void Load(MultiNetworkPostBase multiNetworkPostBase);
+	}
+}

@@ -1,0 +1,7 @@
+namespace Mivalor.ViewControllers.OnBoarding
+{
+	public interface ICheckYourEmailViewController
+	{
+		void SetEmail (string email);
+	}
+}

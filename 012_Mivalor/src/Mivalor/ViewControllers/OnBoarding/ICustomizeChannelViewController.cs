@@ -1,0 +1,9 @@
+using Bellalix.Models.Channels;
+
+namespace Mivalor.ViewControllers.OnBoarding
+{
+	public interface ICustomizeChannelViewController
+	{
+		void Load(Channel currentChannel);
+	}
+}

@@ -1,0 +1,7 @@
+namespace Mivalor.ViewControllers.OnBoarding
+{
+	public interface IForgotPasswordViewController
+	{
+		void SetEmail (string email);
+	}
+}

@@ -1,0 +1,7 @@
+namespace Mivalor.ViewControllers.OnBoarding
+{
+	public interface ISignInViewController
+	{
+		void SetEmail (string email);
+	}
+}

@@ -1,0 +1,12 @@
+using Bellalix.Models.Server.Subscription;
+using Bellalix.Models.Scheduling;
+
+namespace Mivalor.ViewControllers.OnBoarding.Login
+{
+	public class UserValidation
+	{	
+		public string Email { get; set; }
+		public string Password { get; set; }
+		public UserTypeLogin UserType {get;set;}
+	}
+}

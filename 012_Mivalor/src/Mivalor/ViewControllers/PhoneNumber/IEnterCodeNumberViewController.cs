@@ -1,0 +1,7 @@
+namespace Mivalor.ViewControllers.PhoneNumber
+{
+	public interface IEnterCodeNumberViewController
+	{
+		void IsCommingFromSettings (bool isSettings);
+	}
+}

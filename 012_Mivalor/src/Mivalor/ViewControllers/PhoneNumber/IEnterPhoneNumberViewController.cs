@@ -1,0 +1,7 @@
+namespace Mivalor.ViewControllers.PhoneNumber
+{
+	public interface IEnterPhoneNumberViewController
+	{
+		void IsCommingFromSettings(bool isSettings);
+	}
+}

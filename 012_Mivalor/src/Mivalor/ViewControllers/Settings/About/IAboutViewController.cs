@@ -1,0 +1,9 @@
+namespace Mivalor.ViewControllers.Settings.About
+{
+    public class IAboutViewController
+    {
+        public IAboutViewController()
+        {
+        }
+    }
+}

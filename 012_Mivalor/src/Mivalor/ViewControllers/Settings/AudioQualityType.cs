@@ -1,0 +1,8 @@
+namespace Mivalor.ViewControllers.Settings
+{
+    public enum AudioQualityType
+    {
+        Low,
+        High
+    }
+}

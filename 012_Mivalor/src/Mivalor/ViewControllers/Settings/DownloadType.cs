@@ -1,0 +1,9 @@
+namespace Mivalor.ViewControllers.Settings
+{
+    public enum DownloadType
+    {
+        Never,
+        Wifi,
+        Always
+    }
+}

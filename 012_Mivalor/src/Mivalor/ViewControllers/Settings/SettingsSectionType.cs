@@ -1,0 +1,13 @@
+namespace Mivalor.ViewControllers.Settings
+{
+    public enum SettingsSectionType
+    {
+		PremiumContent,
+		EditProfileChannel,
+       videoQuality,
+       StreamQuality,
+       OfflineTitle,     
+        About,
+        Logout
+    }
+}

@@ -1,0 +1,10 @@
+namespace Mivalor.ViewControllers.Settings
+{
+    public enum VideoQualityType
+    {
+        Low,
+        Medium,
+        High,
+        Auto
+    }
+}

@@ -1,0 +1,7 @@
+namespace Mivalor.ViewControllers.Subscription
+{
+	public interface IValidatePhoneViewController
+	{
+		void SetUpChangePhoneNumber();
+	}
+}

@@ -1,0 +1,9 @@
+using Bellalix.Models.Channels;
+
+namespace Mivalor.ViewControllers.Timeline
+{
+	public interface ITimelineViewController
+	{
+		void Load(Channel channel);
+	}
+}

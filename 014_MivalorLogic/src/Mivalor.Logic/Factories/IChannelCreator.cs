@@ -1,0 +1,10 @@
+using System.Threading.Tasks;
+using Bellalix.Models.Channels;
+
+namespace Mivalor.Logic.Factories
+{
+	public interface IChannelCreator
+	{
+		Task<Channel> Create(bool isProfile = false);
+	}
+}

@@ -1,0 +1,7 @@
+namespace Mivalor.Logic.OnBoarding
+{
+	public interface ICheckYourEmailViewManager
+	{
+		void ResendEmail(string email);
+	}
+}

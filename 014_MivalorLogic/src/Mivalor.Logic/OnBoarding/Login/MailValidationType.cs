@@ -1,0 +1,11 @@
+namespace Mivalor.Logic.OnBoarding.Login
+{
+	public enum MailValidationType
+	{
+		InitChannel, 
+		CreateChannel,
+		ErrorSession,
+		ConfirmMail,
+		ErrorCredentials
+	}
+}

@@ -1,0 +1,7 @@
+namespace Mivalor.Logic.Options
+{
+	public interface ISettingsManager
+	{
+		string GetSupportEmail();
+	}
+}
