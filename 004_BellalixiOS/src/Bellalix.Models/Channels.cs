@@ -19,13 +19,16 @@ namespace Bellalix.Models.Channels
         Image,
         Video,
         Audio,
-        ExternalContent
+        ExternalContent,
+        Text,
+        Url
     }
 
     public enum MicroformatType
     {
         None,
-        FreeFormat
+        FreeFormat,
+        Story
     }
 
     public enum ChannelCategoryTypes
@@ -45,7 +48,8 @@ namespace Bellalix.Models.Channels
     public enum LiveType
     {
         None,
-        Soccer
+        Soccer,
+        VideoStream
     }
 
     public enum ChannelType
@@ -58,13 +62,38 @@ namespace Bellalix.Models.Channels
         Radio,
         Podcast,
         Tunemoji,
-        All
+        All,
+        Any,
+        Unknown,
+        Music,
+        Social,
+        Multinetwork,
+        MivalorChannel,
+        MusicPlaylist,
+        music_hotspot,
+        standard,
+        MySubscriptions,
+        Curated,
+        Magazine,
+        AutomaticPlaylist,
+        Persona,
+        TuneTribe,
+        Discovery,
+        Traditional,
+        Discography,
+        RADIO = Radio,
+        TuneMoji = Tunemoji,
+        music = Music,
+        podcast = Podcast,
+        playlist = Playlist
     }
 
     public enum ExternalContentType
     {
         YoutubeVideo = 1,
-        LiveFeed = 2
+        LiveFeed = 2,
+        Youtube,
+        Stream
     }
 
     public enum AccessType
@@ -72,7 +101,8 @@ namespace Bellalix.Models.Channels
         Private,
         Public,
         InsideTheRadius,
-        Followers
+        Followers,
+        PublicChannel
     }
 
     public enum ClipsType
@@ -103,14 +133,19 @@ namespace Bellalix.Models.Channels
         Local = 1,
         Youtube = 2,
         Vimeo = 3,
-        Live = 4
+        Live = 4,
+        YotubeVideo
     }
 
     public enum MusicAccessTypeId
     {
         Full = 0,
         Plus = 1,
-        Premium = 2
+        Premium = 2,
+        All,
+        AllButAll,
+        SubscriptionNotExists,
+        Free
     }
 
     public enum ImageShape
@@ -126,7 +161,10 @@ namespace Bellalix.Models.Channels
         /// <summary>
         /// TimeLine
         /// </summary>
-        Vertical = 2
+        Vertical = 2,
+        Rectangle,
+        Cover,
+        Rectangule = Rectangle
     }
 
     public enum MultinetworkType
@@ -139,6 +177,11 @@ namespace Bellalix.Models.Channels
         TopPost = 2,
 
         Music = 3,
+        Network,
+        SocialNetworkPost,
+        Disney,
+        Playlist,
+        Url
     }
 
     public enum DropType
@@ -154,7 +197,10 @@ namespace Bellalix.Models.Channels
         None,
         Profile,
         Mine,
-        Following
+        Following,
+        Owned,
+        Subscribed,
+        SUBSCRIPTION
     }
 
     //Group Story or  posts
@@ -194,6 +240,15 @@ namespace Bellalix.Models.Channels
 
         Radios = 14,
 
-        Podcasts = 15
+        Podcasts = 15,
+        Audio,
+        Rss,
+        Split,
+        RadioType,
+        VideoYoutube,
+        Vevo,
+        YoutubeMusic,
+        Spotify,
+        Podcast
     }
 }

@@ -9,6 +9,7 @@ namespace Bellalix.Models.RegionJoin
         /// <summary>
         /// Luxemburgo
         /// </summary>
-        LU
+        LU,
+        None
     }
 }

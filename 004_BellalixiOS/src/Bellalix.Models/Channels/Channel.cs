@@ -101,15 +101,15 @@ namespace Bellalix.Models.Channels
 
         public IEnumerable<Category> Categories { get; private set; }
 
-        public IEnumerable<SocialNetwork> SocialNetworks { get; set; }
+        public List<SocialNetwork> SocialNetworks { get; set; }
 
-        public IEnumerable<AssetBase> Assets { get; private set; }
+        public List<AssetBase> Assets { get; private set; }
 
         public IEnumerable<Channel>  Stories { get; private set; }
 
         public ChannelType Type { get; set; }
 
-        public IEnumerable<TierType> PackagesIDs { get; set; }
+        public List<TierType> PackagesIDs { get; set; }
 
         public int FollowersNumber { get; set; }
 

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Bellalix.Models.Server.Common;
 using Bellalix.Models.Server.SocialMedia.Twitter;
 
 namespace Bellalix.Models.Channels

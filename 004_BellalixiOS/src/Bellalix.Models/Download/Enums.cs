@@ -4,12 +4,18 @@ namespace Bellalix.Models.Download
 	{
 		Never,
 		WIFI,
-		Always
+		Always,
+		WiFiOrCellular,
+		WhileListeningWithWiFi,
+		WifiOnly
 	}
 
     public enum DownloadQuality
     {
         Small,
-        Large
+        Large,
+        Normal,
+        Low,
+        High
     }
 }

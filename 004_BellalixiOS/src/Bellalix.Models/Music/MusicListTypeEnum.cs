@@ -4,6 +4,13 @@ namespace Bellalix.Models.Music
     {
         Playlist = 0,
         Radiolist = 1,
-        PodcastList = 2
+        PodcastList = 2,
+        Music,
+        Musics,
+        Podcast,
+        Radios,
+        MyPlaylist,
+        Freeplay,
+        LastPlayed
     }
 }

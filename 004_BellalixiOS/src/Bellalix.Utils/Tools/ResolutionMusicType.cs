@@ -5,6 +5,14 @@ namespace Bellalix.Utils.Tools
         Thumbnail = 0,
         Player = 1,
         FullScreen = 2,
-        FullScreenHD = 3
+        FullScreenHD = 3,
+        AvatarHome,
+        Drop,
+        XS,
+        Cell,
+        Normal,
+        Big,
+        Min,
+        Fullscreen = FullScreen
     }
 }

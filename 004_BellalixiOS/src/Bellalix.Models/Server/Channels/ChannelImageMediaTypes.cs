@@ -4,6 +4,7 @@ namespace Bellalix.Models.Server.Channels
 	{
 		MainSource = 0,
 		Thumbnail = 1,
-		Drop = 2
+		Drop = 2,
+		Main
 	}
 }

@@ -7,6 +7,7 @@ namespace Bellalix.Models.Server.Channels
         Instagram,
         Channel,
         Youtube,
-        Google
+        Google,
+        Android
     }
 }

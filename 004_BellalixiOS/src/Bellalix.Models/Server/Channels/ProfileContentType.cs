@@ -10,6 +10,8 @@ namespace Bellalix.Models.Server.Channels
 
         Signature = 3,
 
-        Logo = 4
+        Logo = 4,
+        Nothing,
+        Avatar
     }
 }

@@ -17,7 +17,10 @@ namespace Bellalix.Models.Server.Channels
 
         Youtube,
 
-        Mivalor
+        Mivalor,
+        Google,
+        GooglePlus,
+        YouTube = Youtube
     }
 
     public enum TierType
@@ -28,6 +31,8 @@ namespace Bellalix.Models.Server.Channels
         PRIVEVIOTrial = 5,
         PRIVEVIONoCustomerTrial = 6,
         PremiumTrial = 8,
-        Premium = 9
+        Premium = 9,
+        Vip,
+        VipNoSales
     }
 }

@@ -3,6 +3,8 @@ namespace Bellalix.Models.Views.LiveFeed
     public enum TeamType
     {
         Home,
-        Away
+        Away,
+        LocalTeam = Home,
+        AwayTeam = Away
     }
 }

@@ -33,7 +33,15 @@ namespace Bellalix.Models.Views
 
         Podcast,
 
-        Empty
+        Empty,
+        None,
+        Google,
+        Joomag,
+        YouTube = Youtube,
+        FACEBOOK = Facebook,
+        TWITTER = Twitter,
+        INSTAGRAM = Instagram,
+        YOUTUBE = Youtube
 	}
 	
 	public enum TypePostTimeLine
@@ -62,7 +70,39 @@ namespace Bellalix.Models.Views
 
         PlaylistPost,
         
-        RadioPost
+        RadioPost,
+        TextOnly,
+        TextView,
+        ImageText,
+        ImageView,
+        ImageSquare,
+        ImageSquareView,
+        ImageVertical,
+        ImageHorizontal,
+        ImageCoverView,
+        ImageRectanglePost,
+        TextImageView,
+        VideoText,
+        VideoView,
+        Youtube,
+        YouTubePost,
+        YouTubeView,
+        Rss,
+        RssFeedPost,
+        RssView,
+        Multinetwork,
+        MultinetworkPosts,
+        MultiView,
+        Top,
+        TopPosts,
+        TopPostView,
+        Podcast,
+        Playlist,
+        PlaylistView,
+        AudioPost,
+        AudioView,
+        RadioView,
+        LiveMusicPost
 	}
 	
 	public enum ImageType

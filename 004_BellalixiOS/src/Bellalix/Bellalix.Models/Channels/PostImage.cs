@@ -1,4 +1,3 @@
-using Bellalix.Models.Server.MicroformatUtils;
 
 namespace Bellalix.Models.Channels
 {

@@ -9,7 +9,10 @@ namespace Bellalix.Models.Server.SocialMedia.CoachingFoot
 		RedCard = 3,
 		Goal = 4,
 		Substitution = 5,
-		Penalty = 6
+		Penalty = 6,
+		Yellow = YellowCard,
+		SecondYellow = SecondYellowCard,
+		DirectRed = RedCard
 	}
 
     public enum StatusGameType
@@ -18,6 +21,12 @@ namespace Bellalix.Models.Server.SocialMedia.CoachingFoot
         Played = 3,
         FirstHalf = 4,
         HalfTimeBreak = 5,
-        SecondHalf = 6
+        SecondHalf = 6,
+        Postponed,
+        Match_Ongoing,
+        ToCome = NotPlayed,
+        Ended = Played,
+        Half_Time = HalfTimeBreak,
+        Finished_Full_Time = Played
     }
 }

@@ -1,0 +1,13 @@
+namespace Bellalix.Models.Channels
+{
+    public class Location
+    {
+        public double? Latitude { get; set; }
+
+        public double? Longitude { get; set; }
+
+        public double? Altitude { get; set; }
+
+        public string Locality { get; set; }
+    }
+}

@@ -1,0 +1,10 @@
+namespace Bellalix.Models.Channels
+{
+    public class PodcastAsset : MultinetworkAsset
+    {
+        public PodcastAsset()
+        {
+            Type = AssetType.Podcast;
+        }
+    }
+}

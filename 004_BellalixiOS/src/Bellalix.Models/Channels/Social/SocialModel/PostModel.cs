@@ -1,0 +1,6 @@
+namespace Bellalix.Models.Channels.Social.SocialModel
+{
+    public class PostModel
+    {
+    }
+}

@@ -1,0 +1,14 @@
+namespace Bellalix.Models.Channels
+{
+    public class VideoAsset : AssetBase
+    {
+        public VideoAsset()
+        {
+            Type = AssetType.Video;
+        }
+
+        public string Url { get; set; }
+
+        public VideoTypes VideoType { get; set; }
+    }
+}

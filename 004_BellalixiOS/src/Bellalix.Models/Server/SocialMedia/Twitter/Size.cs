@@ -1,0 +1,6 @@
+namespace Bellalix.Models.Server.SocialMedia.Twitter
+{
+	public class Size
+	{
+	}
+}

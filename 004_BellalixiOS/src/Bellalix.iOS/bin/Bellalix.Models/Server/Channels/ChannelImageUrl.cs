@@ -1,0 +1,7 @@
+namespace Bellalix.Models.Server.Channels
+{
+    public class ChannelImageUrl
+    {
+        public string Url { get; set; }
+    }
+}

@@ -1,0 +1,11 @@
+using System;
+
+namespace Bellalix.Models.Server.Channels
+{
+    public class Package
+    {
+        public TierType PackageID { get; set; }
+        public string Name { get; set; }
+        public DateTime? EndDate { get; set; }
+    }
+}
