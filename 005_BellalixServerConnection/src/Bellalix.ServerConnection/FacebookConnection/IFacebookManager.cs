@@ -6,7 +6,7 @@ using Bellalix.Models.Channels;
 
 namespace Bellalix.ServerConnection.FacebookConnection
 {
-    public interface IFacebookManager
+    public interface IFacebookManager : Managers.ISocialManager<FacebookPage>
     {
         Task<FacebookPage> GetUserInformation();
         Task GetPageInformation(string pageName, DateTime date, int maxQuantityPosts, CancellationToken cancellationToken, bool isProfileChannel = false);

@@ -6,7 +6,7 @@ using Bellalix.Models.Channels;
 
 namespace Bellalix.ServerConnection.InstagramConnection
 {
-    public interface IInstagramManager
+    public interface IInstagramManager : Managers.ISocialManager<InstagramProfile>
     {
         Task<InstagramUserData> GetUserData();
         Task GetUserMedia(string accountName, DateTime untilDate, int maxPost, CancellationToken cancellationToken);

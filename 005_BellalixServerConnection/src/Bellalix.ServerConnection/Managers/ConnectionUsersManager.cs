@@ -1,10 +1,7 @@
 using System;
 using System.Threading.Tasks;
-using Bellalix.ServerConnection.Utils;
 using Bellalix.Models.Server;
 using Bellalix.Models.Server.Channels.NewModels;
-using Bellalix.Models.Server.Common;
-using Bellalix.Models.Server.Credentials;
 using Bellalix.Models.Server.Users;
 using Bellalix.Models.ServerConnection;
 using Bellalix.Models.ServerConnection.Server;

@@ -7,13 +7,13 @@ using System.Threading;
 
 namespace Bellalix.ServerConnection.Managers
 {
-    public interface IConnectionChannelContentManager
+    public interface IConnectionChannelContentManager : IConnectionManager
     {
         Task<IEnumerable<ChannelContent>> GetChannelContent(string id);
         Task<IEnumerable<ChannelContent>> GetChannelContent(string id, DateTime? startDate, int quantity,
             CancellationToken cancellationToken);
 
-        Task<ChannelContent> GetContent(string id, CancellationToken cancellationToken);
+        Task<ChannelContent> GetContent(string id, CancellationToken cancellationToken = default);
         Task<SaveModel> UploadFile(string channelId, MediaItem mediaItem, IEnumerable<MediaItem> items = null, int minimDistance = -1);
         Task<bool> Delele(string id);
         void Viewed(string id);

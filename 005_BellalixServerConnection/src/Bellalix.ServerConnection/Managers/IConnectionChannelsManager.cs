@@ -9,7 +9,7 @@ using Bellalix.Models.Channels.Social.SocialModel;
 
 namespace Bellalix.ServerConnection.Managers
 {
-    public interface IConnectionChannelsManager
+    public interface IConnectionChannelsManager : IConnectionManager
     {
         Task<IEnumerable<ChannelData>> GetMyChannels();
         Task<IEnumerable<ChannelData>> GetPublicChannels();

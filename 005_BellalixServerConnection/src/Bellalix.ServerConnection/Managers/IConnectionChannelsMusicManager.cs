@@ -5,7 +5,7 @@ using Channel = Bellalix.Models.Channels.Channel;
 
 namespace Bellalix.ServerConnection.Managers
 {
-    public interface IConnectionChannelsMusicManager
+    public interface IConnectionChannelsMusicManager : IConnectionManager
     {
         Task<int> CreatePlaylist(string name, string color);
         Task<bool> AddTrackToPlaylist(string playlistId, string trackId);

@@ -5,7 +5,7 @@ using System.Threading.Tasks;
 
 namespace Bellalix.ServerConnection.Managers
 {
-    public interface IConnectionRecommendedManager
+    public interface IConnectionRecommendedManager : IConnectionManager
     {
         Task<IEnumerable<ChannelData>> Get(ChannelType channelType = ChannelType.Any);
     }

@@ -6,10 +6,11 @@ using System.Threading;
 using System.Threading.Tasks;
 using Bellalix.Models.Server.Predictive;
 using Bellalix.Models.Server.TuneMojis;
+using Track = Bellalix.Models.Server.AudioAsset.Music.Track;
 
 namespace Bellalix.ServerConnection.Managers
 {
-    public interface IConnectionSearchManager
+    public interface IConnectionSearchManager : IConnectionManager
     {
         Task<IEnumerable<ChannelData>> SearchByUser(string userName, CancellationToken cancellationToken);
         Task<IEnumerable<ChannelData>> Search(string channelName, CancellationToken cancellationToken, Category category = null,

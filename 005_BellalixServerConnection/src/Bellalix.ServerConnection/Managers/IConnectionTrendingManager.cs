@@ -5,7 +5,7 @@ using System.Threading.Tasks;
 
 namespace Bellalix.ServerConnection.Managers
 {
-    public interface IConnectionTrendingManager
+    public interface IConnectionTrendingManager : IConnectionManager
     {
         Task<IEnumerable<ChannelData>> GetTrendingChannels(ChannelType channelType = ChannelType.Any);
         Task<IEnumerable<ChannelData>> GetLocalChannels(ChannelType channelType = ChannelType.Any);

@@ -5,7 +5,7 @@ using Bellalix.Models.Views;
 
 namespace Bellalix.ServerConnection.Managers
 {
-    public interface IRegistrationManager
+    public interface IRegistrationManager : IConnectionManager
     {
         Task<Token> Login(string user, string password);
         Task<Token> Login(SocialConnection socialConnection, bool autoCreateProfile = false);

@@ -9,7 +9,7 @@ namespace Bellalix.ServerConnection.TwitterConnection
     /// <summary>
     /// To get twitter user information
     /// </summary>
-    public interface ITwitterManager
+    public interface ITwitterManager : Managers.ISocialManager<System.Collections.Generic.IList<Tweet>>
     {
         Task<System.Collections.Generic.IList<Tweet>> GetUserTweets(string user, DateTime sinceDate, int maxTweets, CancellationToken cancellationToken);
         void GetRetweets(TwitterAsset twitterAsset);

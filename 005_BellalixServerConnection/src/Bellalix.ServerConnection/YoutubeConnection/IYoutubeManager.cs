@@ -23,6 +23,8 @@ namespace Bellalix.ServerConnection.YoutubeConnection
         none,
         like,
         dislike,
+        None = none,
+        Like = like,
     }
 
     public enum YoutubeSearchType

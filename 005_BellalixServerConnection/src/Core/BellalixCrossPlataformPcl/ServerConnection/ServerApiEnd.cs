@@ -12,12 +12,23 @@ namespace Bellalix.ServerConnection
 
         public static string Channels()
         {
-				return "https://channels-api.example/api/";
+				return FromEnvironment("SELVAVIK_SERVER_URL", "api/") ?? "https://channels-api.example/api/";
         }
 
         public static string Users()
         {
-				return "https://users-api.example/";
+				return FromEnvironment("SELVAVIK_SERVER_URL", string.Empty) ?? "https://users-api.example/";
+        }
+
+        public static string Social(string network, string writtenUrl)
+        {
+            return FromEnvironment("SELVAVIK_SOCIAL_URL", network + "/") ?? writtenUrl;
+        }
+
+        private static string FromEnvironment(string variable, string path)
+        {
+            var url = System.Environment.GetEnvironmentVariable(variable);
+            return string.IsNullOrWhiteSpace(url) ? null : url.TrimEnd('/') + "/" + path;
         }
 	}
 }

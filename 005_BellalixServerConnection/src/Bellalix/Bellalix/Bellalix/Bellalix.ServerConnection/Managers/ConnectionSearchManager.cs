@@ -6,6 +6,7 @@ using Bellalix.Models.Server.AudioAsset.Music;
 using Bellalix.Models.Server.Channels;
 using Bellalix.Models.Server.Predictive;
 using Bellalix.Models.Server.TuneMojis;
+using Track = Bellalix.Models.Server.AudioAsset.Music.Track;
 using Bellalix.Services.Analytics;
 using Bellalix.Utils;
 using Bellalix.Utils.AppMessage;

@@ -1,0 +1,9 @@
+namespace Bellalix.ServerConnection.FacebookConnection
+{
+    public static class FacebookData
+    {
+        public const string AppId = "selvavik";
+
+        public const string RedirectUrl = "https://www.facebook.com/connect/login_success.html";
+    }
+}

@@ -1,0 +1,9 @@
+namespace Bellalix.ServerConnection.TwitterConnection
+{
+    public static class TwitterData
+    {
+        public const string ConsumerKey = "selvavik";
+
+        public const string ConsumerSecret = "selvavik";
+    }
+}
