@@ -1,0 +1,30 @@
+// Stand-in for the backend's process: starts the in-memory server from a terminal and prints the codes it sends.
+using System;
+using System.IO;
+using System.Threading;
+
+namespace BackendStandIn
+{
+    public static class Program
+    {
+        public static void Main(string[] args)
+        {
+            var port = 5080;
+            var catalogue = Path.Combine(AppContext.BaseDirectory, "catalogue.json");
+            for (var i = 0; i + 1 < args.Length; i++)
+            {
+                if (args[i] == "--port")
+                {
+                    port = int.Parse(args[++i]);
+                }
+                else if (args[i] == "--catalogue")
+                {
+                    catalogue = args[++i];
+                }
+            }
+            var backend = Backend.Start(port, catalogue);
+            Console.WriteLine("Backend stand-in at " + backend.BaseUrl + " (users " + backend.BaseUrl + ", channels " + backend.BaseUrl + "api/, social " + backend.BaseUrl + "social/); Ctrl+C stops it.");
+            Thread.Sleep(Timeout.Infinite);
+        }
+    }
+}
