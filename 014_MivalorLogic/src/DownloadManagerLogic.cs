@@ -2,21 +2,17 @@ using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using Bellalix.Models.Download;
-using Bellalix.Models.Player;
 using Bellalix.Models.Server.AudioAsset.Music;
 using Bellalix.Models.Server.AudioAsset.Podcast;
-using Bellalix.Models.Server.AudioPlayer;
 using Bellalix.Models.Server.Channels;
 using Bellalix.Services.Download;
 using Bellalix.Services.SecurityServices;
 using Bellalix.ServerConnection.Managers;
-using Bellalix.Utils.Logger;
-using Bellalix.Utils.Mappers;
-using Mivalor.Logic.Data;
 using XLabs.Platform.Services;
 using Bellalix.Channels.Logic.Music.Offline;
 using Bellalix.Channels.Logic.Music.Keys;
 using Bellalix.Models.Music.New;
+using Track = Bellalix.Models.Server.AudioAsset.Music.Track;
 
 namespace Mivalor.Logic.DownloadManager
 {

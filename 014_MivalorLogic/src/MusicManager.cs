@@ -8,6 +8,7 @@ using Bellalix.Models.Channels;
 using Bellalix.Models.Server.AudioAsset.Music;
 using Bellalix.Models.Server.Channels;
 using Bellalix.Models.Server.Predictive;
+using Track = Bellalix.Models.Server.AudioAsset.Music.Track;
 using Bellalix.ServerConnection.Managers;
 using Bellalix.Utils.Factories;
 using Mivalor.Logic.DataLogic;
@@ -234,6 +235,11 @@ namespace Mivalor.Logic.Music
 			}
 
 			return channel;
+		}
+
+		private string GetIdFromPlaylist(Channel channel)
+		{
+			return channel.Assets.OfType<PlaylistAsset>().FirstOrDefault()?.Id ?? string.Empty;
 		}
 
 		private Channel Create(ChannelData channelData)

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Bellalix.Models.Channels;
-using Mivalor.Logic.UserSettings;
 using Bellalix.Models.Server.Channels;
 
 namespace Mivalor.Logic.Premium

@@ -40,7 +40,7 @@ namespace Bellalix.Models.Channels
         {
             get
             {
-                return profile;
+                return profile ?? myChannels?.FirstOrDefault(c => c.IsProfileChannel);
             }
             set
             {

@@ -1,6 +1,4 @@
 using Android.Graphics;
-using Android.Media.Session;
-using Android.Service.Media;
 using Android.Support.V4.Media;
 using Android.Support.V4.Media.Session;
 using Android.Widget;

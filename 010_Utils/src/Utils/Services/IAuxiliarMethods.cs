@@ -8,7 +8,8 @@ namespace Bellalix.Utils.Tools
     public enum DeviceOrientation{
         Undefined,
         Landscape,
-        Portrait
+        Portrait,
+        LandscapeInvertida
     }
 
     public interface IAuxiliarMethods

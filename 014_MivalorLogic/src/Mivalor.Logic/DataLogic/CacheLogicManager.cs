@@ -4,7 +4,6 @@ using System.Threading.Tasks;
 using Bellalix.Channels.Logic.Cache;
 using Bellalix.Models.Channels;
 using Bellalix.Models.Server.Channels;
-using Bellalix.Models.Server.SearchData;
 using Bellalix.Utils.Tools;
 
 namespace Mivalor.Logic.DataLogic
@@ -245,7 +244,7 @@ namespace Mivalor.Logic.DataLogic
 
         private void UpdateVersion()
         {
-            if (Bellalix.Utils.Tools.Settings.VersionCacheChannels != auxiliarMethods.CurrentVersion)
+            if (Mivalor.Logic.Settings.VersionCacheChannels != auxiliarMethods.CurrentVersion)
             {
                 myChannelsCache.ResetData();
                 channelsDataCache.ResetData();
@@ -255,7 +254,7 @@ namespace Mivalor.Logic.DataLogic
                 radiosDataCache.ResetData();
                 podcastDataCache.ResetData();
                 discoveryMusicCache.ResetData();
-                Bellalix.Utils.Tools.Settings.VersionCacheChannels = auxiliarMethods.CurrentVersion;
+                Mivalor.Logic.Settings.VersionCacheChannels = auxiliarMethods.CurrentVersion;
             }
         }
     }

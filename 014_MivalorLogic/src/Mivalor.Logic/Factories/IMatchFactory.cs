@@ -1,4 +1,3 @@
-using Bellalix.Models.Extensions;
 using Bellalix.Models.Server.SocialMedia.CoachingFoot;
 using Bellalix.Models.Views;
 using Bellalix.Models.Views.FeedEvent;

@@ -6,6 +6,7 @@ using Bellalix.Models.Server.SocialMedia.Facebook;
 using Bellalix.Models.Server.SocialMedia.Instagram;
 using Bellalix.Models.Server.SocialMedia.Youtube;
 using LinqToTwitter;
+using User = LinqToTwitter.User;
 
 namespace Mivalor.Logic.Factories
 {

@@ -3,7 +3,6 @@ using System.Linq;
 using Bellalix.Models.Channels;
 using Bellalix.Models.Server.Users;
 using Bellalix.Models.Views;
-using Mivalor.Logic.ChannelsLogic.Music;
 using XLabs.Ioc;
 using System;
 

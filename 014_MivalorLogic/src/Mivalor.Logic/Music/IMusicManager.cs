@@ -2,9 +2,7 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 
 using Bellalix.Models.Channels;
-using Bellalix.Models.Exceptions;
 using Bellalix.Models.Server.Channels;
-using Bellalix.Models.Server.Media;
 using Bellalix.Models.Server.Predictive;
 
 namespace Mivalor.Logic.Music

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 
 using Bellalix.Models.Channels;
-using Bellalix.Models.Extensions;
 using Bellalix.Models.Server.Channels;
 
 namespace Mivalor.Logic.OnBoarding

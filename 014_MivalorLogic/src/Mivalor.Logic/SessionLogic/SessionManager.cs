@@ -2,6 +2,7 @@ using Bellalix.Channels.Logic.ChannelLogic.Managers;
 using Bellalix.Channels.Logic.Music.Keys;
 using Bellalix.Models.Server.Users;
 using Bellalix.Models.Views;
+using Bellalix.ServerConnection;
 using Bellalix.ServerConnection.Managers;
 using Bellalix.Utils.AppMessage;
 using Bellalix.Utils.Tools;

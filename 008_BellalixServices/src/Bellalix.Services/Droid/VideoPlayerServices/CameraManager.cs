@@ -17,7 +17,6 @@ using Bellalix.Services.MediaServices;
 using Bellalix.Services.VideoPlayerServices;
 using Java.IO;
 using Java.Lang;
-using Java.Nio;
 using Java.Text;
 using Java.Util;
 using Xamarin.MP4Transcoder;

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using Bellalix.Models.Server.TuneMojis;
 using Mivalor.ViewControllers.ChannelList;
 using Bellalix.Models.Channels;
+using Track = Bellalix.Models.Server.AudioAsset.Music.Track;
 
 namespace Mivalor.ViewControllers.ChannelList
 {

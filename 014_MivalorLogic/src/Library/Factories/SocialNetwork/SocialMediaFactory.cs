@@ -3,18 +3,14 @@ using System.Diagnostics.CodeAnalysis;
 using Mivalor.Logic;
 using Mivalor.Logic.Factories;
 using Mivalor.Logic.GPSLogic;
-using Mivalor.Services;
 
-using Mivalor.Channels.Services;
 using Bellalix.Models;
-using Bellalix.Models.Server.Client;
-using Bellalix.Models.Server.Player;
 
 using LinqToTwitter;
+using User = LinqToTwitter.User;
 
 using Bellalix.Models.Server.SocialMedia.Facebook;
 using Bellalix.Models.Server.SocialMedia.Instagram;
-using Bellalix.Models.Server.SocialMedia.Stumbleupon;
 using Bellalix.Models.Server.SocialMedia.Youtube;
 using Bellalix.Models.ModelClient;
 using Bellalix.Models.Views;

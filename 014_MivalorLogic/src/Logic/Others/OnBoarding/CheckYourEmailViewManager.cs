@@ -1,5 +1,4 @@
 using Bellalix.ServerConnection.Managers;
-using Bellalix.ServerConnection.Server;
 using Bellalix.Utils.AppMessage;
 using Bellalix.Utils.Tools;
 using Mivalor.Logic.DataLogic;

@@ -10,7 +10,6 @@ using System;
 using Bellalix.Models.Server.Channels;
 using System.Collections.Generic;
 using Bellalix.ServerConnection.Managers;
-using Bellalix.ServerConnection.Managers.ChannelsManagers;
 
 namespace Mivalor.Logic.OnBoarding
 {
@@ -102,7 +101,7 @@ namespace Mivalor.Logic.OnBoarding
                 dataStorage.AddToMyChannels(newChannel);
                 if (!newChannel.IsProfileChannel)
                 {
-                    cacheManager.Upload(dataStorage, wifiQueue: true, skipNotOwned: false);
+                    cacheManager.Upload(dataStorage, refreshChannelsIfNecessary: true, forceRefresh: false);
                 }
                 if (mediaItem != null)
                 {

@@ -14,10 +14,8 @@ using Bellalix.Models.Views;
 using Bellalix.Models.ServerConnection.Server;
 using Mivalor.Logic.SessionLogic;
 using Mivalor.Logic.DataLogic.ChannelContentLogic;
-using Bellalix.Models.Channels.Views;
 using XLabs.Ioc;
 using Bellalix.ServerConnection.Managers;
-using Bellalix.ServerConnection.Managers.ChannelsManagers;
 
 namespace Mivalor.Logic.OnBoarding
 {

@@ -1,6 +1,5 @@
 using Bellalix.Models.ServerConnection.Server;
 using Bellalix.ServerConnection.Managers;
-using Bellalix.ServerConnection.Server;
 using Bellalix.Utils.Factories;
 using Bellalix.Utils.Tools;
 using Mivalor.Logic.SessionLogic;

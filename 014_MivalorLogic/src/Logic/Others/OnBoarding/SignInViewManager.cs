@@ -1,6 +1,5 @@
 using Bellalix.ServerConnection.Managers;
-using Bellalix.ServerConnection.Managers.ChannelsManagers;
-using Bellalix.ServerConnection.Server;
+using Bellalix.ServerConnection;
 using Bellalix.Utils.AppMessage;
 using Bellalix.Utils.Factories;
 using Bellalix.Utils.Tools;

@@ -3,20 +3,17 @@ using System.Collections.Generic;
 using System.Linq;
 using Bellalix.Models.Channels;
 using Bellalix.Models.Server.Channels;
-using Bellalix.Models.TokenInfo;
 using System.Threading.Tasks;
 using System.Threading;
 using Ninject;
 using Bellalix.Channels.Logic.ChannelLogic.Factories;
-using Bellalix.Models.Nerd.Server;
-using Bellalix.Models.Nerd;
-using Bellalix.Channels.Logic.Services;
 using Bellalix.ServerConnection;
 using Plugin.Settings;
 using Bellalix.Utils;
 using Bellalix.Utils.Tools;
 using XLabs.Ioc;
 using Bellalix.Channels.Logic.Helpers;
+using IDataComparer = Bellalix.Channels.Logic.Helpers.IDataComparer;
 
 namespace Bellalix.Channels.Logic.ChannelLogic.Managers
 {

@@ -10,6 +10,13 @@ namespace Bellalix.ServerConnection.Droid.Operations
         private EventHandler<object> onLogin;
         private Service socialService;
 
+        public void Login(object currentView, object service)
+        {
+            socialService = (Service)service;
+            var context = (global::Android.Content.Context)currentView;
+            context.StartActivity(socialService.GetAuthenticateUI(context, LogginCompleted));
+        }
+
         private void LogginCompleted(Account account)
         {
             if (account != null) onLogin(this, account);

@@ -1,5 +1,3 @@
-using Bellalix.Models.Server.Subscription;
-using Bellalix.Models.Scheduling;
 
 namespace Mivalor.ViewControllers.OnBoarding.Login
 {

@@ -1,9 +1,6 @@
-namespace Mivalor.ViewControllers.Settings.About
+namespace Mivalor.ViewControllers.Settings
 {
-    public class IAboutViewController
+    public interface IAboutViewController
     {
-        public IAboutViewController()
-        {
-        }
     }
 }

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 
 using Bellalix.Models.Server.Channels;
-using Bellalix.Models.Server.Media;
 using Bellalix.Models.Server.Predictive;
 
 namespace Mivalor.Logic.DataLogic.SearchLogic.Music

@@ -1,0 +1,39 @@
+using System.Collections.Generic;
+using Bellalix.Models.Channels;
+using Bellalix.Models.Server.SocialMedia.Youtube;
+
+namespace Bellalix.Channels.Logic.ChannelLogic.Factories
+{
+    public class YoutubeAssetsCreator : IAssetsCreator
+    {
+        private readonly IYoutubeVideosFactory youtubeVideosFactory;
+
+        public YoutubeAssetsCreator(IYoutubeVideosFactory youtubeVideosFactory)
+        {
+            this.youtubeVideosFactory = youtubeVideosFactory;
+        }
+
+        public void Create(IList<AssetBase> assets, object elements)
+        {
+            var youtubeChannels = elements as IEnumerable<Youtube>;
+
+            if (youtubeChannels == null)
+            {
+                return;
+            }
+
+            foreach (var youtube in youtubeChannels)
+            {
+                if (youtube.Items == null)
+                {
+                    continue;
+                }
+
+                foreach (var item in youtube.Items)
+                {
+                    this.youtubeVideosFactory.Create(item, assets);
+                }
+            }
+        }
+    }
+}

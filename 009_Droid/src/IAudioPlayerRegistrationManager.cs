@@ -1,0 +1,9 @@
+using Ninject;
+
+namespace Bellalix.Services.Player
+{
+    public interface IAudioPlayerRegistrationManager
+    {
+        void SetUp(StandardKernel currentKernel);
+    }
+}

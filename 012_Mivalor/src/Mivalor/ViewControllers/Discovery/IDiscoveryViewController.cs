@@ -1,0 +1,6 @@
+namespace Mivalor.ViewControllers.Discovery
+{
+    public interface IDiscoveryViewController
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace Mivalor.ViewControllers.Favorites
+{
+    public interface IFavoritesViewController
+    {
+    }
+}

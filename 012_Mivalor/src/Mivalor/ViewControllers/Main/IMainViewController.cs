@@ -1,0 +1,6 @@
+namespace Mivalor.ViewControllers.Main
+{
+    public interface IMainViewController
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace Mivalor.ViewControllers.MyChannels
+{
+    public interface ICreateChannelMyChannelsViewController
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace Mivalor.ViewControllers.OnBoarding
+{
+    public interface ICreateChannelViewController
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace Mivalor.ViewControllers.Search
+{
+    public interface ISearchViewController
+    {
+    }
+}

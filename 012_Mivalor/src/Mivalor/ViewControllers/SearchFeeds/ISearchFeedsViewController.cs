@@ -1,0 +1,6 @@
+namespace Mivalor.ViewControllers.SearchFeeds
+{
+    public interface ISearchFeedsViewController
+    {
+    }
+}

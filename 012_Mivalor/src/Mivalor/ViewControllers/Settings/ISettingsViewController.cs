@@ -1,0 +1,6 @@
+namespace Mivalor.ViewControllers.Settings
+{
+    public interface ISettingsViewController
+    {
+    }
+}
