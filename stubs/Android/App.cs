@@ -38,10 +38,6 @@ namespace Android.App
 
         public bool IsFinishing { get; private set; }
 
-        public bool IsDestroyed { get; private set; }
-
-        public bool IsResumed { get; private set; }
-
         public LayoutInflater LayoutInflater
         {
             get { return new LayoutInflater(this); }
@@ -64,20 +60,9 @@ namespace Android.App
             LayoutInflater.Inflate(layoutResId, decor, true);
         }
 
-        public void SetContentView(View view)
-        {
-            decor.RemoveAllViews();
-            decor.AddView(view);
-        }
-
         public View FindViewById(int id)
         {
             return decor.FindViewById(id);
-        }
-
-        public T FindViewById<T>(int id) where T : View
-        {
-            return decor.FindViewById<T>(id);
         }
 
         public void RunOnUiThread(Action action)
@@ -119,23 +104,11 @@ namespace Android.App
         {
         }
 
-        protected virtual void OnStart()
-        {
-        }
-
-        protected virtual void OnRestart()
-        {
-        }
-
         protected virtual void OnResume()
         {
         }
 
         protected virtual void OnPause()
-        {
-        }
-
-        protected virtual void OnStop()
         {
         }
 
@@ -157,45 +130,35 @@ namespace Android.App
             Shell.CurrentActivity = this;
             OnCreate(savedInstanceState);
             DispatchFragments(1);
-            Application.Dispatch(c => c.OnActivityCreated(this, savedInstanceState));
         }
 
         public void PerformStart()
         {
-            OnStart();
             DispatchFragments(2);
-            Application.Dispatch(c => c.OnActivityStarted(this));
         }
 
         public void PerformResume()
         {
             OnResume();
-            IsResumed = true;
             DispatchFragments(3);
-            Application.Dispatch(c => c.OnActivityResumed(this));
+            Application.Resumed(this);
         }
 
         public void PerformPause()
         {
-            IsResumed = false;
             DispatchFragments(2);
             OnPause();
-            Application.Dispatch(c => c.OnActivityPaused(this));
         }
 
         public void PerformStop()
         {
             DispatchFragments(1);
-            OnStop();
-            Application.Dispatch(c => c.OnActivityStopped(this));
         }
 
         public void PerformDestroy()
         {
             DispatchFragments(0);
             OnDestroy();
-            IsDestroyed = true;
-            Application.Dispatch(c => c.OnActivityDestroyed(this));
         }
 
         internal virtual void DispatchFragments(int state)
@@ -207,10 +170,6 @@ namespace Android.App
             OnNewIntent(intent);
         }
 
-        public void PerformActivityResult(int requestCode, Result resultCode, Intent data)
-        {
-            OnActivityResult(requestCode, resultCode, data);
-        }
         #endregion
 
         sealed class WindowManagerImpl : Java.Lang.Object, IWindowManager
@@ -224,8 +183,8 @@ namespace Android.App
 
     public class Application : ContextWrapper
     {
-        static Context context;
         static readonly List<IActivityLifecycleCallbacks> callbacks = new List<IActivityLifecycleCallbacks>();
+        static Context context;
 
         public Application()
         {
@@ -245,43 +204,23 @@ namespace Android.App
         {
         }
 
-        public virtual void OnTerminate()
-        {
-        }
-
+        /// <summary>The callbacks hear each activity resume (a new intent, such as a link, is read there).</summary>
         public void RegisterActivityLifecycleCallbacks(IActivityLifecycleCallbacks callback)
         {
             callbacks.Add(callback);
         }
 
-        public void UnregisterActivityLifecycleCallbacks(IActivityLifecycleCallbacks callback)
-        {
-            callbacks.Remove(callback);
-        }
-
-        internal static void Dispatch(Action<IActivityLifecycleCallbacks> call)
+        internal static void Resumed(Activity activity)
         {
             foreach (var callback in callbacks.ToList())
             {
-                call(callback);
+                callback.OnActivityResumed(activity);
             }
         }
 
         public interface IActivityLifecycleCallbacks : Runtime.IJavaObject
         {
-            void OnActivityCreated(Activity activity, Bundle savedInstanceState);
-
-            void OnActivityDestroyed(Activity activity);
-
-            void OnActivityPaused(Activity activity);
-
             void OnActivityResumed(Activity activity);
-
-            void OnActivitySaveInstanceState(Activity activity, Bundle outState);
-
-            void OnActivityStarted(Activity activity);
-
-            void OnActivityStopped(Activity activity);
         }
     }
 
@@ -298,16 +237,7 @@ namespace Android.App
             return false;
         }
 
-        public virtual StartCommandResult OnStartCommand(Intent intent, StartCommandFlags flags, int startId)
-        {
-            return StartCommandResult.Sticky;
-        }
-
         public virtual void OnDestroy()
-        {
-        }
-
-        public void StopSelf()
         {
         }
 
@@ -318,12 +248,6 @@ namespace Android.App
         public void StopForeground(bool removeNotification)
         {
         }
-    }
-
-    public enum StartCommandResult
-    {
-        NotSticky = 2,
-        Sticky = 1
     }
 
     public class Notification : Java.Lang.Object
@@ -338,16 +262,6 @@ namespace Android.App
         public bool Cancelable { get; set; } = true;
 
         public IDialogInterfaceOnCancelListener CancelListener { get; set; }
-
-        public bool IsShowing
-        {
-            get { return Shell.Dialogs.Contains(this); }
-        }
-
-        public void SetCancelable(bool flag)
-        {
-            Cancelable = flag;
-        }
 
         public virtual void Show()
         {
@@ -373,7 +287,6 @@ namespace Android.App
     public enum Result
     {
         Canceled = 0,
-        FirstUser = 1,
         Ok = -1
     }
 
@@ -524,8 +437,6 @@ namespace Android.App
 
         public string Icon { get; set; }
 
-        public string Theme { get; set; }
-
         public LaunchMode LaunchMode { get; set; }
 
         public ScreenOrientation ScreenOrientation { get; set; }
@@ -536,25 +447,11 @@ namespace Android.App
     [AttributeUsage(AttributeTargets.Class)]
     public sealed class ApplicationAttribute : Attribute
     {
-        public string Label { get; set; }
-
-        public string Icon { get; set; }
-
-        public string Theme { get; set; }
-
-        public bool AllowBackup { get; set; }
-
-        public bool LargeHeap { get; set; }
     }
 
     [AttributeUsage(AttributeTargets.Class)]
     public sealed class ServiceAttribute : Attribute
     {
-        public string Name { get; set; }
-
-        public bool Exported { get; set; }
-
-        public bool Enabled { get; set; }
     }
 
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
@@ -566,31 +463,6 @@ namespace Android.App
         }
 
         public string[] Actions { get; }
-
-        public string[] Categories { get; set; }
-
-        public string DataScheme { get; set; }
-
-        public string DataHost { get; set; }
-
-        public string DataPathPrefix { get; set; }
-
-        public int Priority { get; set; }
-    }
-
-    [AttributeUsage(AttributeTargets.Class | AttributeTargets.Assembly, AllowMultiple = true)]
-    public sealed class MetaDataAttribute : Attribute
-    {
-        public MetaDataAttribute(string name)
-        {
-            Name = name;
-        }
-
-        public string Name { get; }
-
-        public string Value { get; set; }
-
-        public string Resource { get; set; }
     }
 }
 
@@ -599,9 +471,6 @@ namespace Android.Content
     [AttributeUsage(AttributeTargets.Class)]
     public sealed class BroadcastReceiverAttribute : Attribute
     {
-        public bool Enabled { get; set; }
-
-        public bool Exported { get; set; }
     }
 }
 
@@ -623,73 +492,14 @@ namespace Android.OS
     {
         readonly Dictionary<string, object> values = new Dictionary<string, object>();
 
-        public ICollection<string> KeySet()
-        {
-            return values.Keys.ToList();
-        }
-
-        public bool ContainsKey(string key)
-        {
-            return values.ContainsKey(key);
-        }
-
         public void PutString(string key, string value)
         {
             Put(key, value);
         }
 
-        public void PutInt(string key, int value)
-        {
-            Put(key, value);
-        }
-
-        public void PutLong(string key, long value)
-        {
-            Put(key, value);
-        }
-
-        public void PutBoolean(string key, bool value)
-        {
-            Put(key, value);
-        }
-
-        public void PutAll(Bundle other)
-        {
-            foreach (var pair in other.values)
-            {
-                values[pair.Key] = pair.Value;
-            }
-        }
-
-        public string GetString(string key)
-        {
-            return Get<string>(key, null);
-        }
-
-        public string GetString(string key, string defaultValue)
-        {
-            return Get(key, defaultValue);
-        }
-
-        public int GetInt(string key, int defaultValue = 0)
-        {
-            return Get(key, defaultValue);
-        }
-
         public long GetLong(string key, long defaultValue = 0)
         {
             return Get(key, defaultValue);
-        }
-
-        public bool GetBoolean(string key, bool defaultValue = false)
-        {
-            return Get(key, defaultValue);
-        }
-
-        public Java.Lang.Object Get(string key)
-        {
-            object value;
-            return values.TryGetValue(key, out value) ? value as Java.Lang.Object ?? (value is string ? new Java.Lang.String((string)value) : null) : null;
         }
 
         internal void Put(string key, object value)
@@ -707,9 +517,6 @@ namespace Android.OS
     public enum BuildVersionCodes
     {
         Kitkat = 19,
-        Lollipop = 21,
-        M = 23,
-        N = 24,
         O = 26
     }
 
@@ -718,7 +525,6 @@ namespace Android.OS
         public const string Model = "Stand-in";
         public const string Fingerprint = "standin/device:8.0/OPR1/1:user/release-keys";
         public const string Serial = "0123456789";
-        public const string Manufacturer = "Stand-in";
 
         public static class VERSION
         {
@@ -734,9 +540,6 @@ namespace Android.OS
     public static class Environment
     {
         public const string DirectoryPictures = "Pictures";
-        public const string DirectoryMusic = "Music";
-        public const string DirectoryDownloads = "Download";
-        public const string MediaMounted = "mounted";
 
         /// <summary>The stand-in's shared storage: a folder under the system temp folder unless the host sets one.</summary>
         public static string StorageRoot { get; set; } = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "android-storage");
@@ -744,11 +547,6 @@ namespace Android.OS
         public static Java.IO.File ExternalStorageDirectory
         {
             get { return new Java.IO.File(StorageRoot); }
-        }
-
-        public static string ExternalStorageState
-        {
-            get { return MediaMounted; }
         }
 
         public static Java.IO.File GetExternalStoragePublicDirectory(string type)

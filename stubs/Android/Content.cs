@@ -72,11 +72,6 @@ namespace Android.Content
             return AppResources.GetString(resId);
         }
 
-        public ISharedPreferences GetSharedPreferences(string name, FileCreationMode mode)
-        {
-            return SharedPreferences.Get(name);
-        }
-
         public virtual void StartActivity(Intent intent)
         {
             Shell.StartedActivities.Add(intent);
@@ -89,12 +84,6 @@ namespace Android.Content
             var binder = instance.OnBind(service);
             UiThread.Post(() => connection.OnServiceConnected(new ComponentName(PackageName, service.Component), binder));
             return true;
-        }
-
-        public ComponentName StartService(Intent service)
-        {
-            ServiceFor(service).OnStartCommand(service, StartCommandFlags.None, 1);
-            return new ComponentName(PackageName, service.Component);
         }
 
         public Intent RegisterReceiver(BroadcastReceiver receiver, IntentFilter filter)
@@ -144,11 +133,6 @@ namespace Android.Content
     {
     }
 
-    public enum FileCreationMode
-    {
-        Private = 0
-    }
-
     [Flags]
     public enum Bind
     {
@@ -156,18 +140,11 @@ namespace Android.Content
     }
 
     [Flags]
-    public enum StartCommandFlags
-    {
-        None = 0
-    }
-
-    [Flags]
     public enum ActivityFlags
     {
         GrantReadUriPermission = 1,
         NewTask = 268435456,
-        ResetTaskIfNeeded = 2097152,
-        ClearTop = 67108864
+        ResetTaskIfNeeded = 2097152
     }
 
     public sealed class ComponentName : Java.Lang.Object
@@ -207,9 +184,6 @@ namespace Android.Content
 
     public class ActivityNotFoundException : Java.Lang.RuntimeException
     {
-        public ActivityNotFoundException(string message) : base(message)
-        {
-        }
     }
 
     public interface IDialogInterface : Runtime.IJavaObject
@@ -242,9 +216,6 @@ namespace Android.Content
         public const string ActionSendto = "android.intent.action.SENDTO";
         public const string ActionGetContent = "android.intent.action.GET_CONTENT";
         public const string ActionChooser = "android.intent.action.CHOOSER";
-        public const string CategoryDefault = "android.intent.category.DEFAULT";
-        public const string CategoryBrowsable = "android.intent.category.BROWSABLE";
-        public const string CategoryLauncher = "android.intent.category.LAUNCHER";
         public const string ExtraText = "android.intent.extra.TEXT";
         public const string ExtraSubject = "android.intent.extra.SUBJECT";
         public const string ExtraStream = "android.intent.extra.STREAM";
@@ -331,12 +302,6 @@ namespace Android.Content
             return this;
         }
 
-        public Intent SetFlags(ActivityFlags flags)
-        {
-            Flags = flags;
-            return this;
-        }
-
         public Intent PutExtra(string name, string value)
         {
             return Put(name, value);
@@ -347,17 +312,7 @@ namespace Android.Content
             return Put(name, value);
         }
 
-        public Intent PutExtra(string name, int value)
-        {
-            return Put(name, value);
-        }
-
         public Intent PutExtra(string name, long value)
-        {
-            return Put(name, value);
-        }
-
-        public Intent PutExtra(string name, bool value)
         {
             return Put(name, value);
         }
@@ -367,35 +322,9 @@ namespace Android.Content
             return Put(name, value);
         }
 
-        public Intent PutExtras(Bundle extras)
-        {
-            (Extras = Extras ?? new Bundle()).PutAll(extras);
-            return this;
-        }
-
-        public string GetStringExtra(string name)
-        {
-            return Extras?.GetString(name);
-        }
-
-        public int GetIntExtra(string name, int defaultValue)
-        {
-            return Extras == null ? defaultValue : Extras.GetInt(name, defaultValue);
-        }
-
         public long GetLongExtra(string name, long defaultValue)
         {
             return Extras == null ? defaultValue : Extras.GetLong(name, defaultValue);
-        }
-
-        public bool GetBooleanExtra(string name, bool defaultValue)
-        {
-            return Extras == null ? defaultValue : Extras.GetBoolean(name, defaultValue);
-        }
-
-        public bool HasExtra(string name)
-        {
-            return Extras != null && Extras.ContainsKey(name);
         }
 
         public static Intent CreateChooser(Intent target, string title)
@@ -421,28 +350,18 @@ namespace Android.Content
 
         int GetInt(string key, int defValue);
 
-        long GetLong(string key, long defValue);
-
         bool GetBoolean(string key, bool defValue);
 
         string GetString(string key, string defValue);
-
-        bool Contains(string key);
     }
 
     public interface ISharedPreferencesEditor : Runtime.IJavaObject
     {
         ISharedPreferencesEditor PutInt(string key, int value);
 
-        ISharedPreferencesEditor PutLong(string key, long value);
-
         ISharedPreferencesEditor PutBoolean(string key, bool value);
 
         ISharedPreferencesEditor PutString(string key, string value);
-
-        ISharedPreferencesEditor Remove(string key);
-
-        ISharedPreferencesEditor Clear();
 
         void Apply();
 
@@ -488,11 +407,6 @@ namespace Android.Content
             return Read(key, defValue);
         }
 
-        public long GetLong(string key, long defValue)
-        {
-            return Read(key, defValue);
-        }
-
         public bool GetBoolean(string key, bool defValue)
         {
             return Read(key, defValue);
@@ -501,14 +415,6 @@ namespace Android.Content
         public string GetString(string key, string defValue)
         {
             return Read(key, defValue);
-        }
-
-        public bool Contains(string key)
-        {
-            lock (values)
-            {
-                return values.ContainsKey(key);
-            }
         }
 
         T Read<T>(string key, T defValue)
@@ -524,7 +430,6 @@ namespace Android.Content
         {
             readonly SharedPreferences store;
             readonly Dictionary<string, object> changes = new Dictionary<string, object>();
-            bool clear;
 
             public Editor(SharedPreferences store)
             {
@@ -532,12 +437,6 @@ namespace Android.Content
             }
 
             public ISharedPreferencesEditor PutInt(string key, int value)
-            {
-                changes[key] = value;
-                return this;
-            }
-
-            public ISharedPreferencesEditor PutLong(string key, long value)
             {
                 changes[key] = value;
                 return this;
@@ -555,18 +454,6 @@ namespace Android.Content
                 return this;
             }
 
-            public ISharedPreferencesEditor Remove(string key)
-            {
-                changes[key] = null;
-                return this;
-            }
-
-            public ISharedPreferencesEditor Clear()
-            {
-                clear = true;
-                return this;
-            }
-
             public void Apply()
             {
                 Commit();
@@ -576,20 +463,9 @@ namespace Android.Content
             {
                 lock (store.values)
                 {
-                    if (clear)
-                    {
-                        store.values.Clear();
-                    }
                     foreach (var change in changes)
                     {
-                        if (change.Value == null)
-                        {
-                            store.values.Remove(change.Key);
-                        }
-                        else
-                        {
-                            store.values[change.Key] = change.Value;
-                        }
+                        store.values[change.Key] = change.Value;
                     }
                 }
                 return true;
@@ -624,8 +500,6 @@ namespace Android.Content.PM
 
     public enum ScreenOrientation
     {
-        Unspecified = -1,
-        Landscape = 0,
         Portrait = 1,
         Sensor = 4,
         SensorLandscape = 6,
@@ -636,16 +510,12 @@ namespace Android.Content.PM
     public enum ConfigChanges
     {
         Orientation = 128,
-        KeyboardHidden = 32,
         ScreenSize = 1024
     }
 
     public enum LaunchMode
     {
-        Multiple = 0,
-        SingleTop = 1,
-        SingleTask = 2,
-        SingleInstance = 3
+        SingleTask = 2
     }
 
     public class PackageManager : Java.Lang.Object
@@ -685,8 +555,6 @@ namespace Android.Content.PM
     [Flags]
     public enum PackageInfoFlags
     {
-        None = 0,
-        MatchDefaultOnly = 65536
     }
 
     public class PackageInfo : Java.Lang.Object
@@ -708,14 +576,6 @@ namespace Android.Content.PM
 
     public class ResolveInfo : Java.Lang.Object
     {
-        public ActivityInfo ActivityInfo { get; set; }
-    }
-
-    public class ActivityInfo : Java.Lang.Object
-    {
-        public string PackageName { get; set; }
-
-        public string Name { get; set; }
     }
 }
 
@@ -723,7 +583,6 @@ namespace Android.Content.Res
 {
     public enum Orientation
     {
-        Undefined = 0,
         Portrait = 1,
         Landscape = 2
     }
@@ -745,8 +604,6 @@ namespace Android.Content.Res
     public class Resources : Java.Lang.Object
     {
         public Util.DisplayMetrics DisplayMetrics { get; } = new Util.DisplayMetrics();
-
-        public Configuration Configuration { get; } = new Configuration();
 
         public string GetString(int id)
         {
@@ -771,11 +628,6 @@ namespace Android.Content.Res
         public Graphics.Drawables.Drawable GetDrawable(int id)
         {
             return new Graphics.Drawables.Drawable();
-        }
-
-        public int GetColor(int id)
-        {
-            return Graphics.Color.Black.ToArgb();
         }
 
         /// <summary>Looks the name up among the app's Resource constants ("drawable" -> Resource.Drawable); 0 for the framework's.</summary>
@@ -864,19 +716,9 @@ namespace Android.Net
             get { return Absolute?.Authority; }
         }
 
-        public string Host
-        {
-            get { return Absolute?.Host; }
-        }
-
         public string Path
         {
             get { return Absolute != null ? System.Uri.UnescapeDataString(Absolute.AbsolutePath) : null; }
-        }
-
-        public string Query
-        {
-            get { return Absolute?.Query.TrimStart('?'); }
         }
 
         public IList<string> PathSegments
@@ -887,19 +729,6 @@ namespace Android.Net
         public string LastPathSegment
         {
             get { return PathSegments.LastOrDefault(); }
-        }
-
-        public string GetQueryParameter(string key)
-        {
-            foreach (var pair in (Query ?? string.Empty).Split('&'))
-            {
-                var parts = pair.Split(new[] { '=' }, 2);
-                if (System.Uri.UnescapeDataString(parts[0]) == key)
-                {
-                    return parts.Length > 1 ? System.Uri.UnescapeDataString(parts[1].Replace('+', ' ')) : string.Empty;
-                }
-            }
-            return null;
         }
 
         public override string ToString()

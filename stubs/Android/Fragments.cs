@@ -46,10 +46,6 @@ namespace Android.Support.V4.App
         {
         }
 
-        public Fragment(IntPtr javaReference, Runtime.JniHandleOwnership transfer)
-        {
-        }
-
         public FragmentActivity Activity { get; internal set; }
 
         public Context Context
@@ -59,18 +55,11 @@ namespace Android.Support.V4.App
 
         public Views.View View { get; internal set; }
 
-        public Bundle Arguments { get; set; }
-
         public FragmentManager FragmentManager { get; internal set; }
 
         public FragmentManager ChildFragmentManager
         {
             get { return childManager ?? (childManager = new FragmentManager(Activity, this)); }
-        }
-
-        public Fragment ParentFragment
-        {
-            get { return FragmentManager?.Parent; }
         }
 
         public int Id { get; internal set; }
@@ -79,36 +68,13 @@ namespace Android.Support.V4.App
 
         public bool IsAdded { get; internal set; }
 
-        public bool IsHidden { get; internal set; }
-
         public bool IsResumed { get; internal set; }
 
-        public bool IsVisible
-        {
-            get { return IsAdded && !IsHidden && View != null && View.IsShown; }
-        }
-
         public bool IsRemoving { get; internal set; }
-
-        public bool UserVisibleHint { get; set; } = true;
-
-        public bool RetainInstance { get; set; }
-
-        public bool HasOptionsMenu { get; private set; }
 
         public Fragment TargetFragment { get; private set; }
 
         public int TargetRequestCode { get; private set; }
-
-        public Android.Content.Res.Resources Resources
-        {
-            get { return (Activity ?? Application.Context).Resources; }
-        }
-
-        public LayoutInflater LayoutInflater
-        {
-            get { return new LayoutInflater(Activity); }
-        }
 
         internal bool Created { get; set; }
 
@@ -119,20 +85,10 @@ namespace Android.Support.V4.App
             get { return childManager; }
         }
 
-        public string GetString(int resId)
-        {
-            return AppResources.GetString(resId);
-        }
-
         public void SetTargetFragment(Fragment fragment, int requestCode)
         {
             TargetFragment = fragment;
             TargetRequestCode = requestCode;
-        }
-
-        public void SetHasOptionsMenu(bool hasMenu)
-        {
-            HasOptionsMenu = hasMenu;
         }
 
         public void StartActivity(Intent intent)
@@ -145,32 +101,12 @@ namespace Android.Support.V4.App
             Shell.StartedActivities.Add(intent);
         }
 
-        public void RequestPermissions(string[] permissions, int requestCode)
-        {
-        }
-
-        public virtual void OnAttach(Context context)
-        {
-        }
-
-        public virtual void OnCreate(Bundle savedInstanceState)
-        {
-        }
-
         public virtual Views.View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
             return null;
         }
 
         public virtual void OnViewCreated(Views.View view, Bundle savedInstanceState)
-        {
-        }
-
-        public virtual void OnActivityCreated(Bundle savedInstanceState)
-        {
-        }
-
-        public virtual void OnStart()
         {
         }
 
@@ -194,28 +130,12 @@ namespace Android.Support.V4.App
         {
         }
 
-        public virtual void OnDetach()
-        {
-        }
-
         public virtual Views.Animations.Animation OnCreateAnimation(int transit, bool enter, int nextAnim)
         {
             return null;
         }
 
-        public virtual void OnHiddenChanged(bool hidden)
-        {
-        }
-
         public virtual void OnActivityResult(int requestCode, int resultCode, Intent data)
-        {
-        }
-
-        public virtual void OnRequestPermissionsResult(int requestCode, string[] permissions, Android.Content.PM.Permission[] grantResults)
-        {
-        }
-
-        public virtual void OnConfigurationChanged(Android.Content.Res.Configuration newConfig)
         {
         }
     }
@@ -259,16 +179,6 @@ namespace Android.Support.V4.App
         public Fragment FindFragmentById(int id)
         {
             return added.LastOrDefault(f => f.Id == id) ?? added.LastOrDefault(f => f.View != null && f.View.Id == id);
-        }
-
-        public Fragment FindFragmentByTag(string tag)
-        {
-            return added.LastOrDefault(f => f.Tag == tag);
-        }
-
-        public bool ExecutePendingTransactions()
-        {
-            return false;
         }
 
         public void PopBackStack()
@@ -346,8 +256,6 @@ namespace Android.Support.V4.App
             if (!fragment.Created)
             {
                 fragment.Created = true;
-                fragment.OnAttach(activity);
-                fragment.OnCreate(null);
             }
             CreateView(fragment);
             Bring(fragment, state);
@@ -373,22 +281,7 @@ namespace Android.Support.V4.App
             {
                 fragment.Created = false;
                 fragment.OnDestroy();
-                fragment.OnDetach();
             }
-        }
-
-        internal void SetHidden(Fragment fragment, bool hidden)
-        {
-            if (fragment.IsHidden == hidden)
-            {
-                return;
-            }
-            fragment.IsHidden = hidden;
-            if (fragment.View != null)
-            {
-                fragment.View.Visibility = hidden ? ViewStates.Gone : ViewStates.Visible;
-            }
-            fragment.OnHiddenChanged(hidden);
         }
 
         internal List<Fragment> InContainer(int containerId)
@@ -439,13 +332,8 @@ namespace Android.Support.V4.App
                 {
                     container.AddView(view);
                 }
-                if (fragment.IsHidden)
-                {
-                    view.Visibility = ViewStates.Gone;
-                }
                 fragment.OnViewCreated(view, null);
             }
-            fragment.OnActivityCreated(null);
             var children = fragment.ChildManagerIfAny;
             if (children != null && view != null)
             {
@@ -462,7 +350,6 @@ namespace Android.Support.V4.App
             if (target >= Started && !fragment.Started)
             {
                 fragment.Started = true;
-                fragment.OnStart();
             }
             if (target >= Resumed && !fragment.IsResumed)
             {
@@ -508,11 +395,6 @@ namespace Android.Support.V4.App
             return Op(OpKind.Add, containerViewId, fragment, tag);
         }
 
-        public FragmentTransaction Add(Fragment fragment, string tag)
-        {
-            return Op(OpKind.Add, 0, fragment, tag);
-        }
-
         public FragmentTransaction Replace(int containerViewId, Fragment fragment)
         {
             return Replace(containerViewId, fragment, null);
@@ -528,16 +410,6 @@ namespace Android.Support.V4.App
             return Op(OpKind.Remove, 0, fragment, null);
         }
 
-        public FragmentTransaction Hide(Fragment fragment)
-        {
-            return Op(OpKind.Hide, 0, fragment, null);
-        }
-
-        public FragmentTransaction Show(Fragment fragment)
-        {
-            return Op(OpKind.Show, 0, fragment, null);
-        }
-
         public FragmentTransaction AddToBackStack(string name)
         {
             AddedToBackStack = true;
@@ -545,17 +417,7 @@ namespace Android.Support.V4.App
             return this;
         }
 
-        public FragmentTransaction SetCustomAnimations(int enter, int exit)
-        {
-            return this;
-        }
-
         public FragmentTransaction SetCustomAnimations(int enter, int exit, int popEnter, int popExit)
-        {
-            return this;
-        }
-
-        public FragmentTransaction SetTransition(int transit)
         {
             return this;
         }
@@ -575,16 +437,6 @@ namespace Android.Support.V4.App
             committed = true;
             UiThread.Run(() => manager.Execute(this));
             return AddedToBackStack ? manager.BackStackEntryCount : -1;
-        }
-
-        public void CommitNow()
-        {
-            CommitAllowingStateLoss();
-        }
-
-        public void CommitNowAllowingStateLoss()
-        {
-            CommitAllowingStateLoss();
         }
 
         internal void Run()
@@ -611,10 +463,6 @@ namespace Android.Support.V4.App
                         op.ContainerId = op.Fragment.Id;
                         manager.Remove(op.Fragment, AddedToBackStack);
                         break;
-                    case OpKind.Hide:
-                    case OpKind.Show:
-                        manager.SetHidden(op.Fragment, op.Kind == OpKind.Hide);
-                        break;
                 }
             }
         }
@@ -638,10 +486,6 @@ namespace Android.Support.V4.App
                     case OpKind.Remove:
                         manager.Add(op.Fragment, op.ContainerId, op.Fragment.Tag);
                         break;
-                    case OpKind.Hide:
-                    case OpKind.Show:
-                        manager.SetHidden(op.Fragment, op.Kind == OpKind.Show);
-                        break;
                 }
             }
         }
@@ -657,9 +501,7 @@ namespace Android.Support.V4.App
     {
         Add,
         Replace,
-        Remove,
-        Hide,
-        Show
+        Remove
     }
 
     sealed class Op
@@ -738,10 +580,6 @@ namespace Android.Support.V4.View
         {
             return null;
         }
-
-        public void NotifyDataSetChanged()
-        {
-        }
     }
 }
 
@@ -751,7 +589,7 @@ namespace Android.Support.V7.App
     {
     }
 
-    /// <summary>A dialog window: title, message and the buttons (ids button1 positive, button2 negative, button3 neutral).</summary>
+    /// <summary>A dialog window: title, message and the buttons (ids button1 positive, button2 negative).</summary>
     public class AlertDialog : Dialog
     {
         internal AlertDialog(Builder builder)
@@ -768,7 +606,6 @@ namespace Android.Support.V7.App
             }
             AddButton(root, builder.Positive, "button1", -1);
             AddButton(root, builder.Negative, "button2", -2);
-            AddButton(root, builder.Neutral, "button3", -3);
             DecorView = root;
             Cancelable = builder.Cancelable;
             CancelListener = builder.CancelListener;
@@ -814,8 +651,6 @@ namespace Android.Support.V7.App
 
             internal Tuple<string, EventHandler<DialogClickEventArgs>> Negative { get; private set; }
 
-            internal Tuple<string, EventHandler<DialogClickEventArgs>> Neutral { get; private set; }
-
             public Builder SetTitle(string title)
             {
                 Title = title;
@@ -849,12 +684,6 @@ namespace Android.Support.V7.App
             public Builder SetNegativeButton(string text, EventHandler<DialogClickEventArgs> handler)
             {
                 Negative = Tuple.Create(text, handler);
-                return this;
-            }
-
-            public Builder SetNeutralButton(string text, EventHandler<DialogClickEventArgs> handler)
-            {
-                Neutral = Tuple.Create(text, handler);
                 return this;
             }
 

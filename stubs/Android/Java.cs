@@ -11,10 +11,6 @@ namespace Java.Lang
         {
         }
 
-        public Object(IntPtr handle, Android.Runtime.JniHandleOwnership transfer)
-        {
-        }
-
         public IntPtr Handle
         {
             get { return IntPtr.Zero; }
@@ -39,14 +35,9 @@ namespace Java.Lang
             return new String(value);
         }
 
-        public static implicit operator Object(int value)
-        {
-            return new Integer(value);
-        }
-
         public static explicit operator int(Object value)
         {
-            return ((Integer)value).Value;
+            return int.Parse(value.ToString());
         }
 
         public static explicit operator string(Object value)
@@ -63,11 +54,6 @@ namespace Java.Lang
         }
 
         public Type Type { get; }
-
-        public string Name
-        {
-            get { return Type.FullName; }
-        }
     }
 
     public interface ICharSequence
@@ -96,21 +82,6 @@ namespace Java.Lang
         public override string ToString()
         {
             return value;
-        }
-    }
-
-    public sealed class Integer : Object
-    {
-        public Integer(int value)
-        {
-            Value = value;
-        }
-
-        public int Value { get; }
-
-        public override string ToString()
-        {
-            return Value.ToString();
         }
     }
 
@@ -235,17 +206,10 @@ namespace Java.IO
         public IOException()
         {
         }
-
-        public IOException(string message) : base(message)
-        {
-        }
     }
 
     public class FileNotFoundException : IOException
     {
-        public FileNotFoundException(string message) : base(message)
-        {
-        }
     }
 
     public class File : Java.Lang.Object
@@ -272,11 +236,6 @@ namespace Java.IO
             get { return System.IO.Path.GetFullPath(Path); }
         }
 
-        public string Name
-        {
-            get { return System.IO.Path.GetFileName(Path); }
-        }
-
         public bool Exists()
         {
             return System.IO.File.Exists(Path) || Directory.Exists(Path);
@@ -290,21 +249,6 @@ namespace Java.IO
             }
             Directory.CreateDirectory(Path);
             return true;
-        }
-
-        public bool Delete()
-        {
-            if (!System.IO.File.Exists(Path))
-            {
-                return false;
-            }
-            System.IO.File.Delete(Path);
-            return true;
-        }
-
-        public long Length()
-        {
-            return System.IO.File.Exists(Path) ? new FileInfo(Path).Length : 0;
         }
 
         public override string ToString()

@@ -20,10 +20,6 @@ namespace Android.Media
 
         public event EventHandler Completion;
 
-        public event EventHandler<ErrorEventArgs> Error;
-
-        public event EventHandler<BufferingUpdateEventArgs> BufferingUpdate;
-
         public event EventHandler SeekComplete;
 
         public string DataSource { get; private set; }
@@ -51,8 +47,6 @@ namespace Android.Media
             get { return playing > 0; }
         }
 
-        public bool Looping { get; set; }
-
         /// <summary>Where playback is: it moves on in real time while playing, up to the duration.</summary>
         public int CurrentPosition
         {
@@ -77,20 +71,6 @@ namespace Android.Media
         public void SetDataSource(string path)
         {
             DataSource = path;
-        }
-
-        public void SetDataSource(Context context, Net.Uri uri)
-        {
-            DataSource = uri?.ToString();
-        }
-
-        public void SetDataSource(Context context, Net.Uri uri, IDictionary<string, string> headers)
-        {
-            DataSource = uri?.ToString();
-        }
-
-        public void SetAudioStreamType(Stream streamtype)
-        {
         }
 
         public void Prepare()
@@ -146,10 +126,6 @@ namespace Android.Media
             SeekComplete?.Invoke(this, EventArgs.Empty);
         }
 
-        public void SetVolume(float leftVolume, float rightVolume)
-        {
-        }
-
         public void SetSurface(Views.Surface surface)
         {
         }
@@ -191,32 +167,6 @@ namespace Android.Media
         {
             void OnVideoSizeChanged(MediaPlayer mp, int width, int height);
         }
-
-        public class ErrorEventArgs : EventArgs
-        {
-            public ErrorEventArgs(bool handled, MediaError what, int extra)
-            {
-                Handled = handled;
-                What = what;
-                Extra = extra;
-            }
-
-            public bool Handled { get; set; }
-
-            public MediaError What { get; }
-
-            public int Extra { get; }
-        }
-
-        public class BufferingUpdateEventArgs : EventArgs
-        {
-            public BufferingUpdateEventArgs(int percent)
-            {
-                Percent = percent;
-            }
-
-            public int Percent { get; }
-        }
     }
 
     public class MediaMetadata : Java.Lang.Object
@@ -232,17 +182,6 @@ namespace Android.Media
         }
     }
 
-    public enum MediaError
-    {
-        Unknown = 1,
-        ServerDied = 100
-    }
-
-    public enum Stream
-    {
-        Music = 3
-    }
-
     public class AudioManager : Java.Lang.Object
     {
         public bool IsMusicActive
@@ -253,19 +192,16 @@ namespace Android.Media
 
     public enum AudioSource
     {
-        Default = 0,
         Camcorder = 5
     }
 
     public enum VideoSource
     {
-        Default = 0,
         Camera = 1
     }
 
     public enum CamcorderQuality
     {
-        Low = 0,
         High = 1
     }
 
@@ -330,11 +266,7 @@ namespace Android.Media
 
     public enum Orientation
     {
-        Undefined = 0,
-        Normal = 1,
-        Rotate180 = 3,
-        Rotate90 = 6,
-        Rotate270 = 8
+        Normal = 1
     }
 
     public class ExifInterface : Java.Lang.Object
@@ -392,7 +324,6 @@ namespace Android.Hardware
 
         public interface IShutterCallback : Runtime.IJavaObject
         {
-            void OnShutter();
         }
 
         public interface IPictureCallback : Runtime.IJavaObject
@@ -432,15 +363,6 @@ namespace Android.Webkit
             client?.OnPageStarted(this, url, null);
             UiThread.Post(() => client?.OnPageFinished(this, url));
         }
-
-        public bool CanGoBack()
-        {
-            return false;
-        }
-
-        public void StopLoading()
-        {
-        }
     }
 
     public class WebSettings : Java.Lang.Object
@@ -450,8 +372,6 @@ namespace Android.Webkit
         public bool AllowFileAccessFromFileURLs { get; set; }
 
         public bool AllowUniversalAccessFromFileURLs { get; set; }
-
-        public bool DomStorageEnabled { get; set; }
 
         public string UserAgentString { get; set; } = "Mozilla/5.0 (Linux; Android 8.0; Stand-in)";
     }
@@ -473,11 +393,6 @@ namespace Android.Webkit
         public virtual void OnReceivedHttpError(WebView view, IWebResourceRequest request, WebResourceResponse errorResponse)
         {
         }
-
-        public virtual bool ShouldOverrideUrlLoading(WebView view, string url)
-        {
-            return false;
-        }
     }
 
     public interface IWebResourceRequest : Runtime.IJavaObject
@@ -497,21 +412,8 @@ namespace Android.Telephony
 {
     public enum NetworkType
     {
-        Unknown = 0,
-        Gprs = 1,
-        Edge = 2,
-        Umts = 3,
-        Cdma = 4,
-        Evdo0 = 5,
-        EvdoA = 6,
-        OneXrtt = 7,
-        Hsdpa = 8,
-        Hsupa = 9,
-        Hspa = 10,
         Iden = 11,
-        EvdoB = 12,
         Lte = 13,
-        Ehrpd = 14,
         Hspap = 15
     }
 
@@ -573,7 +475,6 @@ namespace Android.Provider
                 public static class InterfaceConsts
                 {
                     public const string Data = "_data";
-                    public const string Id = "_id";
                 }
             }
         }
@@ -597,9 +498,7 @@ namespace Android.Provider
 
     public enum ThumbnailKind
     {
-        MiniKind = 1,
-        FullScreenKind = 2,
-        MicroKind = 3
+        MiniKind = 1
     }
 
     public static class Telephony
@@ -657,7 +556,6 @@ namespace Android.Text
     [Flags]
     public enum SpanTypes
     {
-        ExclusiveExclusive = 33
     }
 
     public class TextChangedEventArgs : EventArgs
@@ -695,11 +593,6 @@ namespace Android.Text
         {
             return a == b;
         }
-
-        public static bool IsEmpty(string str)
-        {
-            return string.IsNullOrEmpty(str);
-        }
     }
 }
 
@@ -721,26 +614,6 @@ namespace Android.Text.Method
     public interface ITransformationMethod : Runtime.IJavaObject
     {
     }
-
-    public interface IMovementMethod : Runtime.IJavaObject
-    {
-    }
-
-    public class PasswordTransformationMethod : Java.Lang.Object, ITransformationMethod
-    {
-        public static PasswordTransformationMethod Instance
-        {
-            get { return new PasswordTransformationMethod(); }
-        }
-    }
-
-    public class LinkMovementMethod : Java.Lang.Object, IMovementMethod
-    {
-        public static IMovementMethod Instance
-        {
-            get { return new LinkMovementMethod(); }
-        }
-    }
 }
 
 namespace Android.Text.Util
@@ -749,9 +622,6 @@ namespace Android.Text.Util
     public enum MatchOptions
     {
         WebUrls = 1,
-        EmailAddresses = 2,
-        PhoneNumbers = 4,
-        MapAddresses = 8,
         All = 15
     }
 

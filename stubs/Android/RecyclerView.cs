@@ -17,8 +17,6 @@ namespace Android.Support.V7.Widget
     {
         public const int NoPosition = -1;
         public const int ScrollStateIdle = 0;
-        public const int HorizontalOrientation = 0;
-        public const int VerticalOrientation = 1;
         const int MaxItems = 500;
         readonly List<ViewHolder> holders = new List<ViewHolder>();
         readonly List<OnScrollListener> scrollListeners = new List<OnScrollListener>();
@@ -28,31 +26,14 @@ namespace Android.Support.V7.Widget
         LayoutManager layoutManager;
         bool layingOut;
 
-        public RecyclerView(Context context) : base(context)
-        {
-        }
-
         public RecyclerView(Context context, IAttributeSet attrs) : base(context, attrs)
-        {
-        }
-
-        public RecyclerView(Context context, IAttributeSet attrs, int defStyle) : base(context, attrs, defStyle)
         {
         }
 
         public bool HasFixedSize { get; set; }
 
-        public bool NestedScrollingEnabled { get; set; } = true;
-
-        public int ScrollState { get; private set; }
-
         /// <summary>The drag helper attached to this list, if any.</summary>
         public Helper.ItemTouchHelper TouchHelper { get; internal set; }
-
-        public int ItemDecorationCount
-        {
-            get { return decorations.Count; }
-        }
 
         /// <summary>The holders laid out, one per adapter position.</summary>
         public IList<ViewHolder> Holders
@@ -74,11 +55,6 @@ namespace Android.Support.V7.Widget
             Relayout();
         }
 
-        public void SwapAdapter(Adapter newAdapter, bool removeAndRecycleExistingViews)
-        {
-            SetAdapter(newAdapter);
-        }
-
         public LayoutManager GetLayoutManager()
         {
             return layoutManager;
@@ -97,10 +73,6 @@ namespace Android.Support.V7.Widget
         {
         }
 
-        public void SetItemAnimator(ItemAnimator animator)
-        {
-        }
-
         public void AddItemDecoration(ItemDecoration decor)
         {
             decorations.Add(decor);
@@ -114,11 +86,6 @@ namespace Android.Support.V7.Widget
         public void AddOnScrollListener(OnScrollListener listener)
         {
             scrollListeners.Add(listener);
-        }
-
-        public void RemoveOnScrollListener(OnScrollListener listener)
-        {
-            scrollListeners.Remove(listener);
         }
 
         public void ClearOnScrollListeners()
@@ -271,8 +238,6 @@ namespace Android.Support.V7.Widget
 
             public abstract int ItemCount { get; }
 
-            public bool HasStableIds { get; set; }
-
             public abstract ViewHolder OnCreateViewHolder(ViewGroup parent, int viewType);
 
             public abstract void OnBindViewHolder(ViewHolder holder, int position);
@@ -334,11 +299,6 @@ namespace Android.Support.V7.Widget
                 NotifyDataSetChanged();
             }
 
-            public void NotifyItemRangeRemoved(int positionStart, int itemCount)
-            {
-                NotifyDataSetChanged();
-            }
-
             public void NotifyItemMoved(int fromPosition, int toPosition)
             {
                 NotifyDataSetChanged();
@@ -373,21 +333,9 @@ namespace Android.Support.V7.Widget
                 get { return Position; }
             }
 
-            public int LayoutPosition
-            {
-                get { return Position; }
-            }
-
             public int ItemViewType { get; internal set; }
 
             public long ItemId { get; internal set; } = NoPosition;
-
-            public bool IsRecyclable { get; private set; } = true;
-
-            public void SetIsRecyclable(bool recyclable)
-            {
-                IsRecyclable = recyclable;
-            }
         }
 
         public abstract class LayoutManager : Java.Lang.Object
@@ -404,24 +352,9 @@ namespace Android.Support.V7.Widget
                 get { return RecyclerView?.ItemCount ?? 0; }
             }
 
-            public int ChildCount
-            {
-                get { return RecyclerView?.ChildCount ?? 0; }
-            }
-
             public virtual void ScrollToPosition(int position)
             {
                 FirstVisible = Math.Max(0, Math.Min(position, ItemCount - 1));
-            }
-
-            public int GetPosition(View view)
-            {
-                return RecyclerView?.GetChildAdapterPosition(view) ?? NoPosition;
-            }
-
-            public View FindViewByPosition(int position)
-            {
-                return RecyclerView?.FindViewHolderForAdapterPosition(position)?.ItemView;
             }
         }
 
@@ -449,17 +382,9 @@ namespace Android.Support.V7.Widget
             {
             }
 
-            public virtual void OnDraw(Canvas c, RecyclerView parent, State state)
-            {
-            }
-
             public virtual void OnDrawOver(Canvas c, RecyclerView parent, State state)
             {
             }
-        }
-
-        public class ItemAnimator : Java.Lang.Object
-        {
         }
 
         public class State : Java.Lang.Object
@@ -493,8 +418,6 @@ namespace Android.Support.V7.Widget
 
         public bool ReverseLayout { get; set; }
 
-        public bool StackFromEnd { get; set; }
-
         public int FindFirstVisibleItemPosition()
         {
             return ItemCount == 0 ? RecyclerView.NoPosition : FirstVisible;
@@ -508,11 +431,6 @@ namespace Android.Support.V7.Widget
         public int FindLastVisibleItemPosition()
         {
             return ItemCount == 0 ? RecyclerView.NoPosition : Math.Min(ItemCount, FirstVisible + VisibleItems) - 1;
-        }
-
-        public int FindLastCompletelyVisibleItemPosition()
-        {
-            return FindLastVisibleItemPosition();
         }
 
         public void ScrollToPositionWithOffset(int position, int offset)
@@ -537,11 +455,6 @@ namespace Android.Support.V7.Widget
 
         public int SpanCount { get; set; }
 
-        public SpanSizeLookup GetSpanSizeLookup()
-        {
-            return spanSizeLookup;
-        }
-
         public void SetSpanSizeLookup(SpanSizeLookup spanSizeLookup)
         {
             this.spanSizeLookup = spanSizeLookup;
@@ -555,16 +468,6 @@ namespace Android.Support.V7.Widget
 
     public class DividerItemDecoration : RecyclerView.ItemDecoration
     {
-        public const int Horizontal = 0;
-        public const int Vertical = 1;
-
-        public DividerItemDecoration(Context context, int orientation)
-        {
-        }
-
-        public void SetDrawable(Graphics.Drawables.Drawable drawable)
-        {
-        }
     }
 
     public abstract class SnapHelper : Java.Lang.Object
@@ -578,30 +481,9 @@ namespace Android.Support.V7.Widget
     {
     }
 
-    public class PagerSnapHelper : SnapHelper
-    {
-    }
-
     public class Toolbar : ViewGroup
     {
-        public Toolbar(Context context) : base(context)
-        {
-        }
-
         public Toolbar(Context context, IAttributeSet attrs) : base(context, attrs)
-        {
-        }
-
-        public string Title { get; set; }
-    }
-
-    public class CardView : Android.Widget.FrameLayout
-    {
-        public CardView(Context context) : base(context)
-        {
-        }
-
-        public CardView(Context context, IAttributeSet attrs) : base(context, attrs)
         {
         }
     }
@@ -615,10 +497,7 @@ namespace Android.Support.V7.Widget.Helper
         public const int Down = 2;
         public const int Left = 4;
         public const int Right = 8;
-        public const int Start = 16;
-        public const int End = 32;
         public const int ActionStateIdle = 0;
-        public const int ActionStateSwipe = 1;
         public const int ActionStateDrag = 2;
         readonly Callback callback;
         RecyclerView recyclerView;

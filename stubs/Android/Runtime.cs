@@ -12,9 +12,7 @@ namespace Android.Runtime
 
     public enum JniHandleOwnership
     {
-        DoNotTransfer = 0,
-        TransferLocalRef = 1,
-        TransferGlobalRef = 2
+        DoNotTransfer = 0
     }
 
     public static class ResourceIdManager
@@ -27,16 +25,6 @@ namespace Android.Runtime
     [AttributeUsage(AttributeTargets.Parameter | AttributeTargets.ReturnValue)]
     public sealed class GeneratedEnumAttribute : Attribute
     {
-    }
-
-    [AttributeUsage(AttributeTargets.All)]
-    public sealed class RegisterAttribute : Attribute
-    {
-        public RegisterAttribute(string name)
-        {
-        }
-
-        public bool DoNotGenerateAcw { get; set; }
     }
 
     public static class Extensions
@@ -80,10 +68,6 @@ namespace Android.Util
         public int HeightPixels { get; set; } = 1920;
 
         public float Density { get; set; } = 3f;
-
-        public int DensityDpi { get; set; } = 480;
-
-        public float ScaledDensity { get; set; } = 3f;
     }
 
     public class AndroidException : Java.Lang.Exception
@@ -99,19 +83,12 @@ namespace Android.Util
 
     public enum LogPriority
     {
-        Verbose = 2,
-        Debug = 3,
-        Info = 4,
-        Warn = 5,
-        Error = 6,
-        Assert = 7
+        Debug = 3
     }
 
     [Flags]
     public enum Base64Flags
     {
-        Default = 0,
-        NoPadding = 1,
         NoWrap = 2
     }
 

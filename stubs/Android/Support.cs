@@ -18,7 +18,6 @@ namespace Android
             public const string AccessFineLocation = "android.permission.ACCESS_FINE_LOCATION";
             public const string ReadExternalStorage = "android.permission.READ_EXTERNAL_STORAGE";
             public const string WriteExternalStorage = "android.permission.WRITE_EXTERNAL_STORAGE";
-            public const string Camera = "android.permission.CAMERA";
         }
     }
 }
@@ -52,11 +51,6 @@ namespace Android.Support.V4.View
         public static void RequestApplyInsets(Views.View view)
         {
         }
-
-        public static void SetElevation(Views.View view, float elevation)
-        {
-            view.Elevation = elevation;
-        }
     }
 
     public static class MotionEventCompat
@@ -74,10 +68,6 @@ namespace Android.Support.V4.Widget
     {
         IOnRefreshListener listener;
 
-        public SwipeRefreshLayout(Context context) : base(context)
-        {
-        }
-
         public SwipeRefreshLayout(Context context, IAttributeSet attrs) : base(context, attrs)
         {
         }
@@ -90,10 +80,6 @@ namespace Android.Support.V4.Widget
         }
 
         public void SetProgressViewOffset(bool scale, int start, int end)
-        {
-        }
-
-        public void SetColorSchemeColors(params int[] colors)
         {
         }
 
@@ -117,48 +103,23 @@ namespace Android.Support.V4.Media
     {
         public const string MetadataKeyTitle = "android.media.metadata.TITLE";
         public const string MetadataKeyArtist = "android.media.metadata.ARTIST";
-        public const string MetadataKeyAlbum = "android.media.metadata.ALBUM";
         public const string MetadataKeyAlbumArt = "android.media.metadata.ALBUM_ART";
-        public const string MetadataKeyDuration = "android.media.metadata.DURATION";
-        readonly Android.OS.Bundle values;
-
-        MediaMetadataCompat(Android.OS.Bundle values)
-        {
-            this.values = values;
-        }
-
-        public string GetString(string key)
-        {
-            return values.GetString(key);
-        }
 
         public class Builder : Java.Lang.Object
         {
-            readonly Android.OS.Bundle values = new Android.OS.Bundle();
-
             public Builder PutString(string key, string value)
             {
-                values.PutString(key, value);
-                return this;
-            }
-
-            public Builder PutLong(string key, long value)
-            {
-                values.PutLong(key, value);
                 return this;
             }
 
             public Builder PutBitmap(string key, Graphics.Bitmap value)
             {
-                values.Put(key, value);
                 return this;
             }
 
             public MediaMetadataCompat Build()
             {
-                var copy = new Android.OS.Bundle();
-                copy.PutAll(values);
-                return new MediaMetadataCompat(copy);
+                return new MediaMetadataCompat();
             }
         }
     }
@@ -191,33 +152,14 @@ namespace Android.Support.Design.Widget
 {
     public class FloatingActionButton : ImageButton
     {
-        public FloatingActionButton(Context context) : base(context)
-        {
-        }
-
         public FloatingActionButton(Context context, IAttributeSet attrs) : base(context, attrs)
         {
-        }
-
-        public void Show()
-        {
-            Visibility = ViewStates.Visible;
-        }
-
-        public void Hide()
-        {
-            Visibility = ViewStates.Gone;
         }
     }
 
     /// <summary>The bar of menu items read from app:menu: a BottomNavigationMenuView holding an item view per item (its id the item's).</summary>
     public class BottomNavigationView : FrameLayout
     {
-        public BottomNavigationView(Context context) : base(context)
-        {
-            Menu = new Views.Menu();
-        }
-
         public BottomNavigationView(Context context, IAttributeSet attrs) : base(context, attrs)
         {
             var menu = attrs?.GetAttributeValue("http://schemas.android.com/apk/res-auto", "menu");
@@ -331,10 +273,6 @@ namespace Android.Support.Percent
 {
     public class PercentRelativeLayout : RelativeLayout
     {
-        public PercentRelativeLayout(Context context) : base(context)
-        {
-        }
-
         public PercentRelativeLayout(Context context, IAttributeSet attrs) : base(context, attrs)
         {
         }
@@ -345,10 +283,6 @@ namespace Android.Support.Constraints
 {
     public class ConstraintLayout : ViewGroup
     {
-        public ConstraintLayout(Context context) : base(context)
-        {
-        }
-
         public ConstraintLayout(Context context, IAttributeSet attrs) : base(context, attrs)
         {
         }
@@ -399,10 +333,6 @@ namespace Android.Animation
         public void Reverse()
         {
             Run();
-        }
-
-        public void Cancel()
-        {
         }
     }
 

@@ -1,5 +1,5 @@
 // Stands in for Android.Views: the view tree (View, ViewGroup, layout params, ids, visibility, parents), the input
-// events a tap raises (Click, Touch, LongClick, FocusChange), menus, windows and the property animator.
+// events a tap raises (Click, Touch, FocusChange), menus, windows and the property animator.
 // Nothing is drawn: sizes are the layout params or the screen's, and animations jump to their end on the UI queue.
 using System;
 using System.Collections.Generic;
@@ -29,7 +29,6 @@ namespace Android.Views
         ViewTreeObserver observer;
         bool focused;
         int? measuredWidth;
-        int? measuredHeight;
 
         public View(Context context)
         {
@@ -44,13 +43,7 @@ namespace Android.Views
         {
         }
 
-        public View(IntPtr javaReference, Runtime.JniHandleOwnership transfer)
-        {
-        }
-
         public event EventHandler Click;
-
-        public event EventHandler<LongClickEventArgs> LongClick;
 
         public event EventHandler<TouchEventArgs> Touch;
 
@@ -70,16 +63,7 @@ namespace Android.Views
 
         public bool Focusable { get; set; }
 
-        public bool FocusableInTouchMode { get; set; }
-
         public bool Selected { get; set; }
-
-        public bool Activated { get; set; }
-
-        public bool IsFocused
-        {
-            get { return focused; }
-        }
 
         public float Alpha { get; set; } = 1f;
 
@@ -92,8 +76,6 @@ namespace Android.Views
         public float TranslationX { get; set; }
 
         public float TranslationY { get; set; }
-
-        public float Elevation { get; set; }
 
         public Java.Lang.Object Tag { get; set; }
 
@@ -132,22 +114,13 @@ namespace Android.Views
             get { return measuredWidth ?? Width; }
         }
 
-        public int MeasuredHeight
-        {
-            get { return measuredHeight ?? Height; }
-        }
-
         public int Left { get; set; }
 
         public int Top { get; set; }
 
-        public int PaddingLeft { get; private set; }
+        public int PaddingTop { get; }
 
-        public int PaddingTop { get; private set; }
-
-        public int PaddingRight { get; private set; }
-
-        public int PaddingBottom { get; private set; }
+        public int PaddingBottom { get; }
 
         public ViewTreeObserver ViewTreeObserver
         {
@@ -210,11 +183,6 @@ namespace Android.Views
             return (T)FindViewById(id);
         }
 
-        public View FindViewWithTag(Java.Lang.Object tag)
-        {
-            return Descendants().FirstOrDefault(v => Equals(v.Tag, tag));
-        }
-
         /// <summary>This view and every view below it, depth first in child order.</summary>
         public IEnumerable<View> Descendants()
         {
@@ -251,13 +219,6 @@ namespace Android.Views
 
         internal virtual void OnClicking()
         {
-        }
-
-        public bool PerformLongClick()
-        {
-            var args = new LongClickEventArgs(true);
-            LongClick?.Invoke(this, args);
-            return LongClick != null && args.Handled;
         }
 
         /// <summary>Delivers a touch event as the framework does: the touch listener first, then a click on Up if not handled.</summary>
@@ -302,11 +263,6 @@ namespace Android.Views
             return true;
         }
 
-        public void ClearFocus()
-        {
-            SetFocused(false);
-        }
-
         internal void SetFocused(bool value)
         {
             if (focused == value)
@@ -327,11 +283,6 @@ namespace Android.Views
             Background = new ColorDrawable(color);
         }
 
-        public void SetBackgroundResource(int resid)
-        {
-            Background = new GradientDrawable();
-        }
-
         public void SetBackgroundDrawable(Drawable background)
         {
             Background = background;
@@ -343,14 +294,6 @@ namespace Android.Views
 
         public void SetMinimumWidth(int minWidth)
         {
-        }
-
-        public void SetPadding(int left, int top, int right, int bottom)
-        {
-            PaddingLeft = left;
-            PaddingTop = top;
-            PaddingRight = right;
-            PaddingBottom = bottom;
         }
 
         public float GetX()
@@ -378,24 +321,12 @@ namespace Android.Views
             outRect.Set(0, 0, Context.Resources.DisplayMetrics.WidthPixels, Context.Resources.DisplayMetrics.HeightPixels);
         }
 
-        public void GetLocationOnScreen(int[] location)
-        {
-            location[0] = (int)GetX();
-            location[1] = (int)GetY();
-        }
-
         public void BuildDrawingCache()
         {
         }
 
         public void DestroyDrawingCache()
         {
-        }
-
-        /// <summary>Measures the view (the host calls it when it lays a view out; sizes come from the layout params).</summary>
-        public void Measure(int widthMeasureSpec, int heightMeasureSpec)
-        {
-            OnMeasure(widthMeasureSpec, heightMeasureSpec);
         }
 
         protected virtual void OnMeasure(int widthMeasureSpec, int heightMeasureSpec)
@@ -406,7 +337,6 @@ namespace Android.Views
         protected void SetMeasuredDimension(int measuredWidth, int measuredHeight)
         {
             this.measuredWidth = measuredWidth;
-            this.measuredHeight = measuredHeight;
         }
 
         public void SetLayerType(LayerType layerType, Graphics.Paint paint)
@@ -421,10 +351,6 @@ namespace Android.Views
         {
         }
 
-        public void Invalidate()
-        {
-        }
-
         public void BringToFront()
         {
             var parent = Parent as ViewGroup;
@@ -433,18 +359,6 @@ namespace Android.Views
                 parent.Children.Remove(this);
                 parent.Children.Add(this);
             }
-        }
-
-        public bool Post(Action action)
-        {
-            UiThread.Post(action);
-            return true;
-        }
-
-        public bool PostDelayed(Action action, long delayMillis)
-        {
-            System.Threading.Tasks.Task.Delay((int)delayMillis).ContinueWith(t => UiThread.Post(action));
-            return true;
         }
 
         public ViewPropertyAnimator Animate()
@@ -456,10 +370,6 @@ namespace Android.Views
         public void StartAnimation(Animations.Animation animation)
         {
             animation.Run(this);
-        }
-
-        public void ClearAnimation()
-        {
         }
 
         static int Size(int spec, int full)
@@ -490,16 +400,6 @@ namespace Android.Views
             public MotionEvent Event { get; }
         }
 
-        public class LongClickEventArgs : EventArgs
-        {
-            public LongClickEventArgs(bool handled)
-            {
-                Handled = handled;
-            }
-
-            public bool Handled { get; set; }
-        }
-
         public class FocusChangeEventArgs : EventArgs
         {
             public FocusChangeEventArgs(bool handled, bool hasFocus)
@@ -528,10 +428,6 @@ namespace Android.Views
         {
         }
 
-        public ViewGroup(IntPtr javaReference, Runtime.JniHandleOwnership transfer) : base(javaReference, transfer)
-        {
-        }
-
         internal List<View> Children { get; } = new List<View>();
 
         public int ChildCount
@@ -539,18 +435,9 @@ namespace Android.Views
             get { return Children.Count; }
         }
 
-        public bool ClipChildren { get; set; }
-
-        public bool ClipToPadding { get; set; }
-
         public View GetChildAt(int index)
         {
             return index >= 0 && index < Children.Count ? Children[index] : null;
-        }
-
-        public int IndexOfChild(View child)
-        {
-            return Children.IndexOf(child);
         }
 
         public void AddView(View child)
@@ -558,21 +445,8 @@ namespace Android.Views
             AddView(child, -1, null);
         }
 
-        public void AddView(View child, int index)
-        {
-            AddView(child, index, null);
-        }
-
         public void AddView(View child, LayoutParams layoutParams)
         {
-            AddView(child, -1, layoutParams);
-        }
-
-        public void AddView(View child, int width, int height)
-        {
-            var layoutParams = GenerateDefaultLayoutParams();
-            layoutParams.Width = width;
-            layoutParams.Height = height;
             AddView(child, -1, layoutParams);
         }
 
@@ -600,11 +474,6 @@ namespace Android.Views
             {
                 view.Parent = null;
             }
-        }
-
-        public void RemoveViewAt(int index)
-        {
-            RemoveView(Children[index]);
         }
 
         public virtual void RemoveAllViews()
@@ -645,17 +514,12 @@ namespace Android.Views
         public class LayoutParams : Java.Lang.Object
         {
             public const int MatchParent = -1;
-            public const int FillParent = -1;
             public const int WrapContent = -2;
 
             public LayoutParams(int width, int height)
             {
                 Width = width;
                 Height = height;
-            }
-
-            public LayoutParams(LayoutParams source) : this(source.Width, source.Height)
-            {
             }
 
             public int Width { get; set; }
@@ -666,10 +530,6 @@ namespace Android.Views
         public class MarginLayoutParams : LayoutParams
         {
             public MarginLayoutParams(int width, int height) : base(width, height)
-            {
-            }
-
-            public MarginLayoutParams(LayoutParams source) : base(source)
             {
             }
 
@@ -693,29 +553,10 @@ namespace Android.Views
 
     public sealed class ViewTreeObserver : Java.Lang.Object
     {
-        readonly List<IOnGlobalLayoutListener> listeners = new List<IOnGlobalLayoutListener>();
-
-        /// <summary>The next layout pass is the next turn of the UI queue: the listener hears it there (until removed).</summary>
+        /// <summary>The next layout pass is the next turn of the UI queue: the listener hears it there.</summary>
         public void AddOnGlobalLayoutListener(IOnGlobalLayoutListener listener)
         {
-            listeners.Add(listener);
-            UiThread.Post(() =>
-            {
-                if (listeners.Contains(listener))
-                {
-                    listener.OnGlobalLayout();
-                }
-            });
-        }
-
-        public void RemoveOnGlobalLayoutListener(IOnGlobalLayoutListener listener)
-        {
-            listeners.Remove(listener);
-        }
-
-        public void RemoveGlobalOnLayoutListener(IOnGlobalLayoutListener listener)
-        {
-            listeners.Remove(listener);
+            UiThread.Post(listener.OnGlobalLayout);
         }
 
         public interface IOnGlobalLayoutListener : Runtime.IJavaObject
@@ -761,16 +602,6 @@ namespace Android.Views
             return Change(() => view.SetY(value));
         }
 
-        public ViewPropertyAnimator TranslationX(float value)
-        {
-            return Change(() => view.TranslationX = value);
-        }
-
-        public ViewPropertyAnimator TranslationY(float value)
-        {
-            return Change(() => view.TranslationY = value);
-        }
-
         public ViewPropertyAnimator TranslationXBy(float value)
         {
             return Change(() => view.TranslationX += value);
@@ -781,22 +612,7 @@ namespace Android.Views
             return Change(() => view.TranslationY += value);
         }
 
-        public ViewPropertyAnimator Rotation(float value)
-        {
-            return Change(() => view.Rotation = value);
-        }
-
         public ViewPropertyAnimator SetDuration(long duration)
-        {
-            return this;
-        }
-
-        public ViewPropertyAnimator SetStartDelay(long delay)
-        {
-            return this;
-        }
-
-        public ViewPropertyAnimator SetInterpolator(Android.Animation.ITimeInterpolator interpolator)
         {
             return this;
         }
@@ -805,16 +621,6 @@ namespace Android.Views
         {
             endAction = runnable;
             return this;
-        }
-
-        public void Start()
-        {
-        }
-
-        public void Cancel()
-        {
-            changes.Clear();
-            endAction = null;
         }
 
         ViewPropertyAnimator Change(Action change)
@@ -836,7 +642,6 @@ namespace Android.Views
     public enum LayerType
     {
         None = 0,
-        Software = 1,
         Hardware = 2
     }
 
@@ -887,10 +692,7 @@ namespace Android.Views
         Up = 1,
         Move = 2,
         Cancel = 3,
-        Outside = 4,
-        PointerDown = 5,
-        PointerUp = 6,
-        Mask = 255
+        PointerDown = 5
     }
 
     public class MotionEvent : Java.Lang.Object
@@ -917,11 +719,6 @@ namespace Android.Views
         {
             return RawX;
         }
-
-        public float GetY()
-        {
-            return RawY;
-        }
     }
 
     public sealed class VelocityTracker : Java.Lang.Object
@@ -946,32 +743,18 @@ namespace Android.Views
         public void Clear()
         {
         }
-
-        public void Recycle()
-        {
-        }
     }
 
     public enum DrawingCacheQuality
     {
-        Auto = 0,
-        Low = 524288,
         High = 1048576
     }
 
     [Flags]
     public enum GravityFlags
     {
-        NoGravity = 0,
         Center = 17,
-        CenterHorizontal = 1,
-        CenterVertical = 16,
-        Top = 48,
-        Bottom = 80,
-        Left = 3,
-        Right = 5,
-        Start = 8388611,
-        End = 8388613
+        Bottom = 80
     }
 
     public interface IMenu : Runtime.IJavaObject
@@ -1100,12 +883,6 @@ namespace Android.Views
             outSize.Y = Height;
         }
 
-        public void GetMetrics(Util.DisplayMetrics outMetrics)
-        {
-            outMetrics.WidthPixels = Width;
-            outMetrics.HeightPixels = Height;
-        }
-
         static class Application
         {
             public static Context Context
@@ -1118,8 +895,7 @@ namespace Android.Views
     [Flags]
     public enum WindowManagerFlags
     {
-        KeepScreenOn = 128,
-        Fullscreen = 1024
+        KeepScreenOn = 128
     }
 
     public class Window : Java.Lang.Object
@@ -1137,23 +913,6 @@ namespace Android.Views
         {
             Flags |= flags;
         }
-
-        public void ClearFlags(WindowManagerFlags flags)
-        {
-            Flags &= ~flags;
-        }
-
-        public void SetSoftInputMode(SoftInput mode)
-        {
-        }
-    }
-
-    [Flags]
-    public enum SoftInput
-    {
-        StateHidden = 2,
-        AdjustResize = 16,
-        AdjustPan = 32
     }
 
     public class ContextThemeWrapper : ContextWrapper
@@ -1165,20 +924,12 @@ namespace Android.Views
         public Surface(Graphics.SurfaceTexture surfaceTexture)
         {
         }
-
-        public void Release()
-        {
-        }
     }
 
     /// <summary>The surface becomes available on the next turn of the UI queue after a listener is set on a view in a window (nothing is drawn on it).</summary>
     public class TextureView : View
     {
         ISurfaceTextureListener listener;
-
-        public TextureView(Context context) : base(context)
-        {
-        }
 
         public TextureView(Context context, Util.IAttributeSet attrs) : base(context, attrs)
         {
@@ -1202,11 +953,6 @@ namespace Android.Views
                     }
                 });
             }
-        }
-
-        public bool IsAvailable
-        {
-            get { return SurfaceTexture != null; }
         }
 
         public Graphics.SurfaceTexture SurfaceTexture { get; private set; }
@@ -1243,53 +989,16 @@ namespace Android.Views.Animations
     {
     }
 
-    public class AccelerateDecelerateInterpolator : Java.Lang.Object, IInterpolator
-    {
-    }
-
     public class Animation : Java.Lang.Object
     {
-        IAnimationListener listener;
-
         public event EventHandler<AnimationStartEventArgs> AnimationStart;
 
         public event EventHandler<AnimationEndEventArgs> AnimationEnd;
 
-        public event EventHandler<AnimationRepeatEventArgs> AnimationRepeat;
-
-        public long Duration { get; set; }
-
-        public bool FillAfter { get; set; }
-
-        public IInterpolator Interpolator { get; set; }
-
-        public void SetAnimationListener(IAnimationListener listener)
-        {
-            this.listener = listener;
-        }
-
-        public void Cancel()
-        {
-        }
-
         internal void Run(View view)
         {
             AnimationStart?.Invoke(this, new AnimationStartEventArgs(this));
-            listener?.OnAnimationStart(this);
-            UiThread.Post(() =>
-            {
-                AnimationEnd?.Invoke(this, new AnimationEndEventArgs(this));
-                listener?.OnAnimationEnd(this);
-            });
-        }
-
-        public interface IAnimationListener : Runtime.IJavaObject
-        {
-            void OnAnimationEnd(Animation animation);
-
-            void OnAnimationRepeat(Animation animation);
-
-            void OnAnimationStart(Animation animation);
+            UiThread.Post(() => AnimationEnd?.Invoke(this, new AnimationEndEventArgs(this)));
         }
 
         public class AnimationStartEventArgs : EventArgs
@@ -1305,16 +1014,6 @@ namespace Android.Views.Animations
         public class AnimationEndEventArgs : EventArgs
         {
             public AnimationEndEventArgs(Animation animation)
-            {
-                Animation = animation;
-            }
-
-            public Animation Animation { get; }
-        }
-
-        public class AnimationRepeatEventArgs : EventArgs
-        {
-            public AnimationRepeatEventArgs(Animation animation)
             {
                 Animation = animation;
             }
@@ -1337,16 +1036,7 @@ namespace Android.Views.InputMethods
     [Flags]
     public enum HideSoftInputFlags
     {
-        None = 0,
-        ImplicitOnly = 1,
-        NotAlways = 2
-    }
-
-    [Flags]
-    public enum ShowFlags
-    {
-        Implicit = 1,
-        Forced = 2
+        None = 0
     }
 
     public enum ImeAction
@@ -1365,15 +1055,6 @@ namespace Android.Views.InputMethods
         public bool HideSoftInputFromWindow(Android.OS.IBinder windowToken, HideSoftInputFlags flags)
         {
             return true;
-        }
-
-        public bool ShowSoftInput(View view, ShowFlags flags)
-        {
-            return true;
-        }
-
-        public void ToggleSoftInput(ShowFlags showFlags, HideSoftInputFlags hideFlags)
-        {
         }
     }
 }

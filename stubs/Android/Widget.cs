@@ -29,10 +29,6 @@ namespace Android.Widget
         {
         }
 
-        public FrameLayout(IntPtr javaReference, Runtime.JniHandleOwnership transfer) : base(javaReference, transfer)
-        {
-        }
-
         protected override ViewGroup.LayoutParams GenerateDefaultLayoutParams()
         {
             return new LayoutParams(ViewGroup.LayoutParams.MatchParent, ViewGroup.LayoutParams.MatchParent);
@@ -43,13 +39,6 @@ namespace Android.Widget
             public LayoutParams(int width, int height) : base(width, height)
             {
             }
-
-            public LayoutParams(int width, int height, GravityFlags gravity) : base(width, height)
-            {
-                Gravity = gravity;
-            }
-
-            public GravityFlags Gravity { get; set; }
         }
     }
 
@@ -75,35 +64,17 @@ namespace Android.Widget
             public LayoutParams(int width, int height) : base(width, height)
             {
             }
-
-            public LayoutParams(int width, int height, float weight) : base(width, height)
-            {
-                Weight = weight;
-            }
-
-            public float Weight { get; set; }
-
-            public GravityFlags Gravity { get; set; }
         }
     }
 
     public enum Orientation
     {
-        Horizontal = 0,
         Vertical = 1
     }
 
     public class RelativeLayout : ViewGroup
     {
-        public RelativeLayout(Context context) : base(context)
-        {
-        }
-
         public RelativeLayout(Context context, IAttributeSet attrs) : base(context, attrs)
-        {
-        }
-
-        public RelativeLayout(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr)
         {
         }
 
@@ -114,46 +85,10 @@ namespace Android.Widget
 
         public new class LayoutParams : MarginLayoutParams
         {
-            readonly Dictionary<LayoutRules, int> rules = new Dictionary<LayoutRules, int>();
-
             public LayoutParams(int width, int height) : base(width, height)
             {
             }
-
-            public LayoutParams(ViewGroup.LayoutParams source) : base(source)
-            {
-            }
-
-            public void AddRule(LayoutRules verb)
-            {
-                rules[verb] = -1;
-            }
-
-            public void AddRule(LayoutRules verb, int subject)
-            {
-                rules[verb] = subject;
-            }
-
-            public void RemoveRule(LayoutRules verb)
-            {
-                rules.Remove(verb);
-            }
         }
-    }
-
-    public enum LayoutRules
-    {
-        LeftOf = 0,
-        RightOf = 1,
-        Above = 2,
-        Below = 3,
-        AlignParentLeft = 9,
-        AlignParentTop = 10,
-        AlignParentRight = 11,
-        AlignParentBottom = 12,
-        CenterInParent = 13,
-        CenterHorizontal = 14,
-        CenterVertical = 15
     }
 
     public class AbsoluteLayout : ViewGroup
@@ -165,37 +100,6 @@ namespace Android.Widget
         public AbsoluteLayout(Context context, IAttributeSet attrs) : base(context, attrs)
         {
         }
-    }
-
-    public class ScrollView : FrameLayout
-    {
-        public ScrollView(Context context) : base(context)
-        {
-        }
-
-        public ScrollView(Context context, IAttributeSet attrs) : base(context, attrs)
-        {
-        }
-
-        public void ScrollTo(int x, int y)
-        {
-        }
-
-        public void FullScroll(FocusSearchDirection direction)
-        {
-        }
-    }
-
-    public enum FocusSearchDirection
-    {
-        Up = 33,
-        Down = 130
-    }
-
-    public enum TextViewBufferType
-    {
-        Normal = 0,
-        Spannable = 1
     }
 
     public class TextView : View
@@ -241,12 +145,6 @@ namespace Android.Widget
             }
         }
 
-        public Java.Lang.ICharSequence TextFormatted
-        {
-            get { return new Java.Lang.String(text); }
-            set { Text = value?.ToString(); }
-        }
-
         public string Hint { get; set; }
 
         public Typeface Typeface { get; private set; }
@@ -257,49 +155,11 @@ namespace Android.Widget
 
         public ImeAction ImeOptions { get; set; } = ImeAction.Done;
 
-        public InputTypes InputType { get; set; }
-
-        public float TextSize { get; set; } = 14f;
-
         public Color CurrentTextColor { get; private set; } = Color.Black;
 
         public Android.Text.Method.ITransformationMethod TransformationMethod { get; set; }
 
-        public Android.Text.Method.IMovementMethod MovementMethod { get; set; }
-
-        public bool LinksClickable { get; set; }
-
-        public int Length()
-        {
-            return text.Length;
-        }
-
-        public void SetText(string value, TextViewBufferType type)
-        {
-            Text = value;
-        }
-
-        public void SetText(Java.Lang.ICharSequence value, TextViewBufferType type)
-        {
-            Text = value?.ToString();
-        }
-
-        public void SetText(int resid)
-        {
-            Text = AppResources.GetString(resid);
-        }
-
-        public void Append(string value)
-        {
-            Text = text + value;
-        }
-
         public void SetTypeface(Typeface typeface, TypefaceStyle style)
-        {
-            Typeface = typeface;
-        }
-
-        public void SetTypeface(Typeface typeface)
         {
             Typeface = typeface;
         }
@@ -309,28 +169,7 @@ namespace Android.Widget
             CurrentTextColor = color;
         }
 
-        public void SetHintTextColor(Color color)
-        {
-        }
-
         public void SetLinkTextColor(Color color)
-        {
-        }
-
-        public void SetTextSize(ComplexUnitType unit, float size)
-        {
-            TextSize = size;
-        }
-
-        public void SetSingleLine(bool singleLine)
-        {
-        }
-
-        public void SetMaxLines(int maxLines)
-        {
-        }
-
-        public void SetSelection(int index)
         {
         }
 
@@ -359,35 +198,12 @@ namespace Android.Widget
         }
     }
 
-    [Flags]
-    public enum InputTypes
-    {
-        Null = 0,
-        ClassText = 1,
-        ClassNumber = 2,
-        ClassPhone = 3,
-        TextVariationEmailAddress = 32,
-        TextVariationPassword = 128
-    }
-
-    public enum ComplexUnitType
-    {
-        Px = 0,
-        Dip = 1,
-        Sp = 2
-    }
-
     public class KeyEvent : Java.Lang.Object
     {
     }
 
     public class EditText : TextView
     {
-        public EditText(Context context) : base(context)
-        {
-            Focusable = true;
-        }
-
         public EditText(Context context, IAttributeSet attrs) : base(context, attrs)
         {
             Focusable = true;
@@ -396,10 +212,6 @@ namespace Android.Widget
 
     public class AutoCompleteTextView : EditText
     {
-        public AutoCompleteTextView(Context context) : base(context)
-        {
-        }
-
         public AutoCompleteTextView(Context context, IAttributeSet attrs) : base(context, attrs)
         {
         }
@@ -409,8 +221,6 @@ namespace Android.Widget
         public IListAdapter Adapter { get; set; }
 
         public bool IsPopupShowing { get; private set; }
-
-        public int Threshold { get; set; }
 
         public void ShowDropDown()
         {
@@ -446,29 +256,16 @@ namespace Android.Widget
 
     public class CheckedTextView : TextView
     {
-        public CheckedTextView(Context context) : base(context)
-        {
-        }
-
         public CheckedTextView(Context context, IAttributeSet attrs) : base(context, attrs)
         {
         }
 
         public bool Checked { get; set; }
-
-        public void Toggle()
-        {
-            Checked = !Checked;
-        }
     }
 
     public class CompoundButton : Button
     {
         bool isChecked;
-
-        public CompoundButton(Context context) : base(context)
-        {
-        }
 
         public CompoundButton(Context context, IAttributeSet attrs) : base(context, attrs)
         {
@@ -515,23 +312,8 @@ namespace Android.Widget
         }
     }
 
-    public class CheckBox : CompoundButton
-    {
-        public CheckBox(Context context) : base(context)
-        {
-        }
-
-        public CheckBox(Context context, IAttributeSet attrs) : base(context, attrs)
-        {
-        }
-    }
-
     public class Switch : CompoundButton
     {
-        public Switch(Context context) : base(context)
-        {
-        }
-
         public Switch(Context context, IAttributeSet attrs) : base(context, attrs)
         {
         }
@@ -539,10 +321,6 @@ namespace Android.Widget
 
     public class RadioButton : CompoundButton
     {
-        public RadioButton(Context context) : base(context)
-        {
-        }
-
         public RadioButton(Context context, IAttributeSet attrs) : base(context, attrs)
         {
         }
@@ -558,37 +336,11 @@ namespace Android.Widget
 
     public class RadioGroup : LinearLayout
     {
-        public RadioGroup(Context context) : base(context)
-        {
-        }
-
         public RadioGroup(Context context, IAttributeSet attrs) : base(context, attrs)
         {
         }
 
         public event EventHandler<CheckedChangeEventArgs> CheckedChange;
-
-        public int CheckedRadioButtonId
-        {
-            get { return Children.OfType<RadioButton>().FirstOrDefault(r => r.Checked)?.Id ?? NoId; }
-        }
-
-        public void Check(int id)
-        {
-            var button = FindViewById(id) as CompoundButton;
-            if (button != null)
-            {
-                button.Checked = true;
-            }
-        }
-
-        public void ClearCheck()
-        {
-            foreach (var button in Children.OfType<RadioButton>())
-            {
-                button.Checked = false;
-            }
-        }
 
         internal void OnChildChecked(CompoundButton child, bool isChecked)
         {
@@ -624,19 +376,9 @@ namespace Android.Widget
         {
         }
 
-        public ImageView(Context context, IAttributeSet attrs, int defStyle) : base(context, attrs, defStyle)
-        {
-        }
-
-        public ImageView(IntPtr javaReference, Runtime.JniHandleOwnership transfer) : base(javaReference, transfer)
-        {
-        }
-
         public Graphics.Drawables.Drawable Drawable { get; private set; }
 
         public int ImageResource { get; private set; }
-
-        public ScaleType ScaleType { get; set; }
 
         public void SetImageResource(int resId)
         {
@@ -654,11 +396,6 @@ namespace Android.Widget
             Drawable = bitmap == null ? null : new Graphics.Drawables.BitmapDrawable(Context?.Resources, bitmap);
         }
 
-        public void SetImageURI(Net.Uri uri)
-        {
-            Drawable = new Graphics.Drawables.Drawable();
-        }
-
         public void SetColorFilter(Color color)
         {
         }
@@ -666,26 +403,10 @@ namespace Android.Widget
         public void SetColorFilter(Color color, PorterDuff.Mode mode)
         {
         }
-
-        public void ClearColorFilter()
-        {
-        }
-    }
-
-    public enum ScaleType
-    {
-        CenterCrop = 6,
-        FitCenter = 3,
-        FitXy = 1
     }
 
     public class ImageButton : ImageView
     {
-        public ImageButton(Context context) : base(context)
-        {
-            Clickable = true;
-        }
-
         public ImageButton(Context context, IAttributeSet attrs) : base(context, attrs)
         {
             Clickable = true;
@@ -694,10 +415,6 @@ namespace Android.Widget
 
     public class ProgressBar : View
     {
-        public ProgressBar(Context context) : base(context)
-        {
-        }
-
         public ProgressBar(Context context, IAttributeSet attrs) : base(context, attrs)
         {
         }
@@ -705,8 +422,6 @@ namespace Android.Widget
         public int Max { get; set; } = 100;
 
         public int Progress { get; set; }
-
-        public bool Indeterminate { get; set; }
 
         public Graphics.Drawables.Drawable IndeterminateDrawable { get; set; } = new Graphics.Drawables.Drawable();
 
@@ -720,10 +435,6 @@ namespace Android.Widget
 
     public class AbsSeekBar : ProgressBar
     {
-        public AbsSeekBar(Context context) : base(context)
-        {
-        }
-
         public AbsSeekBar(Context context, IAttributeSet attrs) : base(context, attrs)
         {
         }
@@ -733,50 +444,8 @@ namespace Android.Widget
 
     public class SeekBar : AbsSeekBar
     {
-        public SeekBar(Context context) : base(context)
-        {
-        }
-
         public SeekBar(Context context, IAttributeSet attrs) : base(context, attrs)
         {
-        }
-
-        public event EventHandler<ProgressChangedEventArgs> ProgressChanged;
-
-        public event EventHandler<StopTrackingTouchEventArgs> StopTrackingTouch;
-
-        /// <summary>The user drags the thumb to the value.</summary>
-        public void Drag(int progress)
-        {
-            Progress = progress;
-            ProgressChanged?.Invoke(this, new ProgressChangedEventArgs(this, progress, true));
-            StopTrackingTouch?.Invoke(this, new StopTrackingTouchEventArgs(this));
-        }
-
-        public class ProgressChangedEventArgs : EventArgs
-        {
-            public ProgressChangedEventArgs(SeekBar seekBar, int progress, bool fromUser)
-            {
-                SeekBar = seekBar;
-                Progress = progress;
-                FromUser = fromUser;
-            }
-
-            public SeekBar SeekBar { get; }
-
-            public int Progress { get; }
-
-            public bool FromUser { get; }
-        }
-
-        public class StopTrackingTouchEventArgs : EventArgs
-        {
-            public StopTrackingTouchEventArgs(SeekBar seekBar)
-            {
-                SeekBar = seekBar;
-            }
-
-            public SeekBar SeekBar { get; }
         }
     }
 
@@ -797,16 +466,6 @@ namespace Android.Widget
         {
         }
 
-        public NumberPicker(Context context, IAttributeSet attrs) : base(context, attrs)
-        {
-        }
-
-        public int Value { get; set; }
-
-        public int MinValue { get; set; }
-
-        public int MaxValue { get; set; }
-
         public interface IOnValueChangeListener : Runtime.IJavaObject
         {
             void OnValueChange(NumberPicker picker, int oldVal, int newVal);
@@ -815,10 +474,6 @@ namespace Android.Widget
 
     public abstract class AdapterView : ViewGroup
     {
-        protected AdapterView(Context context) : base(context)
-        {
-        }
-
         protected AdapterView(Context context, IAttributeSet attrs) : base(context, attrs)
         {
         }
@@ -827,16 +482,9 @@ namespace Android.Widget
 
         public event EventHandler<ItemSelectedEventArgs> ItemSelected;
 
-        public event EventHandler<NothingSelectedEventArgs> NothingSelected;
-
         public int SelectedItemPosition { get; private set; } = -1;
 
         public abstract IAdapter RawAdapter { get; }
-
-        public Java.Lang.Object SelectedItem
-        {
-            get { return SelectedItemPosition < 0 ? null : GetItemAtPosition(SelectedItemPosition); }
-        }
 
         public Java.Lang.Object GetItemAtPosition(int position)
         {
@@ -893,18 +541,10 @@ namespace Android.Widget
 
             public long Id { get; }
         }
-
-        public class NothingSelectedEventArgs : EventArgs
-        {
-        }
     }
 
     public abstract class AbsSpinner : AdapterView
     {
-        protected AbsSpinner(Context context) : base(context)
-        {
-        }
-
         protected AbsSpinner(Context context, IAttributeSet attrs) : base(context, attrs)
         {
         }
@@ -919,30 +559,8 @@ namespace Android.Widget
 
     public class Spinner : AbsSpinner
     {
-        public Spinner(Context context) : base(context)
-        {
-        }
-
         public Spinner(Context context, IAttributeSet attrs) : base(context, attrs)
         {
-        }
-    }
-
-    public class ListView : AdapterView
-    {
-        public ListView(Context context) : base(context)
-        {
-        }
-
-        public ListView(Context context, IAttributeSet attrs) : base(context, attrs)
-        {
-        }
-
-        public IListAdapter Adapter { get; set; }
-
-        public override IAdapter RawAdapter
-        {
-            get { return Adapter; }
         }
     }
 
@@ -980,10 +598,6 @@ namespace Android.Widget
         {
             return GetView(position, convertView, parent);
         }
-
-        public void NotifyDataSetChanged()
-        {
-        }
     }
 
     /// <summary>Items shown in a TextView (the layout's root, or the view with the given text view id).</summary>
@@ -1005,11 +619,6 @@ namespace Android.Widget
             this.resource = resource;
             this.textViewResourceId = textViewResourceId;
             items = objects.Cast<object>().ToList();
-        }
-
-        public Context Context
-        {
-            get { return context; }
         }
 
         public override int Count
@@ -1062,10 +671,6 @@ namespace Android.Widget
 
     public class ArrayAdapter<T> : ArrayAdapter
     {
-        public ArrayAdapter(Context context, int resource, IList<T> objects) : base(context, resource, (IList)objects.ToList())
-        {
-        }
-
         public ArrayAdapter(Context context, int resource, int textViewResourceId, IList<T> objects) : base(context, resource, textViewResourceId, (IList)objects.ToList())
         {
         }
@@ -1096,8 +701,7 @@ namespace Android.Widget
 
     public enum ToastLength
     {
-        Short = 0,
-        Long = 1
+        Short = 0
     }
 
     /// <summary>Shown toasts are kept by the shell, which prints them with the screen.</summary>
@@ -1113,11 +717,6 @@ namespace Android.Widget
         public static Toast MakeText(Context context, string text, ToastLength duration)
         {
             return new Toast(text);
-        }
-
-        public static Toast MakeText(Context context, int resId, ToastLength duration)
-        {
-            return new Toast(AppResources.GetString(resId));
         }
 
         public void Show()

@@ -1163,6 +1163,401 @@ namespace SelvaVik.Droid {
             {
             }
         }
+
+		public partial class Id {
+
+			// aapt resource value: 0x7f0c02d5
+			public const int curatedChannelsRecyclerView = 2131493589;
+
+			// aapt resource value: 0x7f0c02d6
+			public const int d_center_content = 2131493590;
+
+			// aapt resource value: 0x7f0c02d7
+			public const int filterMusic = 2131493591;
+
+			// aapt resource value: 0x7f0c02d8
+			public const int filterMusicButton = 2131493592;
+
+			// aapt resource value: 0x7f0c02d9
+			public const int filterSocialButton = 2131493593;
+
+			// aapt resource value: 0x7f0c02da
+			public const int filterTunemoji = 2131493594;
+
+			// aapt resource value: 0x7f0c02db
+			public const int filterTunemojiButton = 2131493595;
+
+			// aapt resource value: 0x7f0c02dc
+			public const int floatingActionButton = 2131493596;
+
+			// aapt resource value: 0x7f0c02dd
+			public const int podcastFilter = 2131493597;
+
+			// aapt resource value: 0x7f0c02de
+			public const int progressBarSearch = 2131493598;
+
+			// aapt resource value: 0x7f0c02df
+			public const int progressbar_layout = 2131493599;
+
+			// aapt resource value: 0x7f0c02e0
+			public const int radioFilter = 2131493600;
+
+			// aapt resource value: 0x7f0c02e1
+			public const int scroll_to_top_button = 2131493601;
+
+			// aapt resource value: 0x7f0c02e2
+			public const int search_autocomplete_textview = 2131493602;
+
+			// aapt resource value: 0x7f0c02e3
+			public const int search_channels_recyclerview = 2131493603;
+
+			// aapt resource value: 0x7f0c02e4
+			public const int search_header_edittext = 2131493604;
+
+			// aapt resource value: 0x7f0c02e5
+			public const int search_header_edittext_clear = 2131493605;
+
+			// aapt resource value: 0x7f0c02e6
+			public const int search_header_podcast_button = 2131493606;
+
+			// aapt resource value: 0x7f0c02e7
+			public const int search_header_podcast_text = 2131493607;
+
+			// aapt resource value: 0x7f0c02e8
+			public const int search_header_radio_button = 2131493608;
+
+			// aapt resource value: 0x7f0c02e9
+			public const int search_header_radio_text = 2131493609;
+
+			// aapt resource value: 0x7f0c02ea
+			public const int search_header_social_button = 2131493610;
+
+			// aapt resource value: 0x7f0c02eb
+			public const int search_header_social_text = 2131493611;
+
+			// aapt resource value: 0x7f0c02ec
+			public const int socialFilter = 2131493612;
+
+        }
+
+		public partial class Layout {
+
+			// aapt resource value: 0x7f0300ae
+			public const int DiscoverySelvaVikView = 2130903214;
+
+			// aapt resource value: 0x7f0300af
+			public const int MyChannelsFragment = 2130903215;
+
+			// aapt resource value: 0x7f0300b0
+			public const int SearchSelvaVikView = 2130903216;
+
+        }
+
+		public partial class Animation {
+
+			// aapt resource value: 0x7f010000
+			public const int ScaleGrow = 2130771968;
+
+			// aapt resource value: 0x7f010001
+			public const int ScaleReduce = 2130771969;
+
+			// aapt resource value: 0x7f010002
+			public const int fab_appear = 2130771970;
+
+			// aapt resource value: 0x7f010003
+			public const int fab_disappear = 2130771971;
+
+			// aapt resource value: 0x7f010004
+			public const int slid_in_left = 2130771972;
+
+			// aapt resource value: 0x7f010005
+			public const int slide_in_down = 2130771973;
+
+			// aapt resource value: 0x7f010006
+			public const int slide_in_right = 2130771974;
+
+			// aapt resource value: 0x7f010007
+			public const int slide_in_up = 2130771975;
+
+			// aapt resource value: 0x7f010008
+			public const int slide_out_down = 2130771976;
+
+			// aapt resource value: 0x7f010009
+			public const int slide_out_left = 2130771977;
+
+			// aapt resource value: 0x7f01000a
+			public const int slide_out_right = 2130771978;
+
+			// aapt resource value: 0x7f01000b
+			public const int slide_out_up = 2130771979;
+
+			// aapt resource value: 0x7f01000c
+			public const int slidedown = 2130771980;
+
+			// aapt resource value: 0x7f01000d
+			public const int slideup = 2130771981;
+
+			static Animation() {
+				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
+			}
+
+            private Animation()
+            {
+            }
+        }
+
+		public partial class Array {
+
+			// aapt resource value: 0x7f0a0000
+			public const int prefix_array = 2131361792;
+
+			static Array() {
+				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
+			}
+
+            private Array()
+            {
+            }
+        }
+
+		public partial class Color {
+
+			// aapt resource value: 0x7f0b0000
+			public const int Grey5 = 2131427328;
+
+			static Color() {
+				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
+			}
+
+            private Color()
+            {
+            }
+        }
+
+		public partial class Dimension {
+
+			// aapt resource value: 0x7f0e0000
+			public const int DiscoveryItem_RootPadding = 2131623936;
+
+			// aapt resource value: 0x7f0e0001
+			public const int timelinePostSpacing = 2131623937;
+
+			static Dimension() {
+				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
+			}
+
+            private Dimension()
+            {
+            }
+        }
+
+		public partial class Drawable {
+
+			// aapt resource value: 0x7f020000
+			public const int DiscoveryItemDivider = 2130837504;
+
+			// aapt resource value: 0x7f020001
+			public const int PlaylistShareSelector = 2130837505;
+
+			// aapt resource value: 0x7f020002
+			public const int ic_add_white = 2130837506;
+
+			// aapt resource value: 0x7f020003
+			public const int ic_change_player = 2130837507;
+
+			// aapt resource value: 0x7f020004
+			public const int ic_facebook_dark = 2130837508;
+
+			// aapt resource value: 0x7f020005
+			public const int ic_facebook_gray = 2130837509;
+
+			// aapt resource value: 0x7f020006
+			public const int ic_goal = 2130837510;
+
+			// aapt resource value: 0x7f020007
+			public const int ic_instagram_dark = 2130837511;
+
+			// aapt resource value: 0x7f020008
+			public const int ic_instagram_gray = 2130837512;
+
+			// aapt resource value: 0x7f020009
+			public const int ic_loop = 2130837513;
+
+			// aapt resource value: 0x7f02000a
+			public const int ic_loop_pressed = 2130837514;
+
+			// aapt resource value: 0x7f02000b
+			public const int ic_next_track = 2130837515;
+
+			// aapt resource value: 0x7f02000c
+			public const int ic_next_track_pressed = 2130837516;
+
+			// aapt resource value: 0x7f02000d
+			public const int ic_pause = 2130837517;
+
+			// aapt resource value: 0x7f02000e
+			public const int ic_penalti = 2130837518;
+
+			// aapt resource value: 0x7f02000f
+			public const int ic_play = 2130837519;
+
+			// aapt resource value: 0x7f020010
+			public const int ic_play_light = 2130837520;
+
+			// aapt resource value: 0x7f020011
+			public const int ic_post_facebook = 2130837521;
+
+			// aapt resource value: 0x7f020012
+			public const int ic_post_instagram = 2130837522;
+
+			// aapt resource value: 0x7f020013
+			public const int ic_post_mivalor = 2130837523;
+
+			// aapt resource value: 0x7f020014
+			public const int ic_post_twitter = 2130837524;
+
+			// aapt resource value: 0x7f020015
+			public const int ic_post_youtube = 2130837525;
+
+			// aapt resource value: 0x7f020016
+			public const int ic_previous_track = 2130837526;
+
+			// aapt resource value: 0x7f020017
+			public const int ic_previous_track_disabled = 2130837527;
+
+			// aapt resource value: 0x7f020018
+			public const int ic_previous_track_pressed = 2130837528;
+
+			// aapt resource value: 0x7f020019
+			public const int ic_red_card = 2130837529;
+
+			// aapt resource value: 0x7f02001a
+			public const int ic_second_yellow_card = 2130837530;
+
+			// aapt resource value: 0x7f02001b
+			public const int ic_shuffle = 2130837531;
+
+			// aapt resource value: 0x7f02001c
+			public const int ic_shuffle_pressed = 2130837532;
+
+			// aapt resource value: 0x7f02001d
+			public const int ic_twitter_dark = 2130837533;
+
+			// aapt resource value: 0x7f02001e
+			public const int ic_twitter_gray = 2130837534;
+
+			// aapt resource value: 0x7f02001f
+			public const int ic_yellow_card = 2130837535;
+
+			// aapt resource value: 0x7f020020
+			public const int ic_youtube_dark = 2130837536;
+
+			// aapt resource value: 0x7f020021
+			public const int ic_youtube_grey = 2130837537;
+
+			// aapt resource value: 0x7f020022
+			public const int icon = 2130837538;
+
+			// aapt resource value: 0x7f020023
+			public const int join = 2130837539;
+
+			// aapt resource value: 0x7f020024
+			public const int placeholder_320_x_320 = 2130837540;
+
+			// aapt resource value: 0x7f020025
+			public const int placeholder_channel = 2130837541;
+
+			// aapt resource value: 0x7f020026
+			public const int player_actionbar_play = 2130837542;
+
+			// aapt resource value: 0x7f020027
+			public const int player_pause_nocircle = 2130837543;
+
+			// aapt resource value: 0x7f020028
+			public const int player_play_nocircle = 2130837544;
+
+			// aapt resource value: 0x7f020029
+			public const int profile = 2130837545;
+
+			// aapt resource value: 0x7f02002a
+			public const int progress = 2130837546;
+
+			// aapt resource value: 0x7f02002b
+			public const int social_channel_facebook_color = 2130837547;
+
+			// aapt resource value: 0x7f02002c
+			public const int social_channel_instaheart = 2130837548;
+
+			// aapt resource value: 0x7f02002d
+			public const int social_channel_instaheartfull = 2130837549;
+
+			// aapt resource value: 0x7f02002e
+			public const int social_channel_youtube_like = 2130837550;
+
+			static Drawable() {
+				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
+			}
+
+            private Drawable()
+            {
+            }
+        }
+
+		public partial class Style {
+
+			// aapt resource value: 0x7f100000
+			public const int Theme_AppCompat_Light_Dialog = 2131755008;
+
+			static Style() {
+				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
+			}
+
+            private Style()
+            {
+            }
+        }
+
+		public partial class String {
+
+			// aapt resource value: 0x7f0800ae
+			public const int analytics_id = 2131230894;
+
+			// aapt resource value: 0x7f0800af
+			public const int google_web_client_id = 2131230895;
+
+			// aapt resource value: 0x7f0800b0
+			public const int hockeyapp_id = 2131230896;
+
+			// aapt resource value: 0x7f0800b1
+			public const int onesignal_app_id = 2131230897;
+
+			// aapt resource value: 0x7f0800b2
+			public const int twitter_consumer_key = 2131230898;
+
+			// aapt resource value: 0x7f0800b3
+			public const int twitter_consumer_secret = 2131230899;
+        }
+
+		public partial class Id {
+
+			// aapt resource value: 0x7f0c02ed
+			public const int create_playlist_button_id = 2131493613;
+
+			// aapt resource value: 0x7f0c02ee
+			public const int create_playlist_progressbar_id = 2131493614;
+
+			// aapt resource value: 0x7f0c02ef
+			public const int playlist_imageview_id = 2131493615;
+
+			// aapt resource value: 0x7f0c02f0
+			public const int playlist_name_edittext_id = 2131493616;
+        }
+
+		public partial class Layout {
+
+			// aapt resource value: 0x7f0300b1
+			public const int create_playlist = 2130903217;
+        }
 	}
 }
 

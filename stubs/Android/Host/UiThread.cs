@@ -35,6 +35,15 @@ namespace Android.Host
             SynchronizationContext.SetSynchronizationContext(context);
         }
 
+        /// <summary>Forgets queued work (a new device starts with an empty queue).</summary>
+        public static void Clear()
+        {
+            lock (gate)
+            {
+                queue.Clear();
+            }
+        }
+
         public static void Post(Action action)
         {
             lock (gate)

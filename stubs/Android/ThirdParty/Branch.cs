@@ -1,6 +1,6 @@
 // Stands in for the Branch Xamarin linking SDK (share links and deep links). A link carries its canonical
 // identifier in its path; when the app starts from such a link (the activity's intent data), Init hands the
-// session the identifier as Branch would. Share sheets are not shown.
+// session the identifier as Branch would, and so does a resume with a new link intent. Share sheets are not shown.
 using System;
 using System.Collections.Generic;
 using System.Text;
@@ -42,8 +42,22 @@ namespace BranchXamarinSDK
 
     public static class BranchAndroid
     {
+        static IBranchSessionInterface session;
+        static global::Android.Content.Intent handled;
+
         public static void Init(global::Android.App.Activity activity, string branchKey, IBranchSessionInterface callback)
         {
+            if (session == null)
+            {
+                ((global::Android.App.Application)global::Android.App.Application.Context).RegisterActivityLifecycleCallbacks(new LinkOnResume());
+            }
+            session = callback;
+            Deliver(activity);
+        }
+
+        static void Deliver(global::Android.App.Activity activity)
+        {
+            handled = activity.Intent;
             var data = new Dictionary<string, object> { { "+clicked_branch_link", false }, { "+is_first_session", false } };
             var link = activity.Intent?.DataString;
             if (link != null && link.StartsWith(Branch.LinkPrefix))
@@ -52,7 +66,19 @@ namespace BranchXamarinSDK
                 data["+clicked_branch_link"] = true;
                 data["$canonical_identifier"] = Encoding.UTF8.GetString(Convert.FromBase64String(code.PadRight(code.Length + (4 - code.Length % 4) % 4, '=')));
             }
-            callback.InitSessionComplete(data);
+            session.InitSessionComplete(data);
+        }
+
+        // A link tapped while the app runs reaches the activity as a new intent; Branch reads it when the activity resumes.
+        class LinkOnResume : Java.Lang.Object, global::Android.App.Application.IActivityLifecycleCallbacks
+        {
+            public void OnActivityResumed(global::Android.App.Activity activity)
+            {
+                if (activity.Intent != handled && activity.Intent?.DataString?.StartsWith(Branch.LinkPrefix) == true)
+                {
+                    Deliver(activity);
+                }
+            }
         }
     }
 

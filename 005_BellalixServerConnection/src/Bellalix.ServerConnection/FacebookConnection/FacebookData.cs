@@ -2,7 +2,7 @@ namespace Bellalix.ServerConnection.FacebookConnection
 {
     public static class FacebookData
     {
-        public const string AppId = "selvavik";
+        public static string AppId = "selvavik";
 
         public const string RedirectUrl = "https://www.facebook.com/connect/login_success.html";
     }

@@ -2,8 +2,8 @@ namespace Bellalix.ServerConnection.TwitterConnection
 {
     public static class TwitterData
     {
-        public const string ConsumerKey = "selvavik";
+        public static string ConsumerKey = "selvavik";
 
-        public const string ConsumerSecret = "selvavik";
+        public static string ConsumerSecret = "selvavik";
     }
 }

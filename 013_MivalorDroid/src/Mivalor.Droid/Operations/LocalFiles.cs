@@ -7,7 +7,6 @@ using Android.Database;
 using Android.Net;
 using Android.OS;
 using Android.Webkit;
-using Bellalix.Services.Operations;
 using Mivalor.Logic;
 using XLabs.Ioc;
 

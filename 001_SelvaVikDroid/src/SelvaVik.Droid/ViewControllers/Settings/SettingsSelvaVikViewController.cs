@@ -1,12 +1,10 @@
 using Android.App;
 using Bellalix.ServerConnection.Managers;
-using Bellalix.ServerConnection.Managers.Session;
 using Bellalix.Utils.AppMessage;
 using Bellalix.Utils.Tools;
 using Mivalor.Droid;
 using Mivalor.Droid.ViewControllers.Settings;
 using Mivalor.Droid.Views;
-using Mivalor.Droid.Views.About;
 using Mivalor.Droid.Views.Settings;
 using Mivalor.Logic.DataLogic;
 using Mivalor.Logic.SessionLogic;

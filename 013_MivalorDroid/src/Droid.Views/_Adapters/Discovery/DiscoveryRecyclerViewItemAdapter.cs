@@ -16,7 +16,7 @@ using Bellalix.Utils.Tools;
 using Bellalix.Models.Music;
 using Bellalix.Models.Server.AudioAsset.Music;
 using Mivalor.Logic.DataLogic;
-using Mivalor.Logic.Settings;
+using static Mivalor.Logic.Settings;
 using Bellalix.Models.Server.TuneMojis;
 using Mivalor.Logic.SessionLogic;
 using Bellalix.Channels.Logic.ChannelLogic.Managers;

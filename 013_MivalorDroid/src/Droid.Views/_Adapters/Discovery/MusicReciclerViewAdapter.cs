@@ -15,7 +15,7 @@ using Bellalix.Channels.Logic.ChannelLogic.Managers;
 using Bellalix.Models.Music;
 using Bellalix.Models.Server.AudioAsset.Music;
 using Android.Support.V4.App;
-using Mivalor.Logic.Settings;
+using static Mivalor.Logic.Settings;
 using Mivalor.ViewControllers.Timeline;
 using Bellalix.Utils.Tools;
 using Mivalor.Factory;

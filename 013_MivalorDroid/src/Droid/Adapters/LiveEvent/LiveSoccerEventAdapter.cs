@@ -6,7 +6,6 @@ using Android.Widget;
 using Mivalor.Droid.Factory;
 using Android.Graphics;
 using Mivalor.Factory;
-using Mivalor.CustomControls;
 using Bellalix.Models;
 using Bellalix.Models.Views;
 using Mivalor.Droid.Views.LiveEvent.ViewHolders;

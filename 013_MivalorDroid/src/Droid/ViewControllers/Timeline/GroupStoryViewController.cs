@@ -15,12 +15,9 @@ using Android.Graphics;
 using Bellalix.Utils.AppMessage;
 using Bellalix.Utils.Tools;
 using Android.Widget;
-using Bellalix.Models.Video;
-using Bellalix.Models.Favorites;
 using Bellalix.Utils;
 using Bellalix.Models.Server;
 using Android.Support.V7.Widget;
-using Bellalix.Models.Server.Video;
 using Bellalix.Models.Channels;
 using Mivalor.Logic.SessionLogic;
 

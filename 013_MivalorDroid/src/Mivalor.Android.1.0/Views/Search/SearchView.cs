@@ -16,19 +16,15 @@ using Android.Support.Design.Widget;
 
 using XLabs.Ioc;
 
-using Bellalix.Hubs;
 using Bellalix.Models.Server.TuneMojis;
 
 using Mivalor.Droid.CustomControls.Helpers;
-using Mivalor.Droid.Adapters.RecyclerViews.Decorations;
 
-using Mivalor.Droid.Adapters.RecyclerViews;
 using Mivalor.Droid.Adapters.Search;
 
 using Mivalor.Droid.Factory;
 using Mivalor.Factory;
 
-using Bellalix.Models.ConfigurationModels;
 using Bellalix.Utils.Tools;
 using Bellalix.Services;
 using Bellalix.Models.Channels;

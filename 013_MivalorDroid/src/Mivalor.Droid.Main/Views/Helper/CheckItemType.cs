@@ -1,9 +1,7 @@
 using Android.Support.V4.App;
 using Android.Widget;
 using Bellalix.Models.Views;
-using Mivalor.Extensions;
 using Mivalor.Droid.Factory;
-using Mivalor.Logic.PostLogic;
 using XLabs.Ioc;
 using Android.Support.V7.Widget;
 using Bellalix.Models.Channels;

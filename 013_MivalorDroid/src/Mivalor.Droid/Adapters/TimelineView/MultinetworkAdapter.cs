@@ -12,7 +12,7 @@ using Bellalix.Utils.Tools;
 using Mivalor.Droid.Views.Adapters.General;
 using Mivalor.Logic.DataLogic;
 using Mivalor.Logic.Premium;
-using Mivalor.Logic.Settings;
+using static Mivalor.Logic.Settings;
 using Mivalor.ViewControllers.PhoneNumber;
 using Mivalor.ViewControllers.Timeline;
 using System.Runtime;
@@ -118,7 +118,7 @@ namespace Mivalor.Droid.Adapters.TimelineView
             {
                 switch ((Views.Helper.CheckItemType.CheckType(multinetworkPost.Posts[position])))
                 {
-                    case Views.Helper.CheckItemType.Type.Text:
+                    case TypePostTimeLine.TextView:
                         DroidApplication.viewPlayer.CheckStatusAndDismissPlayerIfNeeded();
                         ((Android.App.Activity)DroidApplication.currentActivity).FindViewById(Resource.Id.viewPlayerMusic).Visibility = Android.Views.ViewStates.Gone;
                         var iFragment = Resolver.Resolve<IFullScreenViewController>();

@@ -23,7 +23,6 @@ using Bellalix.Services.MediaServices;
 using Bellalix.Services.PushNotifications;
 using Bellalix.Services.Analytics;
 using Bellalix.Channels.Logic.ChannelLogic.Managers;
-using Bellalix.Services.Share;
 using Bellalix.Models.Views;
 using Bellalix.Models.Music;
 using Bellalix.Models.Channels;
@@ -199,7 +198,7 @@ namespace Mivalor.Droid.ViewControllers.Main
 
         public virtual void ShowMessage()
         {
-            if (Settings.Token != null && Settings.Token.AccessToken!=null && Settings.Token.NewUser && Settings.ShowDialogTutorialDiscovery)
+            if (Mivalor.Logic.Settings.Token != null && Mivalor.Logic.Settings.Token.AccessToken!=null && Mivalor.Logic.Settings.Token.NewUser && Mivalor.Logic.Settings.ShowDialogTutorialDiscovery)
             {
                 DroidApplication.currentActivity.RunOnUiThread(delegate
                 {

@@ -16,13 +16,11 @@ using Com.Bumptech.Glide;
 using Java.Lang;
 using Mivalor.Droid.CustomControls.GlideListeners;
 using Mivalor.Droid.Factory;
-using Mivalor.Droid.Utils;
 using Mivalor.Factory;
 using Android.Support.Constraints;
 using Bellalix.Models;
 using Bellalix.Utils.Tools;
 using Bellalix.Models.Views;
-using Bellalix.Utils.Logger;
 using LinqToTwitter;
 
 namespace Mivalor.Droid.ViewModels.TimelineView

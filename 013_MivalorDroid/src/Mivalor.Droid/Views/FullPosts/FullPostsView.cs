@@ -11,7 +11,6 @@ using Mivalor.Droid.CustomControls.Players;
 using Mivalor.Droid.CustomControls.Helpers;
 using Mivalor.Factory;
 using Mivalor.Logic.Factories;
-using Java.Interop;
 using Android.Support.V4.App;
 using Android.Graphics.Drawables;
 using Android.Util;

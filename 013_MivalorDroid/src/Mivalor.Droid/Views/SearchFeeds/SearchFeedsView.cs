@@ -5,7 +5,6 @@ using Android.Content;
 using Android.Views;
 using Android.Support.V7.Widget;
 using Android.Widget;
-using CurrentActivityPlugin;
 using Bellalix.Models.ModelClient;
 using Bellalix.Models.Server;
 using Bellalix.Models.Views;

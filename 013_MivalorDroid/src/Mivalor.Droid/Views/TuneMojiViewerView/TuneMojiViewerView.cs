@@ -6,10 +6,8 @@ using Android.Renderscripts;
 using Android.Views;
 using Android.Widget;
 using Android.Util;
-using CurrentActivityPlugin;
 using Refractored.Controls;
 using Android.Media;
-using Android.Views.Accessibility;
 using Java.IO;
 
 namespace Mivalor.Droid.Views.TuneMojiViewerView

@@ -27,7 +27,6 @@ using Mivalor.Droid.ViewController.OnBoarding.SocialMedia;
 using Bellalix.Models.Views;
 using Mivalor.Logic.SessionLogic;
 using Mivalor.ViewControllers.PhoneNumber;
-using Mivalor.Logic.Cache;
 using LinqToTwitter;
 using Mivalor.Logic.DataLogic;
 

@@ -1,6 +1,5 @@
 using Android.Support.V7.Widget;
 using System;
-using Mivalor.Logic.Helpers;
 using Mivalor.Logic.Factories;
 using Android.Views;
 using Android.Widget;

@@ -109,8 +109,9 @@ namespace Mivalor.Droid.Views.OnBoarding.Login
             SubscribeEvents();
             switch (validationResulType)
             {
-                case MailValidationType.UnConfirmedEmail:
-                    var checkYourEmaildCont = Resolver.Resolve<ICheckYourEmailViewManager>();
+                case MailValidationType.ConfirmMail:
+                    var checkYourEmaildCont = Resolver.Resolve<ICheckYourEmailViewController>();
+                    checkYourEmaildCont.SetEmail(userValidation.Email);
                     DroidApplication.currentActivity.SupportFragmentManager.PopBackStack();
                     DroidApplication.currentActivity.SupportFragmentManager
                                     .BeginTransaction()
@@ -119,13 +120,13 @@ namespace Mivalor.Droid.Views.OnBoarding.Login
                                     .CommitAllowingStateLoss();
                     siginView.SetPrograssBarVisibility(ViewStates.Gone);
                     break;
-                case MailValidationType.ValidWithChannel:
+                case MailValidationType.CreateChannel:
                     ProcessCreateChannel();
                     break;
-                case MailValidationType.ValidWithoutData:
+                case MailValidationType.InitChannel:
                     ProcessInitChannel();
                     break;
-                case MailValidationType.Invalid:
+                case MailValidationType.ErrorSession:
                     siginView.SetPrograssBarVisibility(ViewStates.Gone);
                     userDialog.Alert(localizeService.GetString("SomethingWentWrong"));
                     break;

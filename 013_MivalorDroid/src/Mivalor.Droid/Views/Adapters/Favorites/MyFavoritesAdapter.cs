@@ -26,7 +26,6 @@ namespace Mivalor.Droid.Views.Adapters.Favorites
     using System.Linq;
     using Mivalor.Droid.Views.Search.ViewHolders;
     using Mivalor.Logic.Factories;
-    using Mivalor.Droid.Views.Explore;
 
     /// <summary>
     /// My favorites adapter.

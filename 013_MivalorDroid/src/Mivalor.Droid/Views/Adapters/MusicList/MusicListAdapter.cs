@@ -19,13 +19,12 @@ using Bellalix.Services.ShareService;
 using Bellalix.Utils.AppMessage;
 using Bellalix.Utils.Tools;
 using Java.Lang;
-using Mivalor.Droid.Core;
 using Mivalor.Droid.CustomControls.Helpers;
 using Mivalor.Droid.Views.MusicList.ViewHolder;
 using Mivalor.Logic.DataLogic;
 using Mivalor.Logic.DownloadManager;
 using Mivalor.Logic.Premium;
-using Mivalor.Logic.Settings;
+using static Mivalor.Logic.Settings;
 using Mivalor.Utils;
 using Mivalor.ViewControllers.Music.MusicCreator;
 using Mivalor.ViewControllers.PhoneNumber;
@@ -211,7 +210,7 @@ namespace Mivalor.Droid.Views.Adapters.MusicList
                 this.NotifyItemMoved(fromPosition, toPosition);
 
                 //Control reorder
-                playlist.Posts.Swap(fromPosition, toPosition);
+                Utilities.Swap(playlist.Posts, fromPosition, toPosition);
 
                 return true;
             }

@@ -2,25 +2,19 @@ using Android.Content;
 using Android.Support.V7.Widget;
 using Android.Views;
 using Android.Widget;
-using Mivalor.Droid.Storyboards;
 using Mivalor.Droid.Views.Adapters.Music.MusicCreator;
 using Mivalor.Droid.Views.MyChannels.ViewHolders;
 using Bellalix.Models.Channels;
 using System.Collections.Generic;
 using Android.Graphics;
-using Bellalix.Utils.Graphics;
 using Mivalor.Droid.Factory;
 using Mivalor.Logic.DataLogic;
 using Bellalix.Utils.Tools;
 using Mivalor.Logic.Factories;
-using Bellalix.Services.Entities.Analytics;
 using XLabs.Ioc;
 using Mivalor.Logic.Music;
 using Android.Support.V4.App;
-using Mivalor.ViewControllers.Premium;
-using Mivalor.Logic.Analytics;
 using Mivalor.Logic.Premium;
-using Mivalor.Logic.Analytics.Events;
 using Bellalix.Utils.AppMessage;
 
 namespace Mivalor.Droid.Views.Music.MusicCreator

@@ -10,7 +10,6 @@ using Mivalor.Logic.DataLogic;
 using Android.Support.V7.Widget;
 using Mivalor.Droid.Views.Adapters.CreateEditChannel;
 using Mivalor.Logic.Factories;
-using Mivalor.Views.Factory;
 using XLabs.Ioc;
 using Android.Views;
 using Android.Widget;
@@ -25,7 +24,6 @@ using Android.Support.V4.Content;
 using Android.Graphics.Drawables;
 using Android.Graphics;
 using Android.Util;
-using Bellalix.Data.Services;
 using Bellalix.Models;
 using Bellalix.Models.ModelClient;
 using Bellalix.Utils.Tools;
@@ -204,7 +202,7 @@ namespace Mivalor.Droid.Views.OnBoarding.CreateEditChannel
             this.colorGallery.SetItemViewCacheSize(20);
             this.colorGallery.DrawingCacheEnabled = true;
             this.colorGallery.DrawingCacheQuality = DrawingCacheQuality.High;
-            int selectedItem = ColorsFactory.ColorList.FindIndex(c => c.ToLower() == color.ToLower());
+            int selectedItem = ((List<string>)ColorsFactory.ColorList).FindIndex(c => c.ToLower() == color.ToLower());
             if (selectedItem != -1)
                 adapter.SetItemSelected(selectedItem);
         }

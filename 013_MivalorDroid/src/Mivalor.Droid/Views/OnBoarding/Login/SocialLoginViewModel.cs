@@ -1,6 +1,5 @@
 using Bellalix.Models.Channels;
 using Bellalix.Models.ServerConnection.Server;
-using Mivalor.Droid.BusinessLayer.ServerConnection;
 using Mivalor.Logic;
 using System;
 using XLabs.Ioc;

@@ -17,28 +17,19 @@ using Bellalix.Models.Music;
 using Bellalix.Models.Server.AudioAsset.Music;
 using Bellalix.Models.Server.AudioAsset.Podcast;
 using Bellalix.Models.Views;
-using Bellalix.Services.Interface;
-using Bellalix.Services.Interface.Adapters;
 using Bellalix.Services.Player;
-using Bellalix.Services.Player.Interfaces;
+using Bellalix.Services.Player.Droid;
 using Bellalix.Services.ShareService;
 using Bellalix.Utils;
 using Bellalix.Utils.AppMessage;
-using Bellalix.Utils.Helpers;
 using Bellalix.Utils.Tools;
-using Bellalix.Utils.Tools.Logger;
-using Bellalix.Utils.Tools.Singleton;
 using Mivalor.Droid.CustomControls.Helpers;
 using Mivalor.Droid.Views.Adapters.MusicList;
-using Mivalor.Droid.Views.Core.BasicCard;
 using Mivalor.Droid.Views.Music.MusicList;
 using Mivalor.Logic.DataLogic;
-using Mivalor.Logic.Interfaces;
 using Mivalor.Logic.Music;
 using Mivalor.Logic.Premium;
-using Mivalor.Logic.Settings;
-using Mivalor.ModelViews;
-using Mivalor.ModelViews.Interfaces;
+using static Mivalor.Logic.Settings;
 using Mivalor.ViewControllers.Music.MusicList;
 using Mivalor.ViewControllers.PhoneNumber;
 using System;
@@ -272,7 +263,7 @@ namespace Mivalor.Droid.ViewControllers.MusicList
 
         private void UpdateListUI()
         {
-            musicListAdapter = new MusicListAdapter(musiclist as PostBase, colorService, musicListView.RecyclerView, ((AudioPlayerRegistrationManager)servicesManager).AudioPlayer(), this.Context, this.userDialog, this.networkChecker, this.localizeService);
+            musicListAdapter = new MusicListAdapter(musiclist, colorService, musicListView.RecyclerView, ((AudioPlayerRegistrationManager)servicesManager).AudioPlayer(), this.Context, this.userDialog, this.networkChecker, this.localizeService);
             musicListView.RecyclerView.SetAdapter(musicListAdapter);
 
             musicListAdapter.ItemListClick += ItemListClick;
@@ -331,8 +322,8 @@ namespace Mivalor.Droid.ViewControllers.MusicList
 
             dialogs.AlertWithCancel(message: localizer.GetString("QuestionRemoveAllItemsFromList"),
                                                     title: string.Empty,
-                                                    okText: localizer.GetString("ButtonYes"),
-                                                    cancelText: localizer.GetString("ButtonNo"),
+                                                    okstring: localizer.GetString("ButtonYes"),
+                                                    cancelString: localizer.GetString("ButtonNo"),
                                                     okAction: RemoveAllItemsFromList);
         }
 
@@ -441,7 +432,7 @@ namespace Mivalor.Droid.ViewControllers.MusicList
                 {
                     var channelImage = !string.IsNullOrWhiteSpace(DroidApplication.CurrentChannel.ImageUrl) ? DroidApplication.CurrentChannel.ImageUrl : ImageFormatService.ToSpecificFormat(((Playlist)((PlaylistPost)this.musiclist).Playlist).tracks[0].imagesUrl, ResolutionMusicType.XS);
 
-                    this.shareService.ShareLink(playlistId: playlistId, trackId: musiclist.Id, type: null, imageUrl: channelImage, title: ((Playlist)((PlaylistPost)this.musiclist).Playlist).name, isFromMusicList: true);
+                    this.shareService.ShareLink(parentId: playlistId, channelId: musiclist.Id, channelContentId: null, image: channelImage, nameToShare: ((Playlist)((PlaylistPost)this.musiclist).Playlist).name, directShare: true);
                 }
             }
             else
@@ -450,7 +441,7 @@ namespace Mivalor.Droid.ViewControllers.MusicList
                 {
                     var channelImage = !string.IsNullOrWhiteSpace(DroidApplication.CurrentChannel.ImageUrl) ? DroidApplication.CurrentChannel.ImageUrl : ImageFormatService.ToSpecificFormat(((Podcast)((PodcastPost)this.musiclist).Playlist).Episodes[0].imagesUrl, ResolutionMusicType.XS);
 
-                    this.shareService.ShareLink(playlistId: playlistId, trackId: musiclist.Id, type: null, imageUrl: channelImage, title: ((Podcast)((PodcastPost)this.musiclist).Playlist).name, isFromMusicList: true);
+                    this.shareService.ShareLink(parentId: playlistId, channelId: musiclist.Id, channelContentId: null, image: channelImage, nameToShare: ((Podcast)((PodcastPost)this.musiclist).Playlist).name, directShare: true);
                 }
             }
         }

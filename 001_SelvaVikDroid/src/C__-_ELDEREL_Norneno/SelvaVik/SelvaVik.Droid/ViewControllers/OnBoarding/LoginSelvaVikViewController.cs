@@ -110,7 +110,7 @@ namespace SelvaVik.Droid.ViewControllers.OnBoarding
                 socialConnection = currentSocialConnection;
                 loginView.ActivateProgressBar();
                 bool islogged = await loginViewManager.Login(socialConnection, true);
-                if (Settings.Token != null && Settings.Token.AccessToken != null && Settings.Token.NewUser)
+                if (Mivalor.Logic.Settings.Token != null && Mivalor.Logic.Settings.Token.AccessToken != null && Mivalor.Logic.Settings.Token.NewUser)
                 {
                     await Resolver.Resolve<IConnectionChannelsManager>().AddSubscriptions("1350");
                     SocialNetworkTypes socialNetworkType = SocialNetworkTypes.Facebook;

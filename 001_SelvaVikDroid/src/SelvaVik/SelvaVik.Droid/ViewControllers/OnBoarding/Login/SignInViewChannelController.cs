@@ -11,6 +11,7 @@ using Mivalor.Droid.Views.OnBoarding.Login;
 using Mivalor.Logic.DataLogic;
 using Mivalor.Logic.OnBoarding;
 using Mivalor.Logic.OnBoarding.Login;
+using Mivalor.ViewControllers.OnBoarding;
 using Mivalor.ViewControllers.OnBoarding.Login;
 using XLabs.Ioc;
 
@@ -36,19 +37,20 @@ namespace SelvaVik.Droid.ViewControllers.OnBoarding.Login
             SubscribeEvents();
             switch (validationType)
             {
-                case MailValidationType.NOT_FOUND:
-                    var checkYourEmailViewManager = Resolver.Resolve<ICheckYourEmailViewManager>();
+                case MailValidationType.ConfirmMail:
+                    var checkYourEmailViewManager = Resolver.Resolve<ICheckYourEmailViewController>();
+                    checkYourEmailViewManager.SetEmail(userValidation.Email);
                     ((FragmentActivity)DroidApplication.currentActivity).SupportFragmentManager.PopBackStack();
                     var fragmentTransaction = ((FragmentActivity)DroidApplication.currentActivity).SupportFragmentManager.BeginTransaction().Replace(Resource.Id.d_center_content, (Android.Support.V4.App.Fragment)checkYourEmailViewManager).AddToBackStack(null).CommitAllowingStateLoss();
                     siginView.SetPrograssBarVisibility(ViewStates.Gone);
                     break;
-                case MailValidationType.EMAIL:
+                case MailValidationType.CreateChannel:
                     ProcessInitChannel();
                     break;
-                case MailValidationType.OK:
+                case MailValidationType.InitChannel:
                     ProcessInitChannel();
                     break;
-                case MailValidationType.ERROR:
+                case MailValidationType.ErrorSession:
                     siginView.SetPrograssBarVisibility(ViewStates.Gone);
                     userDialog.Alert(localizeService.GetString("SomethingWentWrong"));
                     break;

@@ -7,5 +7,6 @@ namespace Bellalix.Models.Server.Channels
         public TierType PackageID { get; set; }
         public string Name { get; set; }
         public DateTime? EndDate { get; set; }
+        public string Description { get; set; }
     }
 }

@@ -25,7 +25,6 @@ using Xamarin.Facebook;
 using Xamarin.Facebook.Login;
 using Bellalix.Models;
 using Bellalix.Models.Views;
-using Mivalor.Droid.Views.OnBoarding.SocialMedia;
 using Android.Support.V4.App;
 using Mivalor.Droid.ViewController.OnBoarding.SocialMedia;
 using Bellalix.Utils.AppMessage;
@@ -290,7 +289,7 @@ namespace Mivalor.Droid.ViewControllers.OnBoarding.CreateEditChannel
                     scaleWidth = Convert.ToInt32(resolution * aspectRatio);
                 }
 
-                this.avatarImage = imageEditor.Create(imageBmp, isIconObject: false);
+                this.avatarImage = imageEditor.Create(imageBmp, createPng: false);
                 this.avatarImage.ProfileType = ProfileContentType.Avatar;
                 this.avatarImage.IsFromLibrary = true;
 

@@ -1,9 +1,7 @@
 using Android.Support.V7.Widget;
 using Android.Views;
 using Android.Widget;
-using Mivalor.Droid.Views.OnBoarding.CreateEditChannel.ChannelViewersCollab;
 using Mivalor.Droid.Views.OnBoarding.CreateEditChannel.CustomizeChannel.ViewHolder;
-using Mivalor.Droid.Views.OnBoarding.OnBoarding;
 using Mivalor.Logic.Factories;
 namespace Mivalor.Droid.Views.Adapters.CreateEditChannel
 {

@@ -15,8 +15,6 @@ using Bellalix.Utils.Tools;
 using Mivalor.Droid.Factory;
 using Mivalor.Droid.Views.Discovery;
 using Mivalor.Droid.Views.Discovery.ViewHolders;
-using Mivalor.Droid.Views.OnBoarding.CreateEditChannel.ChannelViewersCollab;
-using Mivalor.Droid.Views.Settings.AwardedBadgePage;
 using Mivalor.Factory;
 using Mivalor.Logic.DataLogic;
 using Mivalor.Logic.SessionLogic;
@@ -27,7 +25,6 @@ using Newtonsoft.Json;
 using XLabs.Ioc;
 using XLabs.Platform.Services;
 using Mivalor.Droid.Views.Adapters.ChannelList;
-using Bellalix.Models.Tags;
 using System;
 
 namespace Mivalor.Droid.Views.Adapters.Discovery

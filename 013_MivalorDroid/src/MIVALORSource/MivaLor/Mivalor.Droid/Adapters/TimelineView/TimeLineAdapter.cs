@@ -28,7 +28,7 @@ using System;
 using Bellalix.Utils.Tools;
 
 using Mivalor.Logic.DataLogic.ChannelLogic;
-using Mivalor.Logic.Settings;
+using static Mivalor.Logic.Settings;
 using Mivalor.Utils;
 using Mivalor.Droid.Views.Adapters.General;
 using Mivalor.Droid.Views.Helper;
@@ -1149,9 +1149,9 @@ namespace Mivalor.Droid.Adapters.TimelineView
                         if (post.GetType() == typeof(PlaylistPost))
                         {
                             var playListPost = (PlaylistPost)post;
-                            for (int i = 0; i < playListPost.Playlist.TracksCount; i++)
+                            for (int i = 0; i < playListPost.Playlist.Count(); i++)
                             {
-                                if (playListPost.Playlist.tracks[i].id == trackId)
+                                if (playListPost.Playlist.GetItem(i).id == trackId)
                                 {
                                     position = i;
                                     break;
@@ -1161,9 +1161,9 @@ namespace Mivalor.Droid.Adapters.TimelineView
                         else if (post.GetType() == typeof(PodcastPost))
                         {
                             var podcastPost = (PodcastPost)post;
-                            for (int i = 0; i < podcastPost.Playlist.TracksCount; i++)
+                            for (int i = 0; i < podcastPost.Playlist.Count(); i++)
                             {
-                                if (podcastPost.Playlist.tracks[i].id == trackId)
+                                if (podcastPost.Playlist.GetItem(i).id == trackId)
                                 {
                                     position = i;
                                     break;

@@ -7,7 +7,6 @@ using Android.Support.V4.App;
 using Android.Support.V4.Content;
 using Android.Views;
 using Android.Widget;
-using Bellalix.ServerConnection.ConnectivityLogic;
 using Bellalix.Utils.Droid.Tools;
 using Bellalix.Utils.Tools;
 using Mivalor.Droid.Factory;

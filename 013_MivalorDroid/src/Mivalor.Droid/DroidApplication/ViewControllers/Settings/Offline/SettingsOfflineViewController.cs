@@ -4,7 +4,6 @@ using Android.OS;
 
 using Bellalix.Utils.Tools;
 using Mivalor.Droid.Views.Settings.Offline;
-using Mivalor.Logic.Images;
 using Mivalor.ViewControllers.Settings;
 using Bellalix.Utils.AppMessage;
 using XLabs.Ioc;

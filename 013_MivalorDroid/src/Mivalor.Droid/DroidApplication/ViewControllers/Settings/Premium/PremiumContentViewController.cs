@@ -14,14 +14,12 @@ using Mivalor.Droid.Factory;
 using Mivalor.Droid.ViewControllers.PhoneNumber;
 using Mivalor.Droid.Views.TimelineView;
 using Mivalor.Factory;
-using Mivalor.Logic.Images;
 using Mivalor.Logic.SessionLogic;
 using Mivalor.Logic.Premium;
 using Mivalor.ViewControllers.PhoneNumber;
 using Android.Support.V4.App;
 using Mivalor.ViewControllers.Settings.Premium;
 using Android.Support.V4.Content;
-using Mivalor.Extensions;
 using Android.Content.Res;
 
 namespace Mivalor.Droid.ViewControllers.Settings.Premium

@@ -11,9 +11,7 @@ using Android.Widget;
 using Com.Bumptech.Glide;
 using Mivalor.Droid.CustomControls.GlideListeners;
 using Mivalor.Droid.Factory;
-using Mivalor.Droid.Helpers.SettingTabBarHelpers;
 using Mivalor.Droid.Views.Adapters.CreateEditChannel;
-using Mivalor.Droid.Views.Adapters.ExplorerChannels;
 using Mivalor.Droid.Views.OnBoarding.CreateEditChannel;
 using Mivalor.Droid.Views.OnBoarding.CreateEditChannel.CustomizeChannel.ViewHolder;
 using Mivalor.Factory;
@@ -24,7 +22,6 @@ using Android.Util;
 using Bellalix.Models;
 using Bellalix.Models.Channels;
 using Bellalix.Models.ModelClient;
-using Bellalix.Models.Recommendations;
 using Bellalix.Models.Server.Channels;
 using Bellalix.Models.Views;
 using Bellalix.Utils.Tools;
@@ -300,7 +297,7 @@ namespace Mivalor.Droid.Views.Adapters.MyChannels
             colorGallery.DrawingCacheEnabled = true;
             colorGallery.DrawingCacheQuality = DrawingCacheQuality.High;
 
-            int index = ColorsFactory.ColorList.FindIndex(c => (c.ToLower() == color.ToLower()));
+            int index = ((List<string>)ColorsFactory.ColorList).FindIndex(c => (c.ToLower() == color.ToLower()));
             if (index != -1)
             {
                 adapter.SetItemSelected(index);
@@ -428,7 +425,7 @@ namespace Mivalor.Droid.Views.Adapters.MyChannels
                     firstFeed.SetView(
                         socialNetworkType: type,
                         feedIconType: FeedIconType.Close,
-                        socialNetworkName: socialNetworkFeeds[i].Name);
+                        resourceStringName: socialNetworkFeeds[i].Name);
                     firstFeed.OnButtonPressed += TapFirstDeleteButton;
                 }
                 else if (i == 1)
@@ -437,7 +434,7 @@ namespace Mivalor.Droid.Views.Adapters.MyChannels
                     secondFeed.SetView(
                         socialNetworkType: type,
                         feedIconType: FeedIconType.Close,
-                        socialNetworkName: socialNetworkFeeds[i].Name);
+                        resourceStringName: socialNetworkFeeds[i].Name);
                     secondFeed.OnButtonPressed += TapSecondDeleteButton;
                 }
                 else if (i == 2)
@@ -446,7 +443,7 @@ namespace Mivalor.Droid.Views.Adapters.MyChannels
                     thirdFeed.SetView(
                         socialNetworkType: type,
                         feedIconType: FeedIconType.Close,
-                        socialNetworkName: socialNetworkFeeds[i].Name);
+                        resourceStringName: socialNetworkFeeds[i].Name);
                     thirdFeed.OnButtonPressed += TapThirdDeleteButton;
                 }
                 else if (i == 3)
@@ -455,7 +452,7 @@ namespace Mivalor.Droid.Views.Adapters.MyChannels
                     fourFeed.SetView(
                         socialNetworkType: type,
                         feedIconType: FeedIconType.Close,
-                        socialNetworkName: socialNetworkFeeds[i].Name);
+                        resourceStringName: socialNetworkFeeds[i].Name);
                     fourFeed.OnButtonPressed += TapFourDeleteButton;
                 }
                 else if (i == 4)
@@ -464,7 +461,7 @@ namespace Mivalor.Droid.Views.Adapters.MyChannels
                     fiveFeed.SetView(
                         socialNetworkType: type,
                         feedIconType: FeedIconType.Close,
-                        socialNetworkName: socialNetworkFeeds[i].Name);
+                        resourceStringName: socialNetworkFeeds[i].Name);
                     fiveFeed.OnButtonPressed += TapFiveDeleteButton;
                 }
                 else if (i == 5)
@@ -473,7 +470,7 @@ namespace Mivalor.Droid.Views.Adapters.MyChannels
                     sixFeed.SetView(
                         socialNetworkType: type,
                         feedIconType: FeedIconType.Close,
-                        socialNetworkName: socialNetworkFeeds[i].Name);
+                        resourceStringName: socialNetworkFeeds[i].Name);
                     sixFeed.OnButtonPressed += TapSixDeleteButton;
                 }
             }
@@ -604,10 +601,10 @@ namespace Mivalor.Droid.Views.Adapters.MyChannels
             SetTextView(this.addFeedLabel, "AddFeed", true);
             SetTextView(this.agreeCheck, "GetStartChannelAgreeTermnsAndConditions");
 
-            this.facebookFeed.SetView(SocialNetworkType.FACEBOOK, FeedIconType.Close);
-            this.twitterFeed.SetView(SocialNetworkType.TWITTER, FeedIconType.Close);
-            this.instagramFeed.SetView(SocialNetworkType.INSTAGRAM, FeedIconType.Close);
-            this.youtubeFeed.SetView(SocialNetworkType.YOUTUBE, FeedIconType.Close);
+            this.facebookFeed.SetView(SocialNetworkType.FACEBOOK, FeedIconType.Close, "");
+            this.twitterFeed.SetView(SocialNetworkType.TWITTER, FeedIconType.Close, "");
+            this.instagramFeed.SetView(SocialNetworkType.INSTAGRAM, FeedIconType.Close, "");
+            this.youtubeFeed.SetView(SocialNetworkType.YOUTUBE, FeedIconType.Close, "");
 
             var localize = XLabs.Ioc.Resolver.Resolve<ILocalize>();
 

@@ -4,7 +4,6 @@ using Refractored.Controls;
 using Android.App;
 using Android.Graphics;
 using Android.Graphics.Drawables;
-using Android.Graphics.Drawables.Shapes;
 using Android.Support.V7.Widget;
 using Android.Text.Method;
 using Android.Util;

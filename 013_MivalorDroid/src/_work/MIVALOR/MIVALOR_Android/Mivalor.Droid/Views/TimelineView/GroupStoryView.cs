@@ -9,18 +9,12 @@ namespace Mivalor.Droid.Views.Adapters.TimelineView
     using Bellalix.Utils.Tools;
     using Mivalor.Droid.Adapters.TimelineView;
     using Mivalor.Droid.CustomControls.GlideListeners;
-    using Mivalor.Droid.Helpers;
     using Mivalor.Logic.DataLogic;
     using Mivalor.Logic.DataLogic.ChannelContentLogic;
     using Mivalor.Logic.DataLogic.ChannelLogic;
-    using Mivalor.Models.Analytics;
-    using Mivalor.Models.Analytics.ScreenRecord;
-    using Mivalor.Services.Analytics;
     using Mivalor.ViewControllers;
-    using Mivalor.ViewControllers.Player;
     using Mivalor.ViewControllers.Timeline;
     using Mivalor.Logic.OnBoarding;
-    using Mivalor.Logic.OnBoarding.OustandingJourney;
     using Mivalor.Logic.SessionLogic;
     using System.Collections.Generic;
     using System.Linq;

@@ -1,0 +1,7 @@
+namespace Mivalor.Droid.Adapters.TimelineView
+{
+    public interface IOnLoadMoreListener
+    {
+        void OnLoadMore();
+    }
+}

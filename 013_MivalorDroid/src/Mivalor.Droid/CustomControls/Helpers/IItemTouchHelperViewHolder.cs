@@ -1,0 +1,9 @@
+namespace Mivalor.Droid.CustomControls.Helpers
+{
+    public interface IItemTouchHelperViewHolder
+    {
+        void OnItemSelected();
+
+        void OnItemClear();
+    }
+}

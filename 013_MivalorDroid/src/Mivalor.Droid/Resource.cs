@@ -1,0 +1,6 @@
+namespace Mivalor.Droid
+{
+    public class Resource : global::SelvaVik.Droid.Resource
+    {
+    }
+}

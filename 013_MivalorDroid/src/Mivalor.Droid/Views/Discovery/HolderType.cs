@@ -1,0 +1,10 @@
+namespace Mivalor.Droid.Views.Discovery
+{
+    public enum HolderType
+    {
+        Collection,
+        Channel,
+        Row,
+        Cell
+    }
+}

@@ -1,0 +1,14 @@
+namespace Mivalor.Droid.Views.Discovery
+{
+    public enum SelectedFilterType
+    {
+        Social,
+        Channel = Social,
+        Radio,
+        Podcast,
+        Music,
+        Tunemoji,
+        Magazine,
+        Post
+    }
+}

@@ -1,0 +1,8 @@
+namespace Mivalor.Droid.Views.OnBoarding.CreateEditChannel
+{
+    public enum FeedIconType
+    {
+        Add,
+        Close
+    }
+}

@@ -1,0 +1,12 @@
+namespace Mivalor.Droid.Views.TuneMojiViewerView
+{
+    public enum ButtonClicked
+    {
+        KikButton,
+        LineButton,
+        FacebookButton,
+        MessageButton,
+        WhatsappButton,
+        LinkButton
+    }
+}

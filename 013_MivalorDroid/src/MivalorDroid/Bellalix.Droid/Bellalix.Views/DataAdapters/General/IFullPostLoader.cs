@@ -1,0 +1,9 @@
+using Bellalix.Models.Views;
+
+namespace Mivalor.Droid.Views.Adapters.General
+{
+    public interface IFullPostLoader
+    {
+        void LoadFullPost(PostBase post);
+    }
+}
