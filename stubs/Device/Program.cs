@@ -30,6 +30,7 @@ namespace Phone
                         case "quit":
                             return 0;
                         case "screen":
+                            device.WaitIdle();
                             break;
                         case "tap":
                             device.Tap(words[1]);
