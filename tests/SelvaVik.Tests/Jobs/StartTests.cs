@@ -1,3 +1,7 @@
+using System.Linq;
+using System.Reflection;
+using Bellalix.Services;
+using Ninject;
 using Xunit;
 
 namespace SelvaVik.Tests.Jobs
@@ -25,6 +29,20 @@ namespace SelvaVik.Tests.Jobs
                 Assert.NotNull(app.Device.Find("editTextEmail"));
                 Assert.NotNull(app.Device.Find("editTextPassword"));
                 Assert.Equal("Log in", app.Text("OnBoardButton"));
+            }
+        }
+
+        [Fact]
+        public void EveryInterfaceTheAppBindsResolvesOnceItHasStarted()
+        {
+            using (var app = new AppOnPhone())
+            {
+                var kernel = KernelContainer.StandardKernel;
+                var bindings = ((System.Collections.IEnumerable)typeof(StandardKernel).GetField("bindings", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(kernel)).Cast<object>().ToList();
+                var unresolved = bindings.Select(b => (Service: (System.Type)b.GetType().GetProperty("Service").GetValue(b), Name: (string)b.GetType().GetProperty("Name").GetValue(b)))
+                    .Where(b => kernel.Get(b.Service, b.Name) == null).Select(b => b.Service.Name);
+                Assert.Empty(unresolved);
+                Assert.IsType<SelvaVik.Droid.ViewControllers.OnBoarding.LoginSelvaVikViewController>(kernel.Get<Mivalor.ViewControllers.OnBoarding.ILoginViewController>());
             }
         }
     }
