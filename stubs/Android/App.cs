@@ -19,6 +19,7 @@ namespace Android.App
         {
             decor = new Widget.FrameLayout(this);
             decor.Id = AppResources.IdFor("content");
+            decor.LayoutParameters = new ViewGroup.LayoutParams(ViewGroup.LayoutParams.MatchParent, ViewGroup.LayoutParams.MatchParent);
             decor.Attached = true;
             Window = new Window(decor);
         }
@@ -500,6 +501,21 @@ namespace Android.OS
         public long GetLong(string key, long defaultValue = 0)
         {
             return Get(key, defaultValue);
+        }
+
+        public string GetString(string key)
+        {
+            return Get<string>(key, null);
+        }
+
+        public Java.Lang.Object GetParcelable(string key)
+        {
+            return Get<Java.Lang.Object>(key, null);
+        }
+
+        public string[] GetStringArray(string key)
+        {
+            return Get<string[]>(key, null);
         }
 
         internal void Put(string key, object value)

@@ -183,7 +183,7 @@ namespace Android.Support.V4.App
 
         public void PopBackStack()
         {
-            UiThread.Run(() => PopBackStackImmediate());
+            UiThread.Post(() => PopBackStackImmediate());
         }
 
         /// <summary>Pops down to the transaction named (with PopBackStackInclusive, that one too); a null name pops the top one, or all when inclusive.</summary>
@@ -435,7 +435,7 @@ namespace Android.Support.V4.App
                 throw new Java.Lang.IllegalStateException("commit already called");
             }
             committed = true;
-            UiThread.Run(() => manager.Execute(this));
+            UiThread.Post(() => manager.Execute(this));
             return AddedToBackStack ? manager.BackStackEntryCount : -1;
         }
 

@@ -220,7 +220,7 @@ namespace Android.Views
                     {
                         viewTypes = AppDomain.CurrentDomain.GetAssemblies().Where(a => !a.IsDynamic).SelectMany(Types).Where(t => typeof(View).IsAssignableFrom(t) && !t.IsAbstract && t.FullName != null).GroupBy(t => t.FullName.Replace('+', '.').ToLowerInvariant()).ToDictionary(g => g.Key, g => g.First());
                     }
-                    var names = elementName.Contains('.') ? new[] { elementName } : plainNamespaces.Select(n => n + "." + elementName);
+                    var names = elementName.Contains('.') ? new[] { elementName.Replace("android.support.constraint.", "android.support.constraints.") } : plainNamespaces.Select(n => n + "." + elementName);
                     foreach (var name in names)
                     {
                         if (viewTypes.TryGetValue(name.ToLowerInvariant(), out type))

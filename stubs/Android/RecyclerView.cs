@@ -93,9 +93,14 @@ namespace Android.Support.V7.Widget
             scrollListeners.Clear();
         }
 
+        /// <summary>Children already laid out count as attached after it: on a phone the layout pass comes after the caller's code.</summary>
         public void AddOnChildAttachStateChangeListener(IOnChildAttachStateChangeListener listener)
         {
             attachListeners.Add(listener);
+            foreach (var holder in holders.ToList())
+            {
+                listener.OnChildViewAttachedToWindow(holder.ItemView);
+            }
         }
 
         public void ScrollToPosition(int position)
@@ -213,6 +218,26 @@ namespace Android.Support.V7.Widget
             }
         }
 
+        /// <summary>Moves the holder at from to the place of to without binding it again, as a phone's item animator does.</summary>
+        internal void Move(int from, int to)
+        {
+            if (layingOut || from < 0 || to < 0 || from >= holders.Count || to >= holders.Count)
+            {
+                Relayout();
+                return;
+            }
+            var holder = holders[from];
+            var index = Children.IndexOf(holders[to].ItemView);
+            holders.RemoveAt(from);
+            holders.Insert(to, holder);
+            RemoveView(holder.ItemView);
+            AddView(holder.ItemView, index, holder.ItemView.LayoutParameters);
+            for (var position = 0; position < holders.Count; position++)
+            {
+                holders[position].Position = position;
+            }
+        }
+
         void Bind(ViewHolder holder, int position)
         {
             holder.Position = position;
@@ -301,7 +326,7 @@ namespace Android.Support.V7.Widget
 
             public void NotifyItemMoved(int fromPosition, int toPosition)
             {
-                NotifyDataSetChanged();
+                Each(r => r.Move(fromPosition, toPosition));
             }
 
             void Each(Action<RecyclerView> action)

@@ -22,6 +22,10 @@ namespace BackendStandIn
             {
                 if (r.Q("grant_type") == "refresh_token")
                 {
+                    if (UpdateRequired)
+                    {
+                        return new Reply { Status = 426, Text = "{\"Error\":{\"IsValid\":false,\"ErrorMessage\":\"UpgradeRequired\"},\"Data\":null}" };
+                    }
                     var refresh = r.Q("refresh_token") ?? string.Empty;
                     return refreshTokens.TryGetValue(refresh, out var id) ? Ok(Issue(users[id], refresh)) : Fail("invalid_grant");
                 }

@@ -29,6 +29,9 @@ namespace BackendStandIn
 
         public TimeSpan TokenLifetime { get; set; } = TimeSpan.FromHours(1);
 
+        /// <summary>The service asks every app for an update: token refreshes are answered 426 Upgrade Required.</summary>
+        public bool UpdateRequired { get; set; }
+
         public IReadOnlyList<string> Output
         {
             get

@@ -84,6 +84,7 @@ namespace BackendStandIn
                 user.Password = (string)item["Password"];
                 user.Confirmed = true;
                 user.Packages = item["Packages"]?.Values<string>().ToList() ?? new List<string>();
+                NewChannel(user, new JObject { ["Name"] = FreeName(user.Email.Split('@')[0].ToLower()) }, true);
             }
         }
 
@@ -293,12 +294,19 @@ namespace BackendStandIn
             };
         }
 
+        // The service's own accounts, with which the app reads the feeds of the networks the user has not linked.
+        private static JArray FakeIdentities(User user)
+        {
+            return new JArray(new[] { "Facebook", "Twitter", "Instagram" }.Where(p => !user.Identities.Any(i => (string)i["Provider"] == p))
+                .Select(p => new JObject { ["Provider"] = p, ["ProviderKey"] = "selvavik", ["Username"] = "selvavik", ["Token"] = "stand-in-" + p.ToLower() + "-selvavik" }));
+        }
+
         private JObject SessionJson(User user)
         {
             return new JObject
             {
                 ["Id"] = user.Id, ["Username"] = user.Username, ["Email"] = user.Email, ["FullName"] = user.FullName, ["CountryCode"] = user.CountryCode,
-                ["PhoneNumber"] = user.PhoneNumber, ["PhoneNumberConfirmed"] = user.PhoneNumberConfirmed, ["Identities"] = new JArray(user.Identities), ["FakeIdentities"] = new JArray(),
+                ["PhoneNumber"] = user.PhoneNumber, ["PhoneNumberConfirmed"] = user.PhoneNumberConfirmed, ["Identities"] = new JArray(user.Identities), ["FakeIdentities"] = FakeIdentities(user),
                 ["Packages"] = new JArray(user.Packages.Select(p => Item("Packages", "PackageID", p)).Where(p => p != null).Select(p => new JObject
                 {
                     ["PackageID"] = p["PackageID"], ["Name"] = p["Name"], ["Description"] = p["Description"], ["EndDate"] = p["EndDate"] ?? DateTime.UtcNow.AddYears(1)

@@ -12,6 +12,8 @@ namespace Android.Host
         static readonly object gate = new object();
         static readonly Queue<Action> queue = new Queue<Action>();
         static readonly UiSynchronizationContext context = new UiSynchronizationContext();
+        static readonly AsyncLocal<int> process = new AsyncLocal<int>();
+        static int generation;
         static int threadId = -1;
         static int pendingOperations;
         static DateTime lastActivity = DateTime.UtcNow;
@@ -32,19 +34,31 @@ namespace Android.Host
         public static void Enter()
         {
             threadId = Thread.CurrentThread.ManagedThreadId;
+            process.Value = generation;
             SynchronizationContext.SetSynchronizationContext(context);
         }
 
-        /// <summary>Forgets queued work (a new device starts with an empty queue).</summary>
+        /// <summary>Forgets queued work and starts a new process: what the threads and timers of the previous one post is dropped.</summary>
         public static void Clear()
         {
             lock (gate)
             {
                 queue.Clear();
+                pendingOperations = 0;
+                process.Value = ++generation;
             }
         }
 
         public static void Post(Action action)
+        {
+            if (process.Value == generation)
+            {
+                Enqueue(action);
+            }
+        }
+
+        // Await continuations are posted by whichever thread completed the task, whatever process it ran for.
+        static void Enqueue(Action action)
         {
             lock (gate)
             {
@@ -134,7 +148,7 @@ namespace Android.Host
         {
             public override void Post(SendOrPostCallback d, object state)
             {
-                UiThread.Post(() => d(state));
+                Enqueue(() => d(state));
             }
 
             public override void Send(SendOrPostCallback d, object state)
@@ -172,6 +186,10 @@ namespace Android.Host
 
             public override void OperationCompleted()
             {
+                if (process.Value != generation)
+                {
+                    return;
+                }
                 lock (gate)
                 {
                     pendingOperations--;

@@ -1,6 +1,6 @@
 // Stands in for the Branch Xamarin linking SDK (share links and deep links). A link carries its canonical
 // identifier in its path; when the app starts from such a link (the activity's intent data), Init hands the
-// session the identifier as Branch would, and so does a resume with a new link intent. Share sheets are not shown.
+// session the identifier as Branch would, and so does a resume with a new link intent. A share sheet is Android's chooser.
 using System;
 using System.Collections.Generic;
 using System.Text;
@@ -91,14 +91,22 @@ namespace BranchXamarinSDK
             return new Branch();
         }
 
+        // The share sheet: Android's chooser for a text with the short link.
         public void ShareLink(object callback, BranchUniversalObject universalObject, BranchLinkProperties linkProperties, string title)
         {
+            var send = new global::Android.Content.Intent(global::Android.Content.Intent.ActionSend).SetType("text/plain").PutExtra(global::Android.Content.Intent.ExtraText, universalObject.title + " " + Url(universalObject));
+            global::Android.Host.Shell.CurrentActivity?.StartActivity(global::Android.Content.Intent.CreateChooser(send, title));
         }
 
         public void GetShortURL(IBranchUrlInterface callback, BranchUniversalObject universalObject, BranchLinkProperties linkProperties)
         {
+            callback.ReceivedUrl(Url(universalObject));
+        }
+
+        static string Url(BranchUniversalObject universalObject)
+        {
             var code = Convert.ToBase64String(Encoding.UTF8.GetBytes(universalObject.canonicalIdentifier ?? string.Empty));
-            callback.ReceivedUrl(LinkPrefix + code.TrimEnd('=').Replace('+', '-').Replace('/', '_'));
+            return LinkPrefix + code.TrimEnd('=').Replace('+', '-').Replace('/', '_');
         }
     }
 }

@@ -30,13 +30,7 @@ namespace Plugin.Settings
 
         public SettingsImplementation()
         {
-            var folder = Environment.GetEnvironmentVariable("SELVAVIK_DATA_DIR");
-            if (string.IsNullOrEmpty(folder))
-            {
-                folder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "SelvaVik");
-            }
-
-            path = Path.Combine(folder, "settings.json");
+            path = StorePath();
             values = File.Exists(path)
                 ? JsonConvert.DeserializeObject<Dictionary<string, string>>(File.ReadAllText(path)) ?? new Dictionary<string, string>()
                 : new Dictionary<string, string>();
@@ -79,6 +73,22 @@ namespace Plugin.Settings
             }
         }
 
+        internal string FilePath
+        {
+            get { return path; }
+        }
+
+        internal static string StorePath()
+        {
+            var folder = Environment.GetEnvironmentVariable("SELVAVIK_DATA_DIR");
+            if (string.IsNullOrEmpty(folder))
+            {
+                folder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "SelvaVik");
+            }
+
+            return Path.Combine(folder, "settings.json");
+        }
+
         private void Save()
         {
             Directory.CreateDirectory(Path.GetDirectoryName(path));
@@ -88,11 +98,24 @@ namespace Plugin.Settings
 
     public static class CrossSettings
     {
-        private static readonly Lazy<ISettings> current = new Lazy<ISettings>(() => new SettingsImplementation());
+        private static readonly object gate = new object();
 
+        private static SettingsImplementation current;
+
+        /// <summary>The store in the data folder set now (a test that installs the app afresh names a new folder).</summary>
         public static ISettings Current
         {
-            get { return current.Value; }
+            get
+            {
+                lock (gate)
+                {
+                    if (current == null || current.FilePath != SettingsImplementation.StorePath())
+                    {
+                        current = new SettingsImplementation();
+                    }
+                    return current;
+                }
+            }
         }
     }
 }

@@ -5,12 +5,12 @@ namespace Bellalix.Models.Music
         Playlist = 0,
         Radiolist = 1,
         PodcastList = 2,
-        Music,
-        Musics,
-        Podcast,
-        Radios,
-        MyPlaylist,
-        Freeplay,
-        LastPlayed
+        Music = Playlist,
+        Musics = Playlist,
+        Podcast = PodcastList,
+        Radios = Radiolist,
+        MyPlaylist = Playlist,
+        Freeplay = Playlist,
+        LastPlayed = Playlist
     }
 }

@@ -61,6 +61,11 @@ namespace Bellalix.ServerConnection.Managers
                 refreshingToken = null;
             }
 
+            if (result?.Error?.ErrorMessage?.StartsWith("426 ") == true)
+            {
+                MandatoryUpdate();
+            }
+
             OnTokenNotRefresh?.Invoke(this, EventArgs.Empty);
             return null;
         }

@@ -37,9 +37,9 @@ namespace Mivalor.Logic.DataLogic
 
         public void Load()
         {
+            myChannelsCache.SetUp(Settings.AppSettings);
             Task.Run(() =>
             {
-                myChannelsCache.SetUp(Settings.AppSettings);
                 channelsDataCache.SetUp(Settings.AppSettings);
                 categoriesDataCache.SetUp(Settings.AppSettings);
                 tuneMojisDataCache.SetUp(Settings.AppSettings);

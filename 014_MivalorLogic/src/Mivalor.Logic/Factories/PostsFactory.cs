@@ -86,6 +86,9 @@ namespace Mivalor.Logic.Factories
                     post = new RssPost();
                     break;
                 case AssetType.Music:
+                case AssetType.Playlist:
+                case AssetType.Podcast:
+                case AssetType.Radios:
                     post = this.musicPostFactory.Create(asset);
                     break;
                 case AssetType.Vevo:

@@ -52,7 +52,7 @@ namespace Bellalix.Services.Droid.Download
 				//aqui en el siguiente foreach se limpian los archivos cacheados que no se completaron en el momento que se descargaban
 				try
 				{
-					var directoryInfo = new DirectoryInfo("/storage/emulated/0/" + cacheFolder);
+					var directoryInfo = new DirectoryInfo(global::Android.OS.Environment.ExternalStorageDirectory + "/" + cacheFolder);
 					foreach (var file in directoryInfo.GetFiles("*.hzl"))
 					{
 						file.Delete();
@@ -149,7 +149,7 @@ namespace Bellalix.Services.Droid.Download
 					DateTime t1 = DateTime.Now;
 					bool errorPage = false;
 					int counter = 0;
-					using (StreamReader sr = new System.IO.StreamReader(Path.Combine("/storage/emulated/0/" + cacheFolder + "/" + downloadedItem.Id + ".hzl")))
+					using (StreamReader sr = new System.IO.StreamReader(Path.Combine(global::Android.OS.Environment.ExternalStorageDirectory + "/" + cacheFolder + "/" + downloadedItem.Id + ".hzl")))
 					{
 						string line;
 						while ((line = sr.ReadLine()) != null && counter < 5)
@@ -172,7 +172,7 @@ namespace Bellalix.Services.Droid.Download
 						if (!File.Exists(Path.Combine(destinationFolder + "/" + downloadedItem.Id + ".hzl")))
 						{
 							File.Move(
-								Path.Combine("/storage/emulated/0/" + cacheFolder + "/" + downloadedItem.Id + ".hzl"),
+								Path.Combine(global::Android.OS.Environment.ExternalStorageDirectory + "/" + cacheFolder + "/" + downloadedItem.Id + ".hzl"),
 								Path.Combine(destinationFolder + "/" + downloadedItem.Id + ".hzl"));
 						}
 

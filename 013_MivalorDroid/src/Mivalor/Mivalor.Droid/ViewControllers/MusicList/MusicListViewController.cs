@@ -74,7 +74,7 @@ namespace Mivalor.Droid.ViewControllers.MusicList
             this.shareService = shareService;
             this.localizeService = localizeService;
             this.musicManager = musicManager;
-            userDialog = Resolver.Resolve<IUserDialogs>();
+            this.userDialog = Resolver.Resolve<IUserDialogs>();
             this.offlineManager = offlineManager;
             this.dataManager = dataManager;
             this.networkChecker = networkChecker;

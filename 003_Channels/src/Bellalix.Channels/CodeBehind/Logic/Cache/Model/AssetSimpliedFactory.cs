@@ -16,7 +16,7 @@ namespace Bellalix.Channels.Logic.Cache.Model
 				{
 					var newAssetSimplified = new AssetSimplified { Id = asset.Id, Type = asset.GetType(), IsBlocked = asset.IsBlocked };
 					var newAssetSimplifiedMultiNetwork = asset as MultinetworkAsset;
-					if (newAssetSimplifiedMultiNetwork != null)
+					if (newAssetSimplifiedMultiNetwork != null && newAssetSimplifiedMultiNetwork.Assets.Any())
 					{
 						var moreassetsSimplified = this.Create(newAssetSimplifiedMultiNetwork.Assets.Reverse());
 						assetsSimplified.AddRange(moreassetsSimplified);

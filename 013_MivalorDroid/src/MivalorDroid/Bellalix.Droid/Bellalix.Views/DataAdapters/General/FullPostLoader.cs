@@ -52,7 +52,7 @@ namespace Mivalor.Droid.Views.Adapters.General
 				DroidApplication.viewPlayer.ActiveChannelId = DroidApplication.id;
 				break;
 				case TypePostTimeLine.LiveMusicPost:
-				DroidApplication.viewPlayer.ShowViewMiniPlayer(Bellalix.Models.Music.MusicListType.Music, ((AudioPost)post).Playlist, ((AudioPost)post).Position);
+				DroidApplication.viewPlayer.ShowViewMiniPlayer(Bellalix.Models.Music.MusicListType.Radios, ((AudioPost)post).Playlist, ((AudioPost)post).Position);
                 DroidApplication.viewPlayer.ActiveChannelId = DroidApplication.id;
                 break;
             }
