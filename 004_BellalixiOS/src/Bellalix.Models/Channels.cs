@@ -71,21 +71,21 @@ namespace Bellalix.Models.Channels
         MivalorChannel,
         MusicPlaylist,
         music_hotspot,
-        standard,
         MySubscriptions,
         Curated,
         Magazine,
         AutomaticPlaylist,
         Persona,
         TuneTribe,
-        Discovery,
         Traditional,
         Discography,
         RADIO = Radio,
         TuneMoji = Tunemoji,
         music = Music,
         podcast = Podcast,
-        playlist = Playlist
+        playlist = Playlist,
+        standard = Social,
+        Discovery = All
     }
 
     public enum ExternalContentType
@@ -134,7 +134,7 @@ namespace Bellalix.Models.Channels
         Youtube = 2,
         Vimeo = 3,
         Live = 4,
-        YotubeVideo
+        YotubeVideo = Youtube
     }
 
     public enum MusicAccessTypeId

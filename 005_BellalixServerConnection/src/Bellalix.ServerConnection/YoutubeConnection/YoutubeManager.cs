@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Net.Http;
 using System.Threading;
 using System.Threading.Tasks;
@@ -28,7 +29,12 @@ namespace Bellalix.ServerConnection.YoutubeConnection
         public async Task GetVideos(string accountId, DateTime date, int quantity, CancellationToken cancellationToken)
         {
             var query = $"part=snippet&type=video&order=date&channelId={Uri.EscapeDataString(accountId)}&publishedBefore={date.ToUniversalTime():yyyy-MM-ddTHH:mm:ssZ}&maxResults={quantity}";
+            var statistics = SocialRequest.Get<YoutubeStats>(ApiUrl("channels", "part=statistics&id=" + Uri.EscapeDataString(accountId)), cancellationToken, identity?.Token);
             var videos = await SocialRequest.Get<Youtube>(ApiUrl("search", query), cancellationToken, identity?.Token);
+            if (videos != null)
+            {
+                videos.NumberOfFollowers = (await statistics)?.items?.FirstOrDefault()?.Statistics?.SubscriberCount;
+            }
             OnVideosRetrieved?.Invoke(this, videos);
         }
 

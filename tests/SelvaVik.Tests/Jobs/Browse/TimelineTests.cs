@@ -28,6 +28,7 @@ namespace SelvaVik.Tests.Jobs.Browse
                 {
                     Assert.True(person.PostRow(post) > 0, post);
                 }
+                Assert.Equal("950", app.Text("youtubeNumberLikes"));
             }
         }
 
@@ -75,14 +76,15 @@ namespace SelvaVik.Tests.Jobs.Browse
                 Assert.Contains("culturemag", Subscriptions(person));
                 app.Device.Back();
                 app.Device.TapItem("bottom_navigation", 1);
-                Assert.Contains("Culturemag", person.Texts("titleChannel"));
+                Assert.Equal(new[] { "Selvavik", "Culturemag" }, person.Texts("titleChannel"));
 
-                app.Device.TapItem("bottom_navigation", 0);
-                app.Device.TapItem("discoveryItemRecyclerView", 1);
+                app.Device.TapItem("recyclerView", 1);
                 app.WaitFor("swipeContainer");
                 app.Device.Tap("onlyFollowButton");
                 Assert.Equal("Follow", app.Text("onlyFollowButton"));
                 Assert.DoesNotContain("culturemag", Subscriptions(person));
+                app.Device.Back();
+                Assert.Equal(new[] { "Selvavik" }, person.Texts("titleChannel"));
             }
         }
 
@@ -218,6 +220,12 @@ namespace SelvaVik.Tests.Jobs.Browse
                 app.Device.OpenLink(Link(new JObject { ["ParentId"] = "1352" }));
                 app.WaitFor("swipeContainer");
                 Assert.Equal("culturemag", app.Text("title_text_view_id"));
+
+                app.Device.OpenLink(Link(new JObject { ["ChannelId"] = "1350", ["ChannelContentId"] = "1" }));
+                app.WaitFor("textViewDataTitle");
+                Assert.Equal("Welcome to SelvaVik", app.Text("textViewDataTitle"));
+                app.Device.Back();
+                Assert.Equal("selvavik", app.Text("title_text_view_id"));
             }
         }
 

@@ -19,7 +19,7 @@ namespace Bellalix.Models.Server.Channels
 
         Mivalor,
         Google,
-        GooglePlus,
+        GooglePlus = Youtube,
         YouTube = Youtube
     }
 

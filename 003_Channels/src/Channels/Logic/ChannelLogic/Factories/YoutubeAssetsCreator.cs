@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using Bellalix.Models.Channels;
 using Bellalix.Models.Server.SocialMedia.Youtube;
 
@@ -29,9 +30,14 @@ namespace Bellalix.Channels.Logic.ChannelLogic.Factories
                     continue;
                 }
 
+                var first = assets.Count;
                 foreach (var item in youtube.Items)
                 {
                     this.youtubeVideosFactory.Create(item, assets);
+                }
+                foreach (var asset in assets.Skip(first))
+                {
+                    asset.NumberFollowers = youtube.NumberOfFollowers;
                 }
             }
         }

@@ -26,6 +26,12 @@ namespace Bellalix.Models.Server.SocialMedia.Youtube
 
     public class ItemStats
     {
+        public Statistics Statistics { get; set; }
+    }
+
+    public class Statistics
+    {
+        public string SubscriberCount { get; set; }
     }
 
     public class Default

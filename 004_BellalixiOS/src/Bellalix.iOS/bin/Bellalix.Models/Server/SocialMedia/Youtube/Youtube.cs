@@ -6,6 +6,7 @@ namespace Bellalix.Models.Server.SocialMedia.Youtube
     {
         public PageInfo Info { get; set; }
         public List<Item> Items { get; set; }
+        public string NumberOfFollowers { get; set; }
     }
 
     public class Thumbnails
