@@ -111,6 +111,15 @@ namespace BackendStandIn
                 SendEmail("RESET", user);
                 return Ok(null);
             }, true);
+            Map("PUT", "api/account/ChangePassword", r =>
+            {
+                if (r.User.Password == null || r.User.Password != r.Q("oldPassword") || string.IsNullOrEmpty(r.Q("newPassword")))
+                {
+                    return Fail("UserError");
+                }
+                r.User.Password = r.Q("newPassword");
+                return Ok(null);
+            });
             Map("GET", "api/account/user", r => Ok(SessionJson(r.User)));
             Map("PUT", "api/account/ChangeProperties", r =>
             {

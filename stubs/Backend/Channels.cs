@@ -1,6 +1,7 @@
 // Stand-in for the channels API (the app's channels base: api/*): channels, subscriptions and their order, posts and
-// uploads, likes and views, search, discovery (recommended, trending, local, stories), categories, packages,
-// music, playlists, radio, podcasts, tunemojis, stream URLs; and the media and streams those URLs name.
+// uploads, likes and views, nearby drops, premium subscription (unpaid), search, discovery (recommended, trending, local,
+// stories), categories, packages, music, playlists, radio, podcasts, tunemojis, stream URLs; and the media and streams
+// those URLs name.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -108,6 +109,14 @@ namespace BackendStandIn
                 found.ForEach(c => Follow(r.User, c));
                 return Ok(found.Count);
             });
+            // The billing service stands in unpaid: no premium subscription is ever made, and every promotion code is refused.
+            Map("POST", @"api/channel/(\d+)/subscribePremium", r => Fail(Find(r) == null ? "NotFound" : "Unpaid"));
+            Map("POST", @"api/channel/(\d+)/unsubscribePremium", r => Fail(Find(r) == null ? "NotFound" : "NotSubscribed"));
+            Map("GET", @"api/channels/(\d+)/paymentMethod", r => Find(r) == null ? new Reply { Status = 404 } : new JObject
+            {
+                ["PaymentMethods"] = new JArray(Strings(Find(r).Data["Packages"]).Select(p => Item("Packages", "PackageID", p)).Where(p => p != null).SelectMany(p => p["PaymentMethods"] ?? new JArray()))
+            });
+            Map("POST", "api/promotioncode/subscribe", r => Fail("InvalidPromotionCode"));
             Map("GET", "api/categories", r => new JObject { ["categories"] = cat["Categories"] ?? new JArray() });
             Map("GET", "api/Package", r => Ok(Items("Packages").Select(p => new JObject
             {
@@ -181,6 +190,18 @@ namespace BackendStandIn
                     ["Latitude"] = Number(r.Header("X-Latitude")), ["Longitude"] = Number(r.Header("X-Longitude")), ["Altitude"] = Number(r.Header("X-Altitude"))
                 });
                 return Ok(new { Id = (int)post["Id"], Url = url });
+            });
+            Map("GET", "api/drop", r =>
+            {
+                var latitude = (double?)Number(r.Header("X-Latitude"));
+                var longitude = (double?)Number(r.Header("X-Longitude"));
+                if (latitude == null || longitude == null)
+                {
+                    return Fail("NoLocation");
+                }
+                var located = channels.Values.SelectMany(c => c.Posts.Where(p => (double?)p["Latitude"] != null && (double?)p["Longitude"] != null)
+                    .Select(p => (Channel: c, Post: p, Distance: Metres(latitude.Value, longitude.Value, (double)p["Latitude"], (double)p["Longitude"]))));
+                return Ok(located.Where(d => d.Distance <= r.Int("distance", 0)).OrderBy(d => d.Distance).Take(r.Int("maxitems", 100)).Select(d => DropJson(d.Channel, d.Post, d.Distance, r.User)));
             });
             Map("GET", @"media/(\d+)(\.\w+)?", r => media.TryGetValue(int.Parse(r.Arg(1)), out var file) ? new Reply { Bytes = file.Data, ContentType = file.Type } : new Reply { Status = 404 }, true);
             Map("GET", "media/catalogue/(.+)", r => new Reply { Bytes = Encoding.UTF8.GetBytes("stand-in " + r.Arg(1)), ContentType = MediaType(r.Arg(1)) }, true);
@@ -383,6 +404,28 @@ namespace BackendStandIn
         private static JToken Number(string text)
         {
             return double.TryParse(text, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out var number) ? new JValue(number) : JValue.CreateNull();
+        }
+
+        /// <summary>A located post as the app's DropElement reads it.</summary>
+        private JObject DropJson(Chan channel, JObject post, double distance, User user)
+        {
+            var json = PostJson(channel, post, user);
+            var owner = UserData(channel);
+            return new JObject
+            {
+                ["Type"] = "ChannelContent", ["Id"] = json["Id"], ["Name"] = json["Title"], ["Description"] = json["Description"], ["Url"] = json["Url"], ["Created"] = json["Created"],
+                ["User"] = new JObject { ["Id"] = owner["UserId"], ["MainChannelId"] = owner["MainChannelId"], ["Name"] = owner["Name"], ["Image"] = owner["ImageUrl"] },
+                ["Latitude"] = json["Latitude"], ["Longitude"] = json["Longitude"], ["Elevation"] = (double?)json["Altitude"] ?? 0, ["Distance"] = distance,
+                ["BackgroundColor"] = channel.Data["BackgroundColor"], ["TotalLikes"] = json["TotalLikes"], ["MinDistance"] = json["MinDistance"], ["Liked"] = json["Liked"]
+            };
+        }
+
+        /// <summary>The distance in metres between two points on the earth (haversine).</summary>
+        private static double Metres(double latitude1, double longitude1, double latitude2, double longitude2)
+        {
+            var radians = Math.PI / 180;
+            var a = Math.Pow(Math.Sin((latitude2 - latitude1) * radians / 2), 2) + Math.Cos(latitude1 * radians) * Math.Cos(latitude2 * radians) * Math.Pow(Math.Sin((longitude2 - longitude1) * radians / 2), 2);
+            return 2 * 6371000 * Math.Asin(Math.Sqrt(a));
         }
 
         private static string MediaType(string name)

@@ -71,8 +71,8 @@ namespace SelvaVik.Tests.Jobs.Browse
             }
         }
 
-        /// <summary>Puts an image post on this person's own channel, as the app's uploader does; answers the post id.</summary>
-        public string AddPost(string title)
+        /// <summary>Puts an image post on this person's own channel, as the app's uploader does (at a place, if given); answers the post id.</summary>
+        public string AddPost(string title, double? latitude = null, double? longitude = null)
         {
             var channel = (string)Call(HttpMethod.Get, "api/channel/mainChannel", null)["Data"]["Id"];
             using (var http = new HttpClient { BaseAddress = App.Backend.BaseUrl })
@@ -80,6 +80,11 @@ namespace SelvaVik.Tests.Jobs.Browse
                 var form = new MultipartFormDataContent { { new ByteArrayContent(Encoding.UTF8.GetBytes("stand-in image")), "file", "post.jpg" } };
                 var request = new HttpRequestMessage(HttpMethod.Post, "api/channelcontent/" + channel + "/image?title=" + Uri.EscapeDataString(title) + "&description=" + Uri.EscapeDataString(title)) { Content = form };
                 request.Headers.Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue("Bearer", token ?? (token = Token(http)));
+                if (latitude != null)
+                {
+                    request.Headers.Add("X-Latitude", latitude.Value.ToString(System.Globalization.CultureInfo.InvariantCulture));
+                    request.Headers.Add("X-Longitude", longitude.Value.ToString(System.Globalization.CultureInfo.InvariantCulture));
+                }
                 return (string)JObject.Parse(http.SendAsync(request).Result.Content.ReadAsStringAsync().Result)["Data"]["Id"];
             }
         }

@@ -3,11 +3,15 @@ using System.IO;
 using System.Linq;
 using System.Net.Http;
 using System.Text;
+using System.Threading;
+using System.Threading.Tasks;
 using Android.Content;
 using Android.Host;
 using Android.Webkit;
+using Bellalix.ServerConnection.Managers;
 using Newtonsoft.Json.Linq;
 using Xunit;
+using XLabs.Ioc;
 
 namespace SelvaVik.Tests.Jobs.Browse
 {
@@ -243,6 +247,28 @@ namespace SelvaVik.Tests.Jobs.Browse
                 Assert.Equal(app.Backend.BaseUrl + "media/catalogue/news1.html", page.Url);
                 app.Device.Back();
                 Assert.Null(app.Device.Find("LocalWebView"));
+            }
+        }
+
+        [Fact]
+        public void NearbyDropsAreTheLocatedPostsWithinTheDistanceNearestFirst()
+        {
+            using (var app = new AppOnPhone())
+            {
+                var person = new Person(app);
+                person.AddPost("Rades", 36.7470, 10.2730);
+                person.AddPost("Sousse", 35.8256, 10.6360);
+                person.AddPost("Carthage", 36.8528, 10.3233);
+                person.AddPost("Medina", 36.7990, 10.1710);
+                person.AddPost("Nowhere");
+                person.SignIn();
+                var channels = Resolver.Resolve<IConnectionChannelsManager>();
+
+                var drops = Task.Run(() => channels.GetNearbyDrops(10.1715, 36.7995, 12000, CancellationToken.None)).Result;
+                Assert.Equal(new[] { "Medina", "Rades" }, drops.Select(d => d.Name));
+                Assert.InRange(drops.First().Distance, 1, 100);
+                var nearest = Task.Run(() => channels.GetNearbyDrops(10.1715, 36.7995, 200000, CancellationToken.None, 1)).Result;
+                Assert.Equal(new[] { "Medina" }, nearest.Select(d => d.Name));
             }
         }
 

@@ -4,10 +4,13 @@ using System.Threading.Tasks;
 using Android.Content;
 using Android.Host;
 using Android.Widget;
+using Bellalix.Models.Channels;
 using Bellalix.Models.Server.Users;
 using Bellalix.ServerConnection.Managers;
 using Bellalix.Utils.Tools;
+using Mivalor.Logic.DataLogic.ChannelLogic;
 using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
 using Xunit;
 using XLabs.Ioc;
 
@@ -87,6 +90,38 @@ namespace SelvaVik.Tests.Jobs.Music
 
                 Assert.Equal(updateRequired, asked);
                 Assert.Equal(updateRequired, refreshed == null);
+            }
+        }
+
+        [Fact]
+        public void APremiumChannelListsThePaymentMethodsOfItsPackagesAndIsNeverPaidForHere()
+        {
+            using (var app = new AppOnPhone())
+            {
+                app.SignIn();
+                var subscriptions = Resolver.Resolve<ISubscriptionManager>();
+                var channel = new Channel { Id = "1380" };
+
+                var methods = Task.Run(() => subscriptions.SubscriptionPayment(channel)).Result.PaymentMethods;
+                Assert.Equal(new[] { (1, 4.5, 30), (2, 45.0, 365) }, methods.Select(m => (m.PaymentMethod, m.Price, m.SubscriptionDays)));
+                Assert.False(Task.Run(() => subscriptions.SubscribePremiumChannel(channel, "+21620123456", methods[0])).Result);
+                Assert.Empty(app.Call(HttpMethod.Get, "api/account/user", app.Token("demo@mail.example", "demopassword"))["Packages"]);
+            }
+        }
+
+        [Fact]
+        public void ThePasswordChangesOnlyWithTheOldOne()
+        {
+            using (var app = new AppOnPhone())
+            {
+                app.SignIn();
+                var users = Resolver.Resolve<IRegistrationManager>();
+
+                Task.Run(() => users.ChangePassword("newpassword", "wrongpassword")).Wait();
+                Assert.NotNull(app.Token("demo@mail.example", "demopassword"));
+                Task.Run(() => users.ChangePassword("newpassword", "demopassword")).Wait();
+                Assert.NotNull(app.Token("demo@mail.example", "newpassword"));
+                Assert.Equal(JTokenType.Null, app.Call(HttpMethod.Post, "oauth/token", null, new { username = "demo@mail.example", password = "demopassword" }).Type);
             }
         }
 
