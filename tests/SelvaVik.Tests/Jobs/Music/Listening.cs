@@ -55,6 +55,14 @@ namespace SelvaVik.Tests.Jobs.Music
             app.WaitFor("playlistHeader");
         }
 
+        /// <summary>The timeline of the listener's own playlist with that name, from My channels.</summary>
+        public static void OpenMyPlaylist(this AppOnPhone app, string name)
+        {
+            var row = app.Device.Find<RecyclerView>("recyclerView").Holders.First(h => h.ItemView.Descendants().OfType<Android.Widget.TextView>().Any(t => t.Text == name));
+            app.Device.TapItem("recyclerView", row.AdapterPosition);
+            app.WaitFor("viewListIcon");
+        }
+
         /// <summary>The list of the track list screen.</summary>
         public static RecyclerView Tracks(this AppOnPhone app)
         {

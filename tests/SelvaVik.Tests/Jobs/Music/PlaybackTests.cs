@@ -52,6 +52,11 @@ namespace SelvaVik.Tests.Jobs.Music
 
                 Assert.NotNull(app.Device.Find("viewplayerminilayout"));
                 Assert.Equal(app.Backend.BaseUrl + "stream/radio/202", DataSource());
+
+                Player.Stop();
+                app.Device.Tap("playButton");
+                app.WaitUntil(() => Player.IsPlaying());
+                Assert.True(Player.IsPlaying());
             }
         }
 
@@ -120,6 +125,10 @@ namespace SelvaVik.Tests.Jobs.Music
 
                 app.Device.Tap("viewplayerfullplaypause");
                 Assert.Equal(AudioPlayer.StatePaused, Player.MediaPlayerState);
+
+                app.Device.Tap("view_list_image_button_id");
+                app.WaitFor("playlistHeader");
+                Assert.Equal(2, app.Tracks().GetAdapter().ItemCount);
             }
         }
 

@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using System.Linq;
 using System.Net.Http;
@@ -35,6 +36,12 @@ namespace SelvaVik.Tests.Jobs.Music
                 app.Device.TapItem("recyclerView", 1);
                 app.WaitFor("playlistHeader");
                 Assert.Equal(new[] { 104, 103 }, app.TrackIds(playlist));
+
+                app.Device.Back();
+                app.Device.Back();
+                app.Device.Tap("action_mychannels");
+                app.OpenMyPlaylist("Road trip");
+                Assert.Equal("Road trip", app.Text("title_text_view_id"));
             }
         }
 
@@ -42,6 +49,7 @@ namespace SelvaVik.Tests.Jobs.Music
         public void ReorderingAndRemovingTracksOfMyPlaylistIsSavedWhenDone()
         {
             using (var app = new AppOnPhone())
+            using (new Silence())
             {
                 var token = app.Token("demo@mail.example", "demopassword");
                 var playlist = (string)app.Call(HttpMethod.Post, "api/music/playlist", token, new { name = "Road trip", color = "Blue" })["Id"];
@@ -51,11 +59,14 @@ namespace SelvaVik.Tests.Jobs.Music
                 }
                 app.SignIn();
                 app.Device.Tap("action_mychannels");
-                var row = app.Device.Find<Android.Support.V7.Widget.RecyclerView>("recyclerView").Holders.First(h => h.ItemView.Descendants().OfType<TextView>().Any(t => t.Text == "Road trip"));
-                app.Device.TapItem("recyclerView", row.AdapterPosition);
-                app.WaitFor("viewListIcon");
+                app.OpenMyPlaylist("Road trip");
                 app.Device.Tap("viewListIcon");
                 app.WaitFor("playlistHeader");
+                app.Play(2);
+                app.WaitUntil(() => Player.IsPlaying());
+                // Swiping the player away ends here (editing waits for it); the stand-in lays no views out to swipe.
+                Mivalor.Droid.DroidApplication.viewPlayer.Dismiss();
+                app.Device.WaitIdle();
 
                 app.Device.Tap("editButton");
                 app.Device.Drag("recyclerView", 0, 2);
@@ -64,6 +75,10 @@ namespace SelvaVik.Tests.Jobs.Music
 
                 Assert.Equal(new[] { "Medina Nights", "Blue Note Carthage" }, app.Tracks().Descendants().Where(v => v.Id == Android.Host.AppResources.GetValue("Id", "songTitle")).Select(v => ((TextView)v).Text));
                 Assert.Equal(new[] { 103, 104 }, app.TrackIds(playlist));
+
+                app.Play(1);
+                app.WaitUntil(() => Player.IsPlaying());
+                Assert.Equal("Blue Note Carthage", Player.GetCurrentTrack().name);
             }
         }
 
@@ -73,11 +88,16 @@ namespace SelvaVik.Tests.Jobs.Music
             using (var app = new AppOnPhone())
             using (new Silence())
             {
-                app.SignIn(1381);
+                app.SignIn(1381, 1370);
+                app.OpenTrackList(1);
+                app.Device.Back();
+                app.Device.Back();
                 app.OpenTrackList(0);
 
                 app.Device.Tap("offlineSwitch");
-                app.WaitUntil(() => app.Tracks().Descendants().Count(v => v.Id == Android.Host.AppResources.GetValue("Id", "offlineCheck") && v.IsShown) == 2);
+                Func<int> ticks = () => app.Tracks().Descendants().Count(v => v.Id == Android.Host.AppResources.GetValue("Id", "offlineCheck") && v.IsShown);
+                app.WaitUntil(() => ticks() == 2);
+                Assert.Equal(2, ticks());
                 var files = System.Environment.GetFolderPath(System.Environment.SpecialFolder.MyDocuments);
                 Assert.True(File.Exists(Path.Combine(files, "103.hzl")) && File.Exists(Path.Combine(files, "104.hzl")));
 

@@ -315,8 +315,8 @@ namespace Bellalix.Services.Droid.AudioPlayerServices
         /// </summary>
         public void SendAnalyticsInfo()
         {
-            var track = GetCurrentTrack();
-            if (track == null || playStart == default(DateTime))
+            var track = playStart == default(DateTime) ? null : GetCurrentTrack();
+            if (track == null)
             {
                 return;
             }

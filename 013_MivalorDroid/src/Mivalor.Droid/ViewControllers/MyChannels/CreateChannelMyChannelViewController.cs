@@ -555,7 +555,7 @@ namespace Mivalor.Droid.ViewControllers.MyChannels
 					createChannelView.SetProgressBarVisibility(ViewStates.Visible);
 				});
 				//The track was selected from search not in current playlist
-				var createdChannel = await musicManager.CreatePlaylist(channelName, parseXmlColor.ColorHexToName(currentColor), avatarImage);
+				var createdChannel = await musicManager.CreatePlaylist(channelName, parseXmlColor.ColorHexToName(currentColor), avatarImage, listSocialNetwork);
 				if (createdChannel != null)
 				{
 					if (avatarImage == null)

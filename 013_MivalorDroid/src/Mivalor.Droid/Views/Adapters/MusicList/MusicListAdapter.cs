@@ -102,8 +102,12 @@ namespace Mivalor.Droid.Views.Adapters.MusicList
         }
 
 
-        void OnNewDownload(object sender, string e)
+        public void OnNewDownload(object sender, string e)
         {
+            if (!(playlist is PlaylistPost))
+            {
+                return;
+            }
             long trackId = Convert.ToInt64(e);
             var indexes = (from track in ((Playlist)((PlaylistPost)playlist).Playlist).tracks.Select((value, index) => new { value, index })
                            where track.value.id == trackId

@@ -27,6 +27,7 @@ using Mivalor.Droid.CustomControls.Helpers;
 using Mivalor.Droid.Views.Adapters.MusicList;
 using Mivalor.Droid.Views.Music.MusicList;
 using Mivalor.Logic.DataLogic;
+using Mivalor.Logic.DownloadManager;
 using Mivalor.Logic.Music;
 using Mivalor.Logic.Premium;
 using static Mivalor.Logic.Settings;
@@ -462,6 +463,7 @@ namespace Mivalor.Droid.ViewControllers.MusicList
             DroidApplication.viewPlayer.OnDismiss -= DeselectAllItem;
             DroidApplication.viewPlayer.OnChangeTrack -= SelectItem;
             musicListAdapter.ItemListClick -= ItemListClick;
+            Resolver.Resolve<IDownloadManagerLogic>().OnTrackDownloaded -= musicListAdapter.OnNewDownload;
         }
         #endregion Private Method
     }

@@ -1533,7 +1533,7 @@ namespace Mivalor.Droid.Views.MusicViewPlayer
                             value,
                             index
                         })
-                    .Where(x => x.value.Type == AssetType.Music ||
+                    .Where(x => x.value.Type == AssetType.Music || x.value.Type == AssetType.Playlist ||
                                 x.value.Type == AssetType.Podcast)
                     .Min(x => (int?) x.index) ?? -1;
 

@@ -7,6 +7,7 @@ using Bellalix.Channels.Logic.ChannelLogic.Managers;
 using Bellalix.Models.Music;
 using Bellalix.Models.Views;
 using Mivalor.Droid.CustomControls.CustomRecyclerView;
+using Mivalor.Droid.Views.Adapters.General;
 using Mivalor.Droid.Views.TimelineView.ViewHolders;
 using Mivalor.ViewControllers.PhoneNumber;
 using XLabs.Ioc;
@@ -30,6 +31,11 @@ namespace Mivalor.Droid.Adapters.TimelineView
             var playlistPost = posts?.OfType<PlaylistPost>().FirstOrDefault(p => p.Playlist != null && p.Playlist.Count() > 0);
             if (playlistPost == null)
             {
+                var radioPost = posts?.OfType<AudioPost>().FirstOrDefault();
+                if (radioPost != null)
+                {
+                    Resolver.Resolve<IFullPostLoader>().LoadFullPost(radioPost);
+                }
                 return;
             }
             if (!Resolver.Resolve<IPremiumManager>().CheckIfIHaveAccess(DroidApplication.CurrentChannel))
