@@ -95,7 +95,9 @@ namespace SelvaVik.Tests.Jobs.Browse
                 app.Device.Enter("search_header_edittext");
                 Assert.Equal(51, person.Texts("titleChannel").Count(t => t.StartsWith("Paging")));
 
+                app.Device.Enter("search_header_edittext");
                 app.Device.Scroll("search_channels_recyclerview");
+                Assert.Equal(53, person.Texts("titleChannel").Where(t => t.StartsWith("Paging")).Distinct().Count());
                 Assert.Equal(53, person.Texts("titleChannel").Count(t => t.StartsWith("Paging")));
             }
         }

@@ -120,6 +120,8 @@ namespace SelvaVik.Droid.ViewControllers.Search
         {
             var TextToSearch = this.searchView.TextToSearch;
             var channelType = this.GetChannelType();
+            this.searchManager.OnDiscoverySearch -= this.OnSearchResult;
+            this.scrollListener.OnBottomReached -= this.ScrollBottomReached;
             if (this.cancellationTokenSource == null)
             {
                 this.cancellationTokenSource = new CancellationTokenSource();
