@@ -16,6 +16,15 @@ namespace SelvaVik.Tests.Jobs.Onboarding
                 app.WaitFor("button1");
                 Assert.Equal(Message("PremiumEnded"), app.Text("message"));
                 app.Device.Tap("button1");
+                app.Device.Tap("close_button_image_view_id");
+                Assert.Null(app.Device.Find("followSpinnerMain"));
+                Assert.Null(app.Device.Find("phone_number_edit_text_id"));
+                app.Device.TapItem("bottom_navigation", 3);
+                Assert.NotNull(app.Device.Find("search_header_edittext"));
+
+                app.Restart();
+                app.WaitFor("button1");
+                app.Device.Tap("button1");
 
                 app.Device.TapItem("prefix_spinner_id", 0);
                 app.Device.Type("phone_number_edit_text_id", "21234567");

@@ -87,9 +87,9 @@ namespace Mivalor.Droid.ViewControllers.PhoneNumber
 
         protected virtual void CloseView(bool isSettings)
         {
-            dataManager.OnDataLoaded -= OnDataLoaded;
             if (isSettings)
             {
+                dataManager.OnDataLoaded -= OnDataLoaded;
                 ((FragmentActivity)DroidApplication.currentActivity).SupportFragmentManager.PopBackStack();
                 SendResultBack(0);
             }
