@@ -11,7 +11,9 @@ namespace BackendStandIn
         {
             var port = 5080;
             var catalogue = Path.Combine(AppContext.BaseDirectory, "catalogue.json");
-            for (var i = 0; i + 1 < args.Length; i++)
+            var updateRequired = false;
+            var tokenLifetime = TimeSpan.FromHours(1);
+            for (var i = 0; i < args.Length; i++)
             {
                 if (args[i] == "--port")
                 {
@@ -21,8 +23,18 @@ namespace BackendStandIn
                 {
                     catalogue = args[++i];
                 }
+                else if (args[i] == "--update-required")
+                {
+                    updateRequired = true;
+                }
+                else if (args[i] == "--token-lifetime")
+                {
+                    tokenLifetime = TimeSpan.FromSeconds(int.Parse(args[++i]));
+                }
             }
             var backend = Backend.Start(port, catalogue);
+            backend.UpdateRequired = updateRequired;
+            backend.TokenLifetime = tokenLifetime;
             Console.WriteLine("Backend stand-in at " + backend.BaseUrl + " (users " + backend.BaseUrl + ", channels " + backend.BaseUrl + "api/, social " + backend.BaseUrl + "social/); Ctrl+C stops it.");
             Thread.Sleep(Timeout.Infinite);
         }

@@ -542,6 +542,8 @@ namespace Mivalor.Droid
                 DroidApplication.ShowProgressBarFullScreen();
                 CloseOtherViewsIfNeeded();
                 DroidApplication.canLogout = false;
+                sessionManager.EnableLogout();
+                sessionManager.Logout();
             }
         }
 
@@ -560,7 +562,7 @@ namespace Mivalor.Droid
         {
             if (DroidApplication.currentActivity.SupportFragmentManager.BackStackEntryCount == 0)
             {
-                deleteFragmentTimer.Stop();
+                ((System.Timers.Timer)sender).Stop();
                 DroidApplication.HideProgressBarFullScreen();
                 DroidApplication.showProgressBar = false;
                 var loginView = Resolver.Resolve<ILoginViewController>();

@@ -1,5 +1,7 @@
+using System;
 using System.Linq;
 using System.Net.Http;
+using System.Threading;
 using System.Threading.Tasks;
 using Android.Content;
 using Android.Host;
@@ -57,7 +59,7 @@ namespace SelvaVik.Tests.Jobs.Music
         }
 
         [Fact]
-        public void ASavedLoginTheServiceNoLongerServesStartsOnTheLoginScreen()
+        public void ASavedLoginTheServiceNoLongerServesEndsOnTheLoginScreenWhetherInDateOrExpired()
         {
             using (var app = new AppOnPhone())
             {
@@ -67,6 +69,21 @@ namespace SelvaVik.Tests.Jobs.Music
                 app.Restart();
                 app.WaitFor("loginButton");
                 Assert.Null(app.Device.Find("bottom_navigation"));
+
+                app.Backend.UpdateRequired = false;
+                app.Backend.TokenLifetime = TimeSpan.FromSeconds(2);
+                app.SignIn();
+                Thread.Sleep(2000);
+                app.Backend.UpdateRequired = true;
+                app.Device.TapItem("curatedChannelsRecyclerView", 0);
+                app.WaitFor("loginButton");
+                Assert.True(app.Device.WaitIdle());
+                Assert.Equal(Message("MandatoryUpdateTitle"), app.Text("alertTitle"));
+                Assert.Null(app.Device.Find("bottom_navigation"));
+
+                app.Device.Tap("button1");
+                app.Backend.UpdateRequired = false;
+                app.SignIn();
             }
         }
 

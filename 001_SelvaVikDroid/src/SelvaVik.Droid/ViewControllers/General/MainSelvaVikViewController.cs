@@ -50,7 +50,7 @@ namespace SelvaVik.Droid.ViewControllers.General
         public override void ShowMessage()
         {
             // Welcome message
-            if (Mivalor.Logic.Settings.Token.NewUser && Mivalor.Logic.Settings.ShowDialogTutorialDiscovery)
+            if (Mivalor.Logic.Settings.Token != null && Mivalor.Logic.Settings.Token.NewUser && Mivalor.Logic.Settings.ShowDialogTutorialDiscovery)
             {
                 DroidApplication.currentActivity.RunOnUiThread(() =>
                 {
