@@ -171,6 +171,11 @@ namespace Android.App
             OnNewIntent(intent);
         }
 
+        public void PerformActivityResult(int requestCode, Result resultCode, Intent data)
+        {
+            OnActivityResult(requestCode, resultCode, data);
+        }
+
         #endregion
 
         sealed class WindowManagerImpl : Java.Lang.Object, IWindowManager

@@ -96,9 +96,11 @@ namespace Android.Support.V4.App
             (Activity ?? Application.Context).StartActivity(intent);
         }
 
+        /// <summary>The other app (a picture picker) answers when the host says (the device's pick), through the activity's result.</summary>
         public void StartActivityForResult(Intent intent, int requestCode)
         {
             Shell.StartedActivities.Add(intent);
+            Shell.PendingRequest = requestCode;
         }
 
         public virtual Views.View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)

@@ -37,9 +37,10 @@ namespace Android.Support.V4.Content
             return AppResources.GetColor(id);
         }
 
+        /// <summary>An image resource as Android loads it: a bitmap drawable (blank here, images are not decoded).</summary>
         public static Graphics.Drawables.Drawable GetDrawable(Context context, int id)
         {
-            return new Graphics.Drawables.Drawable();
+            return new Graphics.Drawables.BitmapDrawable(context?.Resources, Graphics.Bitmap.Sized(100, 100));
         }
     }
 }

@@ -545,11 +545,33 @@ namespace Android.Widget
 
     public abstract class AbsSpinner : AdapterView
     {
+        ISpinnerAdapter adapter;
+
         protected AbsSpinner(Context context, IAttributeSet attrs) : base(context, attrs)
         {
         }
 
-        public ISpinnerAdapter Adapter { get; set; }
+        /// <summary>Setting an adapter with items selects the first at the next layout, as Android does, unless the app
+        /// selects one before.</summary>
+        public ISpinnerAdapter Adapter
+        {
+            get
+            {
+                return adapter;
+            }
+            set
+            {
+                adapter = value;
+                var selected = SelectedItemPosition;
+                UiThread.Post(() =>
+                {
+                    if (adapter == value && value?.Count > 0 && SelectedItemPosition == selected)
+                    {
+                        SetSelection(0);
+                    }
+                });
+            }
+        }
 
         public override IAdapter RawAdapter
         {

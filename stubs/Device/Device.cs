@@ -1,7 +1,10 @@
 // Stands in for an Android phone: it starts the app as Android does (the [Application] class, then the MainLauncher
-// activity through its lifecycle), shows the screen as text and delivers taps, typing, links and the back key.
+// activity through its lifecycle), shows the screen as text and delivers taps, typing, links, picked pictures and the
+// back key.
 // Everything runs on the caller's thread, which becomes the app's UI thread.
 using System;
+using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Text;
@@ -18,6 +21,7 @@ namespace Phone
     public class Device
     {
         readonly Assembly app;
+        readonly HashSet<Intent> printed = new HashSet<Intent>();
 
         /// <summary>A phone with the app installed (default: the SelvaVik.Droid assembly, resources beside it).</summary>
         public Device(Assembly app = null, string resourcesRoot = null)
@@ -45,6 +49,10 @@ namespace Phone
             UiThread.Enter();
             UiThread.Clear();
             Shell.Reset();
+            printed.Clear();
+            // The app's own files folder (MyDocuments on Android) lives in the phone's data folder.
+            var data = Environment.GetEnvironmentVariable("SELVAVIK_DATA_DIR") ?? Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "SelvaVik");
+            Environment.SetEnvironmentVariable("XDG_DOCUMENTS_DIR", Directory.CreateDirectory(Path.Combine(data, "files")).FullName);
             var applicationType = app.GetTypes().FirstOrDefault(t => t.GetCustomAttribute<ApplicationAttribute>() != null && typeof(Application).IsAssignableFrom(t));
             if (applicationType != null)
             {
@@ -76,18 +84,18 @@ namespace Phone
                 text.AppendLine("-- toast: " + toast);
             }
             Shell.Toasts.Clear();
+            foreach (var intent in Shell.StartedActivities.Where(printed.Add))
+            {
+                text.AppendLine("-- started: " + Describe(intent));
+            }
             return text.ToString();
         }
 
-        /// <summary>The topmost view with that id name a user can see (shown, not fully transparent; dialogs first), or null.</summary>
+        /// <summary>The topmost view with that id name a user can see (shown, not fully transparent; dialogs first), or null.
+        /// "parentId/childId" names the view inside its parent, for views that share an id.</summary>
         public View Find(string id)
         {
-            var value = AppResources.GetValue("Id", id);
-            if (value == 0)
-            {
-                return null;
-            }
-            return Shell.Windows.Reverse().Select(w => w.Descendants().LastOrDefault(v => v.Id == value && Seen(v))).FirstOrDefault(v => v != null);
+            return Shell.Windows.Reverse().Select(w => Find(w, id)).FirstOrDefault(v => v != null);
         }
 
         public T Find<T>(string id) where T : View
@@ -98,19 +106,15 @@ namespace Phone
         /// <summary>Taps the view: it, or the nearest ancestor that takes touches, gets the touch (Down, Up) or the click.</summary>
         public void Tap(string id)
         {
-            var view = Require(id);
-            while (!TakesTouch(view) && view.Parent is View)
-            {
-                view = (View)view.Parent;
-            }
-            TapView(view);
+            TapView(Touched(Require(id)));
             WaitIdle();
         }
 
-        /// <summary>Taps item n of a list: a RecyclerView row, a spinner entry, a suggestion, a bottom navigation item.</summary>
-        public void TapItem(string id, int n)
+        /// <summary>Taps item n of a list: a RecyclerView row (or the view with viewId inside it), a spinner entry, a
+        /// suggestion, a bottom navigation item. A pull-to-refresh container stands for the list in it.</summary>
+        public void TapItem(string id, int n, string viewId = null)
         {
-            var view = Require(id);
+            var view = ListIn(Require(id));
             var recycler = view as RecyclerView;
             var autoComplete = view as AutoCompleteTextView;
             var adapterView = view as AdapterView;
@@ -118,7 +122,12 @@ namespace Phone
             if (recycler != null)
             {
                 var holder = recycler.FindViewHolderForAdapterPosition(n) ?? throw new InvalidOperationException(id + " has no item " + n + " (" + recycler.Holders.Count + " items)");
-                TapView(holder.ItemView.Descendants().FirstOrDefault(v => v.HasOnClickListeners || v.HasTouchListeners) ?? holder.ItemView);
+                var inside = viewId == null ? null : Find(holder.ItemView, viewId) ?? throw new InvalidOperationException("item " + n + " of " + id + " shows no " + viewId);
+                TapView(inside != null ? Touched(inside) : holder.ItemView.Descendants().FirstOrDefault(v => v.HasOnClickListeners || v.HasTouchListeners) ?? holder.ItemView);
+            }
+            else if (viewId != null)
+            {
+                throw new InvalidOperationException("the items of " + id + " hold no views");
             }
             else if (autoComplete != null)
             {
@@ -160,7 +169,7 @@ namespace Phone
         /// <summary>Scrolls a list to its end, as a finger flinging it does (its scroll listeners hear it).</summary>
         public void Scroll(string id)
         {
-            var recycler = Require(id) as RecyclerView ?? throw new InvalidOperationException(id + " is not a list");
+            var recycler = ListIn(Require(id)) as RecyclerView ?? throw new InvalidOperationException(id + " is not a list");
             recycler.ScrollBy(0, recycler.Holders.Count * 200);
             WaitIdle();
         }
@@ -197,6 +206,20 @@ namespace Phone
             Activity.PerformPause();
             Activity.PerformNewIntent(intent);
             Activity.PerformResume();
+            WaitIdle();
+        }
+
+        /// <summary>Answers the app's pending request for a picture with the file, through the activity's result.</summary>
+        public void Pick(string file)
+        {
+            UiThread.Enter();
+            var request = (Activity == null ? null : Shell.PendingRequest) ?? throw new InvalidOperationException("the app is not asking for a file");
+            if (!File.Exists(file))
+            {
+                throw new InvalidOperationException("no file " + file);
+            }
+            Shell.PendingRequest = null;
+            Activity.PerformActivityResult(request, Result.Ok, new Intent().SetData(Android.Net.Uri.FromFile(new Java.IO.File(Path.GetFullPath(file)))));
             WaitIdle();
         }
 
@@ -278,6 +301,41 @@ namespace Phone
             return view;
         }
 
+        /// <summary>The last view a user can see with the id path's last id, inside views with the ids before it.</summary>
+        static View Find(View root, string id)
+        {
+            IEnumerable<View> scope = new[] { root };
+            foreach (var value in id.Split('/').Select(name => AppResources.GetValue("Id", name)))
+            {
+                scope = scope.SelectMany(v => v.Descendants()).Where(v => value != 0 && v.Id == value && Seen(v)).ToList();
+            }
+            return scope.LastOrDefault();
+        }
+
+        /// <summary>The view, or the nearest ancestor that takes touches.</summary>
+        static View Touched(View view)
+        {
+            while (!TakesTouch(view) && view.Parent is View)
+            {
+                view = (View)view.Parent;
+            }
+            return view;
+        }
+
+        static View ListIn(View view)
+        {
+            return view is Android.Support.V4.Widget.SwipeRefreshLayout ? view.Descendants().OfType<RecyclerView>().FirstOrDefault() ?? view : view;
+        }
+
+        /// <summary>An intent handed to another app: action, data, type, package, text, recipients, and the intent a chooser wraps.</summary>
+        static string Describe(Intent intent)
+        {
+            var text = intent.Extras?.GetString(Intent.ExtraText);
+            var to = intent.Extras?.GetStringArray(Intent.ExtraEmail);
+            var wrapped = intent.Extras?.GetParcelable(Intent.ExtraIntent) as Intent;
+            return intent + (text == null ? string.Empty : " text=\"" + text + "\"") + (to == null ? string.Empty : " to=" + string.Join(",", to)) + (wrapped == null ? string.Empty : " wraps " + Describe(wrapped));
+        }
+
         void TapView(View view)
         {
             if (view is EditText)
@@ -339,6 +397,11 @@ namespace Phone
             {
                 text.Append(" \"" + item.Text + "\"").Append(item.ItemData.IsChecked ? " [x]" : string.Empty);
             }
+            var web = view as Android.Webkit.WebView;
+            if (web?.Url != null)
+            {
+                text.Append(" url=").Append(web.Url);
+            }
             if (view.ContentDescription != null)
             {
                 text.Append(" (").Append(view.ContentDescription).Append(')');
@@ -348,6 +411,11 @@ namespace Phone
                 text.Append(" [disabled]");
             }
             text.AppendLine();
+            var suggestions = view as AutoCompleteTextView;
+            for (var index = 0; suggestions != null && suggestions.IsPopupShowing && index < suggestions.Adapter.Count; index++)
+            {
+                text.Append(' ', depth * 2 + 2).Append("[" + index + "] \"" + suggestions.Adapter.GetItem(index) + "\"").AppendLine();
+            }
             var group = view as ViewGroup;
             for (var index = 0; group != null && index < group.ChildCount; index++)
             {

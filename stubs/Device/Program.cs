@@ -6,7 +6,7 @@ namespace Phone
 {
     public static class Program
     {
-        const string Help = "commands: screen | tap <id> | item <listId> <n> | type <id> <text> | enter <id> | scroll <listId> | drag <listId> <from> <to> | refresh <id> | link <url> | back | start | wait | quit";
+        const string Help = "commands: screen | tap <id> | item <listId> <n> [<viewId>] | type <id> <text> | enter <id> | scroll <listId> | drag <listId> <from> <to> | refresh <id> | link <url> | pick <file> | back | start | wait | quit";
 
         public static int Main(string[] args)
         {
@@ -36,7 +36,7 @@ namespace Phone
                             device.Tap(words[1]);
                             break;
                         case "item":
-                            device.TapItem(words[1], int.Parse(words[2]));
+                            device.TapItem(words[1], int.Parse(words[2]), words.Length > 3 ? words[3] : null);
                             break;
                         case "type":
                             device.Type(words[1], words.Length > 2 ? words[2] : string.Empty);
@@ -55,6 +55,9 @@ namespace Phone
                             break;
                         case "link":
                             device.OpenLink(words[1]);
+                            break;
+                        case "pick":
+                            device.Pick(words[1]);
                             break;
                         case "start":
                             device.Start();

@@ -1,5 +1,6 @@
 // Stands in for the parts of the Android system UI the app reaches: the foreground activity, the dialog windows
-// shown above it, the toasts shown, and the intents handed to other apps (which the stand-in device does not have).
+// shown above it, the toasts shown, the intents handed to other apps (which the stand-in device does not have) and the
+// result the app waits for from one of them.
 using System.Collections.Generic;
 using System.Linq;
 using Android.App;
@@ -17,6 +18,9 @@ namespace Android.Host
         public static List<string> Toasts { get; } = new List<string>();
 
         public static List<Intent> StartedActivities { get; } = new List<Intent>();
+
+        /// <summary>The request code of a result the app waits for (a picture picked), until the host answers it.</summary>
+        public static int? PendingRequest { get; set; }
 
         /// <summary>The window roots, bottom first: the activity's content frame, then each dialog shown.</summary>
         public static IList<View> Windows
@@ -39,6 +43,7 @@ namespace Android.Host
             Dialogs.Clear();
             Toasts.Clear();
             StartedActivities.Clear();
+            PendingRequest = null;
         }
     }
 }

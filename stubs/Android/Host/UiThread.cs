@@ -1,8 +1,10 @@
 // Stands in for Android's main thread and its looper: one queue of UI work that the host (the device stand-in or a
 // test) drains on the thread it drives the app from. RunOnUiThread, fragment commits from other threads and the
-// continuations of awaits started on the UI thread all go through it.
+// continuations of awaits started on the UI thread all go through it. What a timer of the app posts (the player's
+// progress clock) runs there too, but does not count as work still to finish when the host waits for idle.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Threading;
 
 namespace Android.Host
@@ -11,6 +13,7 @@ namespace Android.Host
     {
         static readonly object gate = new object();
         static readonly Queue<Action> queue = new Queue<Action>();
+        static readonly HashSet<Action> ticks = new HashSet<Action>();
         static readonly UiSynchronizationContext context = new UiSynchronizationContext();
         static readonly AsyncLocal<int> process = new AsyncLocal<int>();
         static int generation;
@@ -44,6 +47,7 @@ namespace Android.Host
             lock (gate)
             {
                 queue.Clear();
+                ticks.Clear();
                 pendingOperations = 0;
                 process.Value = ++generation;
             }
@@ -60,10 +64,18 @@ namespace Android.Host
         // Await continuations are posted by whichever thread completed the task, whatever process it ran for.
         static void Enqueue(Action action)
         {
+            var tick = !IsCurrent && new System.Diagnostics.StackTrace().GetFrames().Any(f => f.GetMethod()?.DeclaringType == typeof(System.Timers.Timer));
             lock (gate)
             {
                 queue.Enqueue(action);
-                lastActivity = DateTime.UtcNow;
+                if (tick)
+                {
+                    ticks.Add(action);
+                }
+                else
+                {
+                    lastActivity = DateTime.UtcNow;
+                }
                 Monitor.PulseAll(gate);
             }
         }
@@ -89,6 +101,7 @@ namespace Android.Host
             while (true)
             {
                 Action next;
+                bool tick;
                 lock (gate)
                 {
                     if (queue.Count == 0)
@@ -96,9 +109,13 @@ namespace Android.Host
                         return count;
                     }
                     next = queue.Dequeue();
+                    tick = ticks.Remove(next);
                 }
                 Invoke(next);
-                lastActivity = DateTime.UtcNow;
+                if (!tick)
+                {
+                    lastActivity = DateTime.UtcNow;
+                }
                 count++;
             }
         }

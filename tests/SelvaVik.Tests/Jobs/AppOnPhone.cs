@@ -22,8 +22,6 @@ namespace SelvaVik.Tests.Jobs
         {
             Backend = Backend.Start(0, Path.Combine(AppContext.BaseDirectory, "catalogue.json"));
             Environment.SetEnvironmentVariable("SELVAVIK_DATA_DIR", Path.Combine(Path.GetTempPath(), "selvavik-phone-" + Guid.NewGuid().ToString("N")));
-            // The app's own files folder (MyDocuments on Android), where offline tracks go.
-            Environment.SetEnvironmentVariable("XDG_DOCUMENTS_DIR", Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "selvavik-files-" + Guid.NewGuid().ToString("N"))).FullName);
             Environment.SetEnvironmentVariable("SELVAVIK_SERVER_URL", Backend.BaseUrl.ToString());
             Environment.SetEnvironmentVariable("SELVAVIK_SOCIAL_URL", Backend.BaseUrl + "social");
             NewProcess();

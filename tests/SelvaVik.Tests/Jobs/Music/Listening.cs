@@ -61,10 +61,9 @@ namespace SelvaVik.Tests.Jobs.Music
             return ((ViewGroup)app.Device.Find("playlistHeader").Parent).Descendants().OfType<RecyclerView>().First();
         }
 
-        /// <summary>Taps track n; from then on the player's clock ticks every 100 ms, so the device calls the app idle sooner.</summary>
+        /// <summary>Taps track n.</summary>
         public static void Play(this AppOnPhone app, int track)
         {
-            app.Device.Quiet = TimeSpan.FromMilliseconds(50);
             var row = app.Tracks().FindViewHolderForAdapterPosition(track).ItemView;
             row.FindViewById(Android.Host.AppResources.GetValue("Id", "card")).PerformClick();
             app.Device.WaitIdle();

@@ -46,7 +46,6 @@ namespace SelvaVik.Tests.Jobs.Music
                 app.Device.Tap("action_favorites");
                 app.Device.TapItem("recyclerView", 0);
                 app.WaitFor("idNumberTextview");
-                app.Device.Quiet = TimeSpan.FromMilliseconds(50);
                 ((View)app.Device.Find("idNumberTextview").Parent).PerformClick();
                 app.WaitUntil(() => Player.IsPlaying());
 

@@ -17,7 +17,6 @@ namespace SelvaVik.Tests.Jobs.Onboarding
                 Assert.Equal(Message("PremiumEnded"), app.Text("message"));
                 app.Device.Tap("button1");
 
-                app.Device.TapItem("prefix_spinner_id", 0);
                 app.Device.Type("phone_number_edit_text_id", "21234567");
                 app.Device.Tap("send_phone_number_button_id");
                 app.Device.Tap("button2");
