@@ -1,6 +1,6 @@
 // Stands in for an Android phone: it starts the app as Android does (the [Application] class, then the MainLauncher
-// activity through its lifecycle), shows the screen as text and delivers taps, typing, links, picked pictures and the
-// back key.
+// activity through its lifecycle), shows the screen as text and delivers taps, typing, links, push notifications,
+// picked pictures and the back key.
 // Everything runs on the caller's thread, which becomes the app's UI thread.
 using System;
 using System.Collections.Generic;
@@ -15,6 +15,8 @@ using Android.Support.Design.Widget;
 using Android.Support.V7.Widget;
 using Android.Views;
 using Android.Widget;
+using Com.OneSignal;
+using Com.OneSignal.Abstractions;
 
 namespace Phone
 {
@@ -206,6 +208,23 @@ namespace Phone
             Activity.PerformPause();
             Activity.PerformNewIntent(intent);
             Activity.PerformResume();
+            WaitIdle();
+        }
+
+        /// <summary>A tapped push notification with that additional data (JSON: ParentId, ChannelId, ContentId): the app's
+        /// opened handler hears it now, or, when the app is closed, once the app the tap starts has initialised OneSignal.</summary>
+        public void Push(string additionalData)
+        {
+            UiThread.Enter();
+            var payload = new OSNotificationPayload { additionalData = Newtonsoft.Json.JsonConvert.DeserializeObject<Dictionary<string, object>>(additionalData) };
+            var result = new OSNotificationOpenedResult { notification = new OSNotification { payload = payload } };
+            if (Activity == null)
+            {
+                OneSignal.Current.Pending = result;
+                Launch(new Intent(Intent.ActionMain));
+                return;
+            }
+            OneSignal.Current.Open(result);
             WaitIdle();
         }
 

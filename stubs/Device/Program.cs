@@ -6,7 +6,7 @@ namespace Phone
 {
     public static class Program
     {
-        const string Help = "commands: screen | tap <id> | item <listId> <n> [<viewId>] | type <id> <text> | enter <id> | scroll <listId> | drag <listId> <from> <to> | refresh <id> | link <url> | pick <file> | back | start | wait | quit";
+        const string Help = "commands: screen | tap <id> | item <listId> <n> [<viewId>] | type <id> <text> | enter <id> | scroll <listId> | drag <listId> <from> <to> | refresh <id> | link <url> | push <json> | pick <file> | back | start | wait | quit";
 
         public static int Main(string[] args)
         {
@@ -18,7 +18,7 @@ namespace Phone
             string line;
             while ((line = Console.ReadLine()) != null)
             {
-                var words = line.Trim().Split(new[] { ' ' }, line.TrimStart().StartsWith("type") ? 3 : 4, StringSplitOptions.RemoveEmptyEntries);
+                var words = line.Trim().Split(new[] { ' ' }, line.TrimStart().StartsWith("type") ? 3 : line.TrimStart().StartsWith("push") ? 2 : 4, StringSplitOptions.RemoveEmptyEntries);
                 if (words.Length == 0)
                 {
                     continue;
@@ -56,6 +56,9 @@ namespace Phone
                         case "link":
                             device.OpenLink(words[1]);
                             break;
+                        case "push":
+                            device.Push(words[1]);
+                            break;
                         case "pick":
                             device.Pick(words[1]);
                             break;
@@ -74,7 +77,7 @@ namespace Phone
                     }
                     Console.Write(device.Screen());
                 }
-                catch (Exception e) when (e is InvalidOperationException || e is IndexOutOfRangeException || e is FormatException)
+                catch (Exception e) when (e is InvalidOperationException || e is IndexOutOfRangeException || e is FormatException || e is Newtonsoft.Json.JsonException)
                 {
                     Console.WriteLine("?? " + e.Message);
                 }

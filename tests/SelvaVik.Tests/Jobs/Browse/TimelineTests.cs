@@ -210,7 +210,7 @@ namespace SelvaVik.Tests.Jobs.Browse
         }
 
         [Fact]
-        public void ALinkToAChannelOpensItsTimeline()
+        public void ALinkOrAPushNotificationToAChannelOpensItsTimeline()
         {
             using (var app = new AppOnPhone())
             {
@@ -218,6 +218,11 @@ namespace SelvaVik.Tests.Jobs.Browse
                 app.Device.OpenLink(Link(new JObject { ["ParentId"] = "1352" }));
                 app.WaitFor("swipeContainer");
                 Assert.Equal("culturemag", app.Text("title_text_view_id"));
+
+                app.Device.Back();
+                app.Device.Push("{\"ParentId\": \"1351\"}");
+                app.WaitFor("swipeContainer");
+                Assert.Equal("sportnews", app.Text("title_text_view_id"));
             }
         }
 
