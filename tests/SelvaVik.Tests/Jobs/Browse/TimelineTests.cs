@@ -216,7 +216,7 @@ namespace SelvaVik.Tests.Jobs.Browse
         }
 
         [Fact]
-        public void ALinkToAChannelOpensItsTimeline()
+        public void ALinkOrAPushNotificationToAChannelOpensItsTimeline()
         {
             using (var app = new AppOnPhone())
             {
@@ -230,6 +230,10 @@ namespace SelvaVik.Tests.Jobs.Browse
                 Assert.Equal("Welcome to SelvaVik", app.Text("textViewDataTitle"));
                 app.Device.Back();
                 Assert.Equal("selvavik", app.Text("title_text_view_id"));
+                app.Device.Back();
+                app.Device.Push("{\"ParentId\": \"1351\"}");
+                app.WaitFor("swipeContainer");
+                Assert.Equal("sportnews", app.Text("title_text_view_id"));
             }
         }
 
