@@ -52,6 +52,8 @@ namespace BackendStandIn
                 {
                     return Fail("NotAllowed", false);
                 }
+                // A channel's feeds are set by POST channel/{id}/SocialNetwork (the app posts them, then PUTs the channel).
+                (r.Body as JObject)?.Property("SocialNetworks", NoCase)?.Remove();
                 Store(channel, r.Body);
                 return Ok(true);
             });

@@ -609,7 +609,7 @@ namespace Mivalor.Droid.ViewControllers.MyChannels
 				{
 					DescriptionChannel = createChannelView.Description;
 				}
-				await customizeChannelManager.Customize(channel, avatarImage, null, CurrentColor, DescriptionChannel, null);
+				await customizeChannelManager.Customize(channel, avatarImage, null, CurrentColor, DescriptionChannel, listSocialNetwork);
 				await connectionChannelsManager.AddSocialNetworks(channel.Id, listSocialNetwork);
 				await QuavotoMetodo(channel);
 				if (timeLineViewController != null)

@@ -97,6 +97,7 @@ namespace Mivalor.Droid.Views.OnBoarding.CreateEditChannel
             this.descriptionTextView = this.view.FindViewById<TextView>(Resource.Id.description_textview_id);
 
             this.descriptionEditText = this.view.FindViewById<EditText>(Resource.Id.description_edittext_id);
+            this.descriptionEditText.TextChanged += (sender, e) => this.Description = this.descriptionEditText.Text;
 
 
             //Delete button on modify channel

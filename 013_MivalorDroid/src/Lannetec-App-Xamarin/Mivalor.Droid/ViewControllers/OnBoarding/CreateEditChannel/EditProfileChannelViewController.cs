@@ -486,11 +486,11 @@ namespace Mivalor.Droid.ViewControllers.OnBoarding.CreateEditChannel
             }
             else
             {
-                currentChannel.Name = channelName;
                 bool available = (currentChannel.Name == channelName) ||
                         await createChannelManager.IsChannelNameAvailable(channelName);
                 if (available)
                 {
+                    currentChannel.Name = channelName;
                     String channelDescription = createChannelView.Description;
                     currentChannel.Description = channelDescription;
                     createChannelView.SetProgressBarVisibility(ViewStates.Visible);
