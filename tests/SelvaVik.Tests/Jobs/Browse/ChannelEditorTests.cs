@@ -1,0 +1,90 @@
+using System.Linq;
+using System.Net.Http;
+using Bellalix.Models.Server.Channels;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+namespace SelvaVik.Tests.Jobs.Browse
+{
+    [Collection("Resolver")]
+    public class ChannelEditorTests
+    {
+        [Fact]
+        public void ANewChannelKeepsItsDescriptionAndAFeedFoundBySearch()
+        {
+            using (var app = new AppOnPhone())
+            {
+                var person = new Person(app).SignIn();
+                app.Device.TapItem("bottom_navigation", 2);
+                app.Device.TapItem("recyclerView", 0);
+                app.Device.Type("editName", "walks");
+                app.Device.Type("description_edittext_id", "Long walks");
+                app.Device.Tap("addYoutubeFeed/closeAddFeedButton");
+                app.Device.Type("searchFeedsField", "selvavik");
+                app.Device.Enter("searchFeedsField");
+                app.Device.TapItem("options_recycler_view", 0);
+                app.Device.Tap("okButton");
+
+                Assert.Contains("walks", person.Texts("titleChannel"));
+                var made = person.Call(HttpMethod.Get, "api/channel/User", null)["Data"].Single(c => (string)c["Name"] == "walks");
+                Assert.Equal("Long walks", (string)made["Description"]);
+                Assert.Equal("SelvaVik TV", (string)made["SocialNetworks"].Single()["Name"]);
+            }
+        }
+
+        [Fact]
+        public void EditingAChannelKeepsAFeedRemovedAndDeletingItTakesItOut()
+        {
+            using (var app = new AppOnPhone())
+            {
+                var person = new Person(app);
+                var feed = new JObject { ["Id"] = "selvavik", ["Name"] = "SelvaVik TV", ["Type"] = "Youtube" };
+                var id = (string)person.Call(HttpMethod.Post, "api/channel", new JObject { ["Name"] = "walks", ["SocialNetworks"] = new JArray(feed) })["Data"]["Id"];
+                person.SignIn();
+                app.Device.TapItem("bottom_navigation", 2);
+                app.Device.TapItem("recyclerView", 2);
+                app.WaitFor("swipeContainer");
+                app.Device.Tap("edit_image_button_id");
+                app.Device.Tap("firstFeed/closeAddFeedButton");
+                app.Device.Tap("okButton");
+                Assert.Empty(person.Call(HttpMethod.Get, "api/channel/" + id, null)["Data"]["SocialNetworks"]);
+
+                app.Device.Tap("edit_image_button_id");
+                Assert.Null(app.Device.Find("firstFeed"));
+                app.Device.Tap("deleteButton");
+                app.Device.Tap("button1");
+                Assert.DoesNotContain("walks", person.Texts("titleChannel"));
+                Assert.Equal("NotFound", (string)person.Call(HttpMethod.Get, "api/channel/" + id, null)["Error"]["ErrorMessage"]);
+            }
+        }
+
+        [Fact]
+        public void TheProfileEditorChecksTheNameAndKeepsTheDescriptionAndALinkedAccount()
+        {
+            using (var app = new AppOnPhone())
+            {
+                var person = new Person(app).SignIn();
+                app.Device.TapItem("bottom_navigation", 2);
+                app.Device.Tap("settings_image_button_id");
+                app.Device.TapItem("options_recycler_view", 0);
+                app.Device.Type("editName", "ab");
+                app.Device.Tap("backButton");
+                Assert.Equal("Please enter a channel name.", app.Text("message"));
+                app.Device.Tap("button1");
+
+                app.Device.TapItem("options_recycler_view", 0);
+                Assert.Equal(person.Email.Split('@')[0], app.Text("editName"));
+                app.Device.Type("description_edittext_id", "All about me");
+                app.Device.Tap("addFacebookFeed/closeAddFeedButton");
+                app.Device.Tap("backButton");
+                var profile = person.Call(HttpMethod.Get, "api/channel/mainChannel", null)["Data"];
+                Assert.Equal("All about me", (string)profile["Description"]);
+                Assert.Equal((int)SocialNetworkTypes.Facebook, (int)profile["SocialNetworks"].Single()["Type"]);
+
+                app.Device.TapItem("options_recycler_view", 0);
+                Assert.Equal("All about me", app.Text("description_edittext_id"));
+                Assert.NotNull(app.Device.Find("facebookFeed"));
+            }
+        }
+    }
+}
