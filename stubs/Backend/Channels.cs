@@ -175,9 +175,9 @@ namespace BackendStandIn
                 }
                 var url = SaveMedia(main.Data == null ? r.Parts[0] : main);
                 var profile = r.Int("profileType", 0);
-                if (profile == 1 || profile == 2)
+                if (profile == 1 || profile == 2 || profile == 6)
                 {
-                    channel.Data[profile == 1 ? "ImageUrl" : "BackgroundImageUrl"] = url;
+                    channel.Data[profile == 2 ? "BackgroundImageUrl" : "ImageUrl"] = url;
                 }
                 if (profile != 0)
                 {

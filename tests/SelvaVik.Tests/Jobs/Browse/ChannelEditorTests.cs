@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using System.Linq;
 using System.Net.Http;
 using Bellalix.Models.Server.Channels;
@@ -10,7 +12,7 @@ namespace SelvaVik.Tests.Jobs.Browse
     public class ChannelEditorTests
     {
         [Fact]
-        public void ANewChannelKeepsItsDescriptionAndAFeedFoundBySearch()
+        public void ANewChannelKeepsItsDescriptionPictureAndAFeedFoundBySearch()
         {
             using (var app = new AppOnPhone())
             {
@@ -19,6 +21,10 @@ namespace SelvaVik.Tests.Jobs.Browse
                 app.Device.TapItem("recyclerView", 0);
                 app.Device.Type("editName", "walks");
                 app.Device.Type("description_edittext_id", "Long walks");
+                var picture = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".jpg");
+                File.WriteAllBytes(picture, new byte[] { 0xFF, 0xD8, 0xFF });
+                app.Device.Tap("channelImage");
+                app.Device.Pick(picture);
                 app.Device.Tap("addYoutubeFeed/closeAddFeedButton");
                 app.Device.Type("searchFeedsField", "selvavik");
                 app.Device.Enter("searchFeedsField");
@@ -29,6 +35,7 @@ namespace SelvaVik.Tests.Jobs.Browse
                 var made = person.Call(HttpMethod.Get, "api/channel/User", null)["Data"].Single(c => (string)c["Name"] == "walks");
                 Assert.Equal("Long walks", (string)made["Description"]);
                 Assert.Equal("SelvaVik TV", (string)made["SocialNetworks"].Single()["Name"]);
+                Assert.NotNull((string)made["ImageUrl"]);
             }
         }
 
