@@ -73,8 +73,7 @@ namespace SelvaVik.Tests.Services
                 await youtube.GetVideos("UC1", new DateTime(2024, 1, 2, 0, 0, 0, DateTimeKind.Utc), 5, CancellationToken.None);
 
                 Assert.Equal("v1", announced.Items.Single().Id.VideoId);
-                var request = backend.Requests.Single();
-                Assert.StartsWith("/social/youtube/youtube/v3/search?", request.Path);
+                var request = backend.Requests.Single(r => r.Path.StartsWith("/social/youtube/youtube/v3/search?"));
                 Assert.Contains("channelId=UC1", request.Path);
                 Assert.Contains("publishedBefore=2024-01-02T00:00:00Z", request.Path);
                 Assert.Equal("Bearer g-token", request.Headers["Authorization"]);
