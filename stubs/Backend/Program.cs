@@ -12,7 +12,7 @@ namespace BackendStandIn
             var port = 5080;
             var catalogue = Path.Combine(AppContext.BaseDirectory, "catalogue.json");
             var updateRequired = false;
-            var tokenLifetime = TimeSpan.FromHours(1);
+            TimeSpan? tokenLifetime = null;
             for (var i = 0; i < args.Length; i++)
             {
                 if (args[i] == "--port")
@@ -34,7 +34,7 @@ namespace BackendStandIn
             }
             var backend = Backend.Start(port, catalogue);
             backend.UpdateRequired = updateRequired;
-            backend.TokenLifetime = tokenLifetime;
+            backend.TokenLifetime = tokenLifetime ?? backend.TokenLifetime;
             Console.WriteLine("Backend stand-in at " + backend.BaseUrl + " (users " + backend.BaseUrl + ", channels " + backend.BaseUrl + "api/, social " + backend.BaseUrl + "social/); Ctrl+C stops it.");
             Thread.Sleep(Timeout.Infinite);
         }
