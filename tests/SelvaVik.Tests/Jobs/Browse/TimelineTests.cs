@@ -234,6 +234,13 @@ namespace SelvaVik.Tests.Jobs.Browse
                 app.Device.Push("{\"ParentId\": \"1351\"}");
                 app.WaitFor("swipeContainer");
                 Assert.Equal("sportnews", app.Text("title_text_view_id"));
+
+                app.Device.Back();
+                app.Device.Back();
+                app.Device.Push("{\"ParentId\": \"1351\"}");
+                app.WaitFor("swipeContainer");
+                Assert.Equal("sportnews", app.Text("title_text_view_id"));
+                Assert.Null(app.Device.Find("followSpinnerMain"));
             }
         }
 

@@ -137,7 +137,7 @@ namespace Mivalor.Droid.ViewControllers.Main
                 {
                     Resolver.Resolve<IMessagingManager>().HandleNotification();
                 }
-            }).Start();
+            }).Start(TaskScheduler.FromCurrentSynchronizationContext());
             ShowMessage();
         }
 
