@@ -125,7 +125,7 @@ namespace Bellalix.Models.Channels
             Register(new[] { channel });
             if (!myChannels.Any(c => c.Id == channel.Id))
             {
-                myChannels.Add(channel);
+                myChannels.Insert(channel.IsMyChannel ? myChannels.FindLastIndex(c => c.IsMyChannel) + 1 : myChannels.Count, channel);
             }
         }
 

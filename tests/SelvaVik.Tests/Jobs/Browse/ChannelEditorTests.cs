@@ -66,6 +66,37 @@ namespace SelvaVik.Tests.Jobs.Browse
         }
 
         [Fact]
+        public void DraggingInMyChannelsAndFavoritesSavesTheOrderShownAndKeepsItAfterStart()
+        {
+            using (var app = new AppOnPhone())
+            {
+                var person = new Person(app);
+                person.Call(HttpMethod.Post, "api/channel/1351/subscription", null);
+                person.Call(HttpMethod.Post, "api/channel/1352/subscription", null);
+                person.SignIn();
+                app.Device.TapItem("bottom_navigation", 2);
+                app.Device.TapItem("recyclerView", 0);
+                app.Device.Type("editName", "walks");
+                app.Device.Tap("okButton");
+                app.Device.Drag("recyclerView", 2, 1);
+                var mine = person.Texts("titleChannel").Skip(1).ToArray();
+                Assert.Equal("walks", mine[0]);
+                app.Device.TapItem("bottom_navigation", 1);
+                app.Device.Drag("recyclerView", 1, 0);
+                var followed = person.Texts("titleChannel");
+                var saved = person.Call(HttpMethod.Get, "api/channel/User", null)["Data"].Select(c => (string)c["Name"]);
+                Assert.Equal(mine.Concat(followed).Select(n => n.ToLower()), saved);
+
+                app.Restart();
+                app.WaitFor("discoveryItemRecyclerView");
+                app.Device.TapItem("bottom_navigation", 1);
+                Assert.Equal(followed, person.Texts("titleChannel"));
+                app.Device.TapItem("bottom_navigation", 2);
+                Assert.Equal(mine, person.Texts("titleChannel").Skip(1));
+            }
+        }
+
+        [Fact]
         public void TheProfileEditorChecksTheNameAndKeepsTheDescriptionAndALinkedAccount()
         {
             using (var app = new AppOnPhone())
