@@ -112,6 +112,10 @@ namespace Android.Support.V4.App
         {
         }
 
+        public virtual void OnStart()
+        {
+        }
+
         public virtual void OnResume()
         {
         }
@@ -352,6 +356,7 @@ namespace Android.Support.V4.App
             if (target >= Started && !fragment.Started)
             {
                 fragment.Started = true;
+                fragment.OnStart();
             }
             if (target >= Resumed && !fragment.IsResumed)
             {

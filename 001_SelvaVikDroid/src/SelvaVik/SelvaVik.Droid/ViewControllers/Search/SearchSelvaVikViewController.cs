@@ -56,6 +56,11 @@ namespace SelvaVik.Droid.ViewControllers.Search
         public override void OnViewCreated(View view, Bundle savedInstanceState)
         {
             base.OnViewCreated(view, savedInstanceState);
+        }
+
+        public override void OnStart()
+        {
+            base.OnStart();
             this.searchView.OnGetCategoryList += this.OnPredictiveSearch;
             this.searchView.OnGetAllCategories += this.GetAllCategories;
             this.searchView.OnCategorySearch += this.OnSearchChannels;
@@ -66,7 +71,6 @@ namespace SelvaVik.Droid.ViewControllers.Search
 
         public override void OnStop()
         {
-            this.searchView.StopView();
             this.scrollListener.OnBottomReached -= this.ScrollBottomReached;
             this.searchManager.OnNextPage -= this.OnNextPage;
             this.searchView.OnGetCategoryList -= this.OnPredictiveSearch;
@@ -77,6 +81,12 @@ namespace SelvaVik.Droid.ViewControllers.Search
             this.searchView.OnSearchTap -= this.OnSearchChannels;
             this.searchView.OnFilterChanged -= this.OnFilterChanged;
             base.OnStop();
+        }
+
+        public override void OnDestroyView()
+        {
+            this.searchView.StopView();
+            base.OnDestroyView();
         }
 
         public override void OnPause()
@@ -153,7 +163,7 @@ namespace SelvaVik.Droid.ViewControllers.Search
                     PredictiveItemRadioPodcast radioItem = null;
                     if (this.searchView.CategorySelected != string.Empty)
                     {
-                        radioItem = this.cacheLogicManager.GetPredictiveRadioItems(this.searchView.CategorySelected).First();
+                        radioItem = this.cacheLogicManager.GetPredictiveRadioItems(this.searchView.CategorySelected).FirstOrDefault();
                     }
                     Mivalor.Droid.DroidApplication.currentActivity.RunOnUiThread(() =>
                     {
@@ -167,7 +177,7 @@ namespace SelvaVik.Droid.ViewControllers.Search
                     PredictiveItemRadioPodcast podcastItem = null;
                     if (this.searchView.CategorySelected != string.Empty)
                     {
-                        podcastItem = this.cacheLogicManager.GetPredictivePodcastItems(this.searchView.CategorySelected).First();
+                        podcastItem = this.cacheLogicManager.GetPredictivePodcastItems(this.searchView.CategorySelected).FirstOrDefault();
                     }
                     Mivalor.Droid.DroidApplication.currentActivity.RunOnUiThread(() =>
                     {
