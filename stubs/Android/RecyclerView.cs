@@ -88,6 +88,11 @@ namespace Android.Support.V7.Widget
             scrollListeners.Add(listener);
         }
 
+        public void RemoveOnScrollListener(OnScrollListener listener)
+        {
+            scrollListeners.Remove(listener);
+        }
+
         public void ClearOnScrollListeners()
         {
             scrollListeners.Clear();

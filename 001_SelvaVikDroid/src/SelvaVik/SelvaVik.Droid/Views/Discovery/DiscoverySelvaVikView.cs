@@ -133,6 +133,7 @@ namespace SelvaVik.Droid.Views.Discovery
                     resultChannelsAdapter.SetBoolLoadMore(false);
                 }
 
+                resultsRecyclerView.RemoveOnScrollListener(scrollListener);
                 resultsRecyclerView.AddOnScrollListener(scrollListener);
                 resultsRecyclerView.SetAdapter(resultChannelsAdapter);
 
