@@ -84,7 +84,7 @@ namespace Bellalix.Channels.Logic.ChannelLogic.Managers
 
             this.isStoriesReady = true;
 
-            if (channel.SocialNetworks != null && !channel.SocialNetworks.Any())
+            if (channel.SocialNetworks == null || !channel.SocialNetworks.Any())
             {
                 this.isFacebookReady = true;
                 this.isTwitterReady = true;
@@ -225,10 +225,17 @@ namespace Bellalix.Channels.Logic.ChannelLogic.Managers
                     getTasks.Add(this.rssReaderService.Get(rssProfile.Id, endDate));
                 }
 
-                await Task.WhenAll(getTasks);
+                try
+                {
+                    await Task.WhenAll(getTasks);
+                }
+                catch (Exception)
+                {
+                }
+
                 foreach (var item in getTasks)
                 {
-                    this.OnRssRetreived(item);
+                    this.OnRssRetreived(item.Status == TaskStatus.RanToCompletion ? item : null);
                 }
             }
             else
