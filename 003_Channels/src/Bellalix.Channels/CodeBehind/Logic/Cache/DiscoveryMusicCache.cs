@@ -72,7 +72,9 @@ namespace Bellalix.Channels.Logic.Cache
 		public void ResetData()
 		{
 			this.cache.AddOrUpdateValue(MusicDiscoveryKey, string.Empty);
+			this.cache.AddOrUpdateValue(MusicChannelsKey, string.Empty);
 			this.musicDiscovery = new List<Channel>();
+			this.channelsIds = new List<string>();
 		}
 
 		public void SetData(IList<Channel> musicDiscovery)
