@@ -122,7 +122,13 @@ namespace Bellalix.Channels.Logic.ChannelLogic.Factories
             }
             else if (content.ContentType == MediaType.Url && content.UrlAsset?.Type == ExternalContentType.Youtube)
             {
-                return this.ProcessYoutubeVideos(content);
+                var videoAsset = this.ProcessYoutubeVideos(content);
+                videoAsset.User = asset.User;
+                videoAsset.LikesNumber = asset.LikesNumber;
+                videoAsset.ViewsNumber = asset.ViewsNumber;
+                videoAsset.IsLiked = asset.IsLiked;
+                this.ProcessLocation(videoAsset, content);
+                return videoAsset;
             }
             else if (content.ContentType == MediaType.Url && content.UrlAsset?.Type == ExternalContentType.Stream)
             {
