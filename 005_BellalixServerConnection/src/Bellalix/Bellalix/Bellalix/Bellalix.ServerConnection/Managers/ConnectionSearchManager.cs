@@ -114,7 +114,7 @@ namespace Bellalix.ServerConnection.Managers
             int itemsPerPage = 51;
             var str = new List<string>();
             str.Add("Channel?");
-            str.Add(string.Format("type={0}", (int)channelType.Value));
+            str.Add(channelType.HasValue ? string.Format("type={0}", (int)channelType.Value) : string.Empty);
             str.Add(string.Format(string.IsNullOrEmpty(textToSearch) ? string.Empty : "name={0}", textToSearch));
             str.Add(string.Format(category == null ? string.Empty : "genreID={0}", category?.Id));
             str.Add(string.Format("itemsPerPage={0}", itemsPerPage));
