@@ -155,9 +155,9 @@ namespace Bellalix.ServerConnection.Managers
         {
             if (currentOperation.Contains("?"))
             {
-                return string.Format("{0}&title={1}&description={2}", currentOperation, mediaItem.Title, mediaItem.Description);
+                return string.Format("{0}&title={1}&description={2}", currentOperation, Uri.EscapeDataString(mediaItem.Title ?? string.Empty), Uri.EscapeDataString(mediaItem.Description ?? string.Empty));
             }
-            return string.Format("{0}?title={1}&description={2}", currentOperation, mediaItem.Title, mediaItem.Description);
+            return string.Format("{0}?title={1}&description={2}", currentOperation, Uri.EscapeDataString(mediaItem.Title ?? string.Empty), Uri.EscapeDataString(mediaItem.Description ?? string.Empty));
         }
 
 		private string AddMinDistance(string operation, int minDistance)
