@@ -107,7 +107,7 @@ namespace Bellalix.ServerConnection.Managers
             var url = string.Empty;
             try
             {
-                url = string.Format("json?&origin={0},{1}&destination={2},{3}&key={4}", sourceLocation.Latitude, sourceLocation.Longitude, destinationLocation.Latitude, destinationLocation.Longitude, googleApiKey);
+                url = string.Format(System.Globalization.CultureInfo.InvariantCulture, "json?&origin={0},{1}&destination={2},{3}&key={4}", sourceLocation.Latitude, sourceLocation.Longitude, destinationLocation.Latitude, destinationLocation.Longitude, googleApiKey);
                 if (walking)
                 {
                     url = string.Format("{0}&mode=walking", url);
