@@ -392,7 +392,11 @@ namespace Bellalix.Services.Droid.AudioPlayerServices
             {
                 mediaPlayer.Reset();
                 mediaPlayer.SetDataSource(url);
-                mediaPlayer.Prepare();
+                await Task.Run(() => mediaPlayer.Prepare());
+                if (current != request)
+                {
+                    return;
+                }
                 mediaPlayer.Start();
             }
             catch (Exception)
