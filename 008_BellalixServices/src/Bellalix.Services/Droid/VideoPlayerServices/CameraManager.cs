@@ -62,7 +62,7 @@ namespace Bellalix.Services.Droid.VideoPlayerServices
         public Task CapturePhoto()
         {
             camera.TakePicture(null, null, this);
-            return null;
+            return Task.FromResult(0);
         }
 
         /// <summary>
@@ -89,7 +89,7 @@ namespace Bellalix.Services.Droid.VideoPlayerServices
                 this.cameraPreview = new CameraPreview(this.activity, this.camera);
                 this.viewParent.AddView(this.cameraPreview);
             }
-            return null;
+            return Task.FromResult(0);
         }
 
         public void StartCamera()
