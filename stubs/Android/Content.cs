@@ -16,6 +16,7 @@ namespace Android.Content
         public const string LayoutInflaterService = "layout_inflater";
         public const string TelephonyService = "phone";
         static readonly Dictionary<Type, App.Service> services = new Dictionary<Type, App.Service>();
+        static readonly Dictionary<IServiceConnection, Intent> connections = new Dictionary<IServiceConnection, Intent>();
         static readonly List<Tuple<BroadcastReceiver, IntentFilter>> receivers = new List<Tuple<BroadcastReceiver, IntentFilter>>();
         static readonly Res.Resources resources = new Res.Resources();
 
@@ -81,9 +82,36 @@ namespace Android.Content
         public bool BindService(Intent service, IServiceConnection connection, Bind flags)
         {
             var instance = ServiceFor(service);
+            lock (services)
+            {
+                connections[connection] = service;
+            }
             var binder = instance.OnBind(service);
             UiThread.Post(() => connection.OnServiceConnected(new ComponentName(PackageName, service.Component), binder));
             return true;
+        }
+
+        /// <summary>Forgets the connection; when no other is bound to the service, OnUnbind then OnDestroy (it runs only while bound).</summary>
+        public void UnbindService(IServiceConnection connection)
+        {
+            Intent service;
+            App.Service instance;
+            lock (services)
+            {
+                if (!connections.TryGetValue(connection, out service))
+                {
+                    throw new Java.Lang.IllegalArgumentException("Service not registered: " + connection);
+                }
+                connections.Remove(connection);
+                if (connections.Values.Any(i => i.ComponentType == service.ComponentType))
+                {
+                    return;
+                }
+                instance = services[service.ComponentType];
+                services.Remove(service.ComponentType);
+            }
+            instance.OnUnbind(service);
+            instance.OnDestroy();
         }
 
         public Intent RegisterReceiver(BroadcastReceiver receiver, IntentFilter filter)

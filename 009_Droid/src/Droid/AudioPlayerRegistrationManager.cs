@@ -35,8 +35,8 @@ namespace Bellalix.Services.Player.Droid
 
         public void StopAudioPlayerService()
         {
-            audioPlayer.GetMediaPlayerService().OnUnbind(mediaPlayerServiceIntent);
-            audioPlayer.GetMediaPlayerService().OnDestroy();
+            global::Android.App.Application.Context.UnbindService(mediaPlayerServiceConnection);
+            isBound = false;
         }
         
 
