@@ -71,6 +71,7 @@ namespace SelvaVik.Tests.Models
             {
                 Id = 5,
                 Name = "Trip",
+                ImageUrl = "trip.jpg",
                 CoverImageUrl = "cover.jpg",
                 WriteAccess = AccessType.Public,
                 User = new UserData { MainChannelId = 9, ImageUrl = "me.jpg" }
@@ -83,7 +84,7 @@ namespace SelvaVik.Tests.Models
             Assert.Equal(new[] { "5", "9", "me.jpg" }, new[] { story.Id, story.MainChannelId, story.MainChannelImage });
             Assert.Equal(AccessType.Public, story.WriteAcces);
             Assert.Equal(5, back.Id);
-            Assert.Equal("cover.jpg", back.ImageUrl);
+            Assert.Equal(new[] { "trip.jpg", "cover.jpg" }, new[] { back.ImageUrl, back.CoverImageUrl });
         }
 
         public static IEnumerable<object[]> AudioAssets()

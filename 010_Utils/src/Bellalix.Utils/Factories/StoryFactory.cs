@@ -38,7 +38,7 @@ namespace Bellalix.Utils.Factories
             {
                 Name = story.Name,
                 Description = story.Description,
-                ImageUrl = story.CoverImageUrl,
+                ImageUrl = story.ImageUrl,
                 CoverImageUrl = story.CoverImageUrl,
                 CoverVideoUrl = story.CoverVideoUrl,
                 WriteAccess = story.WriteAcces,
