@@ -67,7 +67,7 @@ namespace Bellalix.Utils.Droid.AppMessage
 					if (!string.IsNullOrWhiteSpace(cancelString))
 						alert.SetNegativeButton(cancelString, (sender, e) => AlertDimissed(cancelAction));
 					currentActivity.RunOnUiThread(()=>{
-	                    alert.Show();	
+	                    show = alert.Show();	
 	                });
 				}	
 			});
@@ -87,6 +87,8 @@ namespace Bellalix.Utils.Droid.AppMessage
 
         public void DismissAlert()
         {
+            if (show != null)
+                currentActivity.RunOnUiThread(() => show.Dismiss());
             this.AlertDimissed(null);
         }
 
