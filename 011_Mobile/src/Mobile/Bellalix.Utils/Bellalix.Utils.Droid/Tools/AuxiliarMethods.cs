@@ -56,6 +56,17 @@ namespace Bellalix.Utils.Droid.Tools
         public override void QueueUserWorkItem(Task t)
         {
             System.Threading.ThreadPool.QueueUserWorkItem((w)=>{
+                if (t.Status == TaskStatus.Created)
+                {
+                    t.Start();
+                }
+                try
+                {
+                    t.Wait();
+                }
+                catch (AggregateException)
+                {
+                }
                 if (t.Exception != null)
                 {
                     foreach (Exception e in t.Exception.InnerExceptions)
