@@ -145,6 +145,19 @@ namespace Android.Support.V7.Widget
             return holders.FirstOrDefault(h => h.ItemView == child);
         }
 
+        /// <summary>The holder of the item that holds view (the view itself or one of its descendants), or null.</summary>
+        public ViewHolder FindContainingViewHolder(View view)
+        {
+            for (var v = view; v != null; v = v.Parent as View)
+            {
+                if (v.Parent == this)
+                {
+                    return GetChildViewHolder(v);
+                }
+            }
+            return null;
+        }
+
         public int GetChildAdapterPosition(View child)
         {
             return GetChildViewHolder(child)?.AdapterPosition ?? NoPosition;

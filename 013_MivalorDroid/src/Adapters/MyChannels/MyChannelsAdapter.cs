@@ -178,7 +178,7 @@ namespace Mivalor.Droid.Adapters.MyChannels
 
         public void OnItemDismiss(int position)
         {
-            ((IList<Channel>)myChannels).RemoveAt(position);
+            ((IList<Channel>)myChannels).RemoveAt(position - 1);
             NotifyItemRemoved(position);
         }
 
@@ -214,7 +214,7 @@ namespace Mivalor.Droid.Adapters.MyChannels
         {
             if (MotionEventCompat.GetActionMasked(e) == 5)
             {
-                mDragStartListener.OnStartDrag((RecyclerView.ViewHolder)v.Parent);
+                mDragStartListener.OnStartDrag(recyclerView.FindContainingViewHolder(v));
             }
 
             return false;
