@@ -229,8 +229,13 @@ namespace Mivalor.Droid.ViewControllers.OnBoarding.CreateEditChannel
             ((MainActivity)DroidApplication.currentActivity).OnUpdateImageProfile -= ImageLoaded;
             ((Activity)DroidApplication.currentActivity).RunOnUiThread(() =>
             {
-                Android.Media.ExifInterface ei = new Android.Media.ExifInterface(GetFilePath(DroidApplication.currentActivity, data.Data));
-                int orientation = ei.GetAttributeInt(Android.Media.ExifInterface.TagOrientation, (int)Android.Media.Orientation.Normal);
+                string filePath = GetFilePath(DroidApplication.currentActivity, data.Data);
+                int orientation = (int)Android.Media.Orientation.Normal;
+                if (filePath != null)
+                {
+                    Android.Media.ExifInterface ei = new Android.Media.ExifInterface(filePath);
+                    orientation = ei.GetAttributeInt(Android.Media.ExifInterface.TagOrientation, (int)Android.Media.Orientation.Normal);
+                }
 
                 var matrix = new Matrix();
                 const int SIZE = 320;
@@ -287,7 +292,11 @@ namespace Mivalor.Droid.ViewControllers.OnBoarding.CreateEditChannel
                 else if (isDownloadsDocument(uri))
                 {
                     String id = Android.Provider.DocumentsContract.GetDocumentId(uri);
-                    uri = ContentUris.WithAppendedId(Android.Net.Uri.Parse("content://downloads/public_downloads"), Convert.ToInt64(id));
+                    long numericId;
+                    if (long.TryParse(id, out numericId))
+                    {
+                        uri = ContentUris.WithAppendedId(Android.Net.Uri.Parse("content://downloads/public_downloads"), numericId);
+                    }
                 }
                 else if (isMediaDocument(uri))
                 {
@@ -423,6 +432,7 @@ namespace Mivalor.Droid.ViewControllers.OnBoarding.CreateEditChannel
 
         private async void OnCreateChannel(object sender, string channelName)
         {
+            dataManager.OnDataLoaded -= OnDataLoaded;
             dataManager.OnDataLoaded += OnDataLoaded;
             if (!createChannelView.AgreeCheck.Checked)
             {
