@@ -20,6 +20,7 @@ namespace Mivalor.Droid.ViewControllers.OnBoarding.Login
 			protected EventHandler firstLoopHideIcon;
 			bool firstTime;
 			public bool isStopped;
+			private SurfaceTexture boundTexture;
 
 			#endregion
 
@@ -109,6 +110,7 @@ namespace Mivalor.Droid.ViewControllers.OnBoarding.Login
 					mediaPlayer = MediaPlayer.Create(DroidApplication.currentActivity,uri);
 					mediaPlayer.SetOnPreparedListener (this);
 					mediaPlayer.SetSurface (new Surface (surface));
+					OnPrepared (mediaPlayer);
 				}
 			}
 
@@ -126,7 +128,13 @@ namespace Mivalor.Droid.ViewControllers.OnBoarding.Login
 			public void OnSurfaceTextureUpdated(SurfaceTexture surface)
 			{					
 				if(mediaPlayer != null)
-					mediaPlayer.SetSurface(new Surface(surface));
+				{
+					if(surface != boundTexture)
+					{
+						boundTexture = surface;
+						mediaPlayer.SetSurface(new Surface(surface));
+					}
+				}
 				else
 				{
 					mediaPlayer = MediaPlayer.Create(DroidApplication.currentActivity, uri); 
