@@ -777,9 +777,9 @@ namespace Mivalor.Droid.Views.MusicViewPlayer
 
 
             var acttime = (int) conversion * (int) x;
-            seekBar.Max = (int) width * 10;
-            progressView.Max = (int) width * 10;
-            int seekBarProgress = (int) (x * 10);
+            seekBar.Max = trackduration / (100);
+            progressView.Max = trackduration / (100);
+            int seekBarProgress = acttime / (100);
             seekBar.Progress = seekBarProgress;
             progressView.Progress = seekBarProgress;
 
@@ -877,11 +877,9 @@ namespace Mivalor.Droid.Views.MusicViewPlayer
 
                             if (audioPlayer.playlist.GetType() == typeof(Playlist) &&
                                 lyricsServices.GetCurrentSentence(
-                                        (int) TimeSpan.FromSeconds(
-                                                (int) ((AudioPlayerRegistrationManager) servicesManager)
+                                        (int) ((AudioPlayerRegistrationManager) servicesManager)
                                                 .AudioPlayer()
                                                 .GetTrackCurrentTime())
-                                            .TotalMilliseconds)
                                     .Current != string.Empty && !string.Equals(lyricsTextView.Text,
                                     lyricsServices.GetCurrentSentence((int) ((AudioPlayerRegistrationManager)
                                         servicesManager).AudioPlayer().GetTrackCurrentTime()).Current))
@@ -1467,8 +1465,9 @@ namespace Mivalor.Droid.Views.MusicViewPlayer
                 else if (audioPlayer.playlist.GetType() == typeof(RadioList))
                 {
                     currentTrackId = -1;
-                    var channel =
-                        await dataManager.GetChannelFromServer(DroidApplication.viewPlayer.ActiveChannelId.ToString());
+                    var channel = DroidApplication.viewPlayer.ActiveChannelId == null
+                        ? null
+                        : await dataManager.GetChannelFromServer(DroidApplication.viewPlayer.ActiveChannelId.ToString());
 
                     if (channel != null)
                     {
@@ -1476,7 +1475,7 @@ namespace Mivalor.Droid.Views.MusicViewPlayer
                         OpenTimelineViewController(channel);
                     }
 
-                    ShowMiniPlayer();
+                    DroidApplication.currentActivity.RunOnUiThread(() => ShowMiniPlayer());
                 }
                 else if (audioPlayer.playlist.GetType() == typeof(Bellalix.Models.Server.AudioAsset.Podcast.Podcast))
                 {
@@ -1504,7 +1503,7 @@ namespace Mivalor.Droid.Views.MusicViewPlayer
                     }
 
 
-                    ShowMiniPlayer();
+                    DroidApplication.currentActivity.RunOnUiThread(() => ShowMiniPlayer());
                 }
             }
         }
