@@ -184,8 +184,19 @@ namespace Mivalor.Droid.Views.Adapters.Discovery
                 temporaryTrackId--;
                 ((List<Track>)playlist.tracks).Add(tracksItemsElements.ElementAt(itemIndex));
                 DroidApplication.ShowProgressBarFullScreen();
-                var channel = await dataManager.GetChannel(tracksItemsElements.ElementAt(itemIndex).ChannelId.ToString());
-                DroidApplication.HideProgressBarFullScreen();
+                Channel channel;
+                try
+                {
+                    channel = await dataManager.GetChannel(tracksItemsElements.ElementAt(itemIndex).ChannelId.ToString());
+                }
+                catch (Exception)
+                {
+                    return;
+                }
+                finally
+                {
+                    DroidApplication.HideProgressBarFullScreen();
+                }
 
                 if (Resolver.Resolve<IPremiumManager>().CheckIfIHaveAccess(channel))
                 {
