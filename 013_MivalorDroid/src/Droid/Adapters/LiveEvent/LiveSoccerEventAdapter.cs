@@ -39,6 +39,10 @@ namespace Mivalor.Droid.Adapters.LiveEvent
 
             token.leftImageView.SetImageDrawable(null);
             token.rightImageView.SetImageDrawable(null);
+            token.leftImageView.Visibility = ViewStates.Visible;
+            token.rightImageView.Visibility = ViewStates.Visible;
+            token.leftText.Visibility = ViewStates.Visible;
+            token.rightText.Visibility = ViewStates.Visible;
 
             SetTypoItem(token);
 
