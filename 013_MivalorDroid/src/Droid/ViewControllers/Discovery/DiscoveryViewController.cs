@@ -83,6 +83,10 @@ namespace Mivalor.Droid.ViewControllers.Discovery
         public override void OnResume()
         {
             this.SubscribeEvents();
+            if (this.discoveryView.ProgressBar.Visibility == ViewStates.Visible)
+            {
+                OnUpdateChannels(this.discoveryView, EventArgs.Empty);
+            }
             base.OnResume();
         }
         #endregion

@@ -71,6 +71,10 @@ namespace SelvaVik.Droid.ViewControllers.Discovery
         public override void OnResume()
         {
             SubscribeEvents();
+            if (this.discoveryView.ProgressBar.Visibility == ViewStates.Visible)
+            {
+                OnUpdateChannels(this.discoveryView, EventArgs.Empty);
+            }
             base.OnResume();
         }
         #region Event Handlers
