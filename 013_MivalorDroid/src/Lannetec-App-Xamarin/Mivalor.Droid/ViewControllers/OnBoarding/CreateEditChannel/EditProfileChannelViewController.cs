@@ -257,8 +257,9 @@ namespace Mivalor.Droid.ViewControllers.OnBoarding.CreateEditChannel
             activity.RunOnUiThread(() => {
 
                 int resolution = 320;
-                ExifInterface exifInterface = new ExifInterface(GetFilePath(DroidApplication.currentActivity, data.Data));
-                var orientation = exifInterface.GetAttributeInt(ExifInterface.TagOrientation, 1);
+                string filePath = GetFilePath(DroidApplication.currentActivity, data.Data);
+                ExifInterface exifInterface = filePath != null ? new ExifInterface(filePath) : null;
+                var orientation = exifInterface != null ? exifInterface.GetAttributeInt(ExifInterface.TagOrientation, 1) : 1;
                 var matrix = new Matrix();
                 if (orientation == 6)
                 {
@@ -314,7 +315,12 @@ namespace Mivalor.Droid.ViewControllers.OnBoarding.CreateEditChannel
                 else if (isDownloadsDocument(uri))
                 {
                     string id = DocumentsContract.GetDocumentId(uri);
-                    uri = ContentUris.WithAppendedId(Android.Net.Uri.Parse("content://downloads/public_downloads"), Convert.ToInt64(id));
+                    long numericId;
+                    if (!long.TryParse(id, out numericId))
+                    {
+                        return null;
+                    }
+                    uri = ContentUris.WithAppendedId(Android.Net.Uri.Parse("content://downloads/public_downloads"), numericId);
                 }
                 else if (isMediaDocument(uri))
                 {
