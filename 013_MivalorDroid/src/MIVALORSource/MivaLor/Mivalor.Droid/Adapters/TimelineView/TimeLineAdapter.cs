@@ -777,7 +777,10 @@ namespace Mivalor.Droid.Adapters.TimelineView
 
             InitRecyclerView(recyclerView, new CarouselLayoutManager(0, false), adapter, viewHolder, myPost);
 
-            SetTime(viewHolder, podcastPost.Posts[0]);
+            if (podcastPost.Posts.Count > 0)
+            {
+                SetTime(viewHolder, podcastPost.Posts[0]);
+            }
 
             TypefaceStyle textStyle = TypefaceStyle.Normal;
 
