@@ -16,6 +16,11 @@ namespace Mivalor.Droid.ViewControllers.Settings.StreamQualitySelector
 
         private ILocalize localize;
 
+        public StreamQualitySelectorViewController()
+            : this(XLabs.Ioc.Resolver.Resolve<ILocalize>())
+        {
+        }
+
         public StreamQualitySelectorViewController(ILocalize localize)
         {
             this.localize = localize;
