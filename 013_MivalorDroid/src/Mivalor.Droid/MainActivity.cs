@@ -560,15 +560,18 @@ namespace Mivalor.Droid
 
         private void EndTimerCallback(object sender, ElapsedEventArgs e)
         {
-            if (DroidApplication.currentActivity.SupportFragmentManager.BackStackEntryCount == 0)
+            DroidApplication.currentActivity.RunOnUiThread(() =>
             {
-                ((System.Timers.Timer)sender).Stop();
-                DroidApplication.HideProgressBarFullScreen();
-                DroidApplication.showProgressBar = false;
-                var loginView = Resolver.Resolve<ILoginViewController>();
-                DroidApplication.currentActivity.SupportFragmentManager.BeginTransaction()
-                                         .Replace(Resource.Id.MainPageDroid, (Android.Support.V4.App.Fragment)loginView).CommitAllowingStateLoss();
-            }
+                if (((System.Timers.Timer)sender).Enabled && DroidApplication.currentActivity.SupportFragmentManager.BackStackEntryCount == 0)
+                {
+                    ((System.Timers.Timer)sender).Stop();
+                    DroidApplication.HideProgressBarFullScreen();
+                    DroidApplication.showProgressBar = false;
+                    var loginView = Resolver.Resolve<ILoginViewController>();
+                    DroidApplication.currentActivity.SupportFragmentManager.BeginTransaction()
+                                             .Replace(Resource.Id.MainPageDroid, (Android.Support.V4.App.Fragment)loginView).CommitAllowingStateLoss();
+                }
+            });
         }
 
         private void Logout(object sender, EventArgs e)
@@ -588,7 +591,7 @@ namespace Mivalor.Droid
         private bool MinimizeViewPlayerIfNecessary()
         {
             var answer = false;
-            if (DroidApplication.viewPlayer.IsFullPlayerOpen())
+            if (DroidApplication.viewPlayer != null && DroidApplication.viewPlayer.IsFullPlayerOpen())
             {
                 DroidApplication.viewPlayer.ShowMiniPlayer();
                 answer = true;
@@ -658,8 +661,18 @@ namespace Mivalor.Droid
                     if (!string.IsNullOrEmpty(unscapedPushInformation))
                     {
                         DroidApplication.ShowProgressBarFullScreen();
-                        await Resolver.Resolve<IRegistrationManager>().ConfirmMail(JsonConvert.DeserializeObject<string>(unscapedPushInformation));
-                        DroidApplication.HideProgressBarFullScreen();
+                        try
+                        {
+                            await Resolver.Resolve<IRegistrationManager>().ConfirmMail(JsonConvert.DeserializeObject<string>(unscapedPushInformation));
+                        }
+                        catch (Exception ex)
+                        {
+                            System.Console.WriteLine(ex.Message);
+                        }
+                        finally
+                        {
+                            DroidApplication.HideProgressBarFullScreen();
+                        }
                     }
                     if (Settings.Session == null || string.IsNullOrEmpty(Settings.Session.Username))
                     {
