@@ -250,6 +250,8 @@ namespace Mivalor.Droid.ViewControllers.Main
                 }
             });
 
+            deleteFragmentTimer?.Stop();
+            deleteFragmentTimer?.Dispose();
             deleteFragmentTimer = new System.Timers.Timer(200);
             deleteFragmentTimer.Elapsed += new ElapsedEventHandler(EndTimerCallback);
             deleteFragmentTimer.Start();
@@ -350,7 +352,6 @@ namespace Mivalor.Droid.ViewControllers.Main
                     }
                     else
                     {
-                        this.OpenMusicListController(shareClientModel.Channel);
                         if (shareClientModel.ChannelContent != null)
                         {
                             this.OpenMusicListController(shareClientModel.Channel, Convert.ToInt64(shareClientModel.ChannelContent));
