@@ -260,7 +260,8 @@ namespace Mivalor.Droid.ViewControllers.MyChannels
 			((MainActivity)DroidApplication.currentActivity).OnUpdateImageProfile -= ImageLoaded;
 			DroidApplication.currentActivity.RunOnUiThread(() =>
 			{
-				int orientation = new ExifInterface(GetFilePath(DroidApplication.currentActivity, data.Data)).GetAttributeInt(ExifInterface.TagOrientation, (int)Android.Media.Orientation.Normal);
+				string path = GetFilePath(DroidApplication.currentActivity, data.Data);
+				int orientation = path == null ? (int)Android.Media.Orientation.Normal : new ExifInterface(path).GetAttributeInt(ExifInterface.TagOrientation, (int)Android.Media.Orientation.Normal);
 				var matrix = new Matrix();
 				if (orientation == 6)
 				{
@@ -298,7 +299,12 @@ namespace Mivalor.Droid.ViewControllers.MyChannels
 				else if (isDownloadsDocument(uri))
 				{
 					string id = DocumentsContract.GetDocumentId(uri);
-					uri = ContentUris.WithAppendedId(Uri.Parse("content://downloads/public_downloads"), Convert.ToInt64(id));
+					long numericId;
+					if (!long.TryParse(id, out numericId))
+					{
+						return null;
+					}
+					uri = ContentUris.WithAppendedId(Uri.Parse("content://downloads/public_downloads"), numericId);
 
 				}
 				else if (isMediaDocument(uri))
