@@ -62,6 +62,11 @@ namespace Mivalor.Droid.ViewControllers.Search {
         public override void OnViewCreated (View view, Bundle savedInstanceState)
         {
             base.OnViewCreated (view, savedInstanceState);
+        }
+
+        public override void OnStart ()
+        {
+            base.OnStart ();
             searchView.OnGetCategoryList += OnPredictiveSearch;
             searchView.OnGetAllCategories += GetAllCategories;
             searchView.OnCategorySearch += OnSearchChannels;
@@ -72,7 +77,6 @@ namespace Mivalor.Droid.ViewControllers.Search {
 
         public override void OnStop ()
         {
-            searchView.StopView ();
             scrollListener.OnBottomReached -= ScrollBottomReached;
             searchManager.OnNextPage -= OnNextPage;
             searchView.OnGetCategoryList -= OnPredictiveSearch;
@@ -83,6 +87,12 @@ namespace Mivalor.Droid.ViewControllers.Search {
             searchView.OnSearchTap -= OnSearchChannels;
             searchView.OnFilterChanged -= OnFilterChanged;
             base.OnStop ();
+        }
+
+        public override void OnDestroyView ()
+        {
+            searchView.StopView ();
+            base.OnDestroyView ();
         }
 
         public override void OnPause ()
@@ -147,7 +157,9 @@ namespace Mivalor.Droid.ViewControllers.Search {
 
                 DroidApplication.currentActivity.RunOnUiThread (() => {
                     scrollListener.SetListeningScroll (true);
+                    searchManager.OnDiscoverySearch -= OnSearchResult;
                     searchManager.OnDiscoverySearch += OnSearchResult;
+                    scrollListener.OnBottomReached -= ScrollBottomReached;
                     scrollListener.OnBottomReached += ScrollBottomReached;
 
                     searchManager.SearchChannelsAndMagazines (TextToSearch, cancellationTokenSource.Token, category, channelType);
@@ -157,11 +169,12 @@ namespace Mivalor.Droid.ViewControllers.Search {
             case SelectedFilterType.Music:
                 PredictiveItemMusic musicItem = null;
                 if (searchView.CategorySelected != string.Empty) {
-                    musicItem = cacheLogicManager.GetPredictiveMusicItems (searchView.CategorySelected).First ();
+                    musicItem = cacheLogicManager.GetPredictiveMusicItems (searchView.CategorySelected).FirstOrDefault ();
                 }
 
                 DroidApplication.currentActivity.RunOnUiThread (() => {
                     scrollListener.SetListeningScroll (false);
+                    searchManager.OnDiscoverySearch -= OnSearchResult;
                     searchManager.OnDiscoverySearch += OnSearchResult;
                     searchManager.SearchMusic (TextToSearch, cancellationTokenSource.Token, musicItem, channelType);
                 });
@@ -170,12 +183,14 @@ namespace Mivalor.Droid.ViewControllers.Search {
             case SelectedFilterType.Radio:
                 PredictiveItemRadioPodcast radioItem = null;
                 if (searchView.CategorySelected != string.Empty) {
-                    radioItem = cacheLogicManager.GetPredictiveRadioItems (searchView.CategorySelected).First ();
+                    radioItem = cacheLogicManager.GetPredictiveRadioItems (searchView.CategorySelected).FirstOrDefault ();
                 }
 
                 DroidApplication.currentActivity.RunOnUiThread (() => {
                     scrollListener.SetListeningScroll (true);
+                    searchManager.OnDiscoverySearch -= OnSearchResult;
                     searchManager.OnDiscoverySearch += OnSearchResult;
+                    scrollListener.OnBottomReached -= ScrollBottomReached;
                     scrollListener.OnBottomReached += ScrollBottomReached;
                     searchManager.SearchChannel (TextToSearch, cancellationTokenSource.Token, radioItem, channelType);
                 });
@@ -184,12 +199,14 @@ namespace Mivalor.Droid.ViewControllers.Search {
             case SelectedFilterType.Podcast:
                 PredictiveItemRadioPodcast podcastItem = null;
                 if (searchView.CategorySelected != string.Empty) {
-                    podcastItem = cacheLogicManager.GetPredictivePodcastItems (searchView.CategorySelected).First ();
+                    podcastItem = cacheLogicManager.GetPredictivePodcastItems (searchView.CategorySelected).FirstOrDefault ();
                 }
 
                 DroidApplication.currentActivity.RunOnUiThread (() => {
                     scrollListener.SetListeningScroll (true);
+                    searchManager.OnDiscoverySearch -= OnSearchResult;
                     searchManager.OnDiscoverySearch += OnSearchResult;
+                    scrollListener.OnBottomReached -= ScrollBottomReached;
                     scrollListener.OnBottomReached += ScrollBottomReached;
                     searchManager.SearchChannel (TextToSearch, cancellationTokenSource.Token, podcastItem, channelType);
                 });
@@ -197,11 +214,12 @@ namespace Mivalor.Droid.ViewControllers.Search {
 
             case SelectedFilterType.Tunemoji:
                 if (searchView.CategorySelected != string.Empty) {
-                    var tunemojiItem = cacheLogicManager.GetPredictiveTunemojiItems(searchView.CategorySelected).First();
+                    var tunemojiItem = cacheLogicManager.GetPredictiveTunemojiItems(searchView.CategorySelected).FirstOrDefault();
                 }
 
                 DroidApplication.currentActivity.RunOnUiThread (() => {
                     scrollListener.SetListeningScroll (false);
+                    searchManager.OnDiscoverySearch -= OnSearchResult;
                     searchManager.OnDiscoverySearch += OnSearchResult;
                     searchManager.SearchTunemoji (TextToSearch, cancellationTokenSource.Token);
                 });
@@ -213,15 +231,15 @@ namespace Mivalor.Droid.ViewControllers.Search {
 
         void OnSearchResult (object sender, Bellalix.Models.Views.DiscoverySearch discoverySearch)
         {
-            if (discoverySearch.Channels.Count () == 0 && discoverySearch.MusicTracks.Count () == 0 && discoverySearch.Tunemojis.Count () == 0) {
-                searchView.StopProgressBar ();
-                var message = localizeServices.GetString ("SearchNoValueFound");
-                userDialog.Alert (durationNoResultsFoundInSearch, message);
-                return;
-            }
-
             DroidApplication.currentActivity.RunOnUiThread (() => {
                 searchManager.OnDiscoverySearch -= OnSearchResult;
+                if (discoverySearch.Channels.Count () == 0 && discoverySearch.MusicTracks.Count () == 0 && discoverySearch.Tunemojis.Count () == 0) {
+                    searchView.StopProgressBar ();
+                    var message = localizeServices.GetString ("SearchNoValueFound");
+                    userDialog.Alert (durationNoResultsFoundInSearch, message);
+                    return;
+                }
+
                 if (searchView.FilterSelected == SelectedFilterType.Tunemoji) {
                     searchView.LoadAllChannels (discoverySearch.Tunemojis);
                     return;
