@@ -176,7 +176,7 @@ namespace Mivalor.Droid.Views.Adapters.Favorites
         {
             if (MotionEventCompat.GetActionMasked(e) == (int)MotionEventActions.PointerDown)
             {
-                mDragStartListener.OnStartDrag((RecyclerView.ViewHolder)v.Parent);
+                mDragStartListener.OnStartDrag(recyclerView.FindContainingViewHolder(v));
             }
 
             return false;
