@@ -252,7 +252,7 @@ namespace Mivalor.Droid.Views.Adapters.MusicList
             if (myPost.GetType() == typeof(AudioPost) && ((AudioPost)myPost).Playlist.GetType() == typeof(Playlist))
             {
                 //Avalaible
-                viewHolder.IsAvailable = ((Playlist)((Bellalix.Models.Views.AudioPost)myPost).Playlist).tracks[position].available;
+                viewHolder.IsAvailable = ((Playlist)((Bellalix.Models.Views.AudioPost)myPost).Playlist).tracks.First(t => t.id.ToString() == myPost.Id).available;
             }
             else
             {
@@ -308,7 +308,7 @@ namespace Mivalor.Droid.Views.Adapters.MusicList
             {
                 if (this.offlineManager.IsPlaylistOffline(((Playlist)myPost.Playlist).id.ToString()) && !IsEditable)
                 {
-                    if (this.offlineManager.IsTrackOffline(((Playlist)myPost.Playlist).tracks[position].id.ToString()))
+                    if (this.offlineManager.IsTrackOffline(myPost.Id))
                     {
                         viewHolder.OfflineCheck.Visibility = Visible;
                     }
