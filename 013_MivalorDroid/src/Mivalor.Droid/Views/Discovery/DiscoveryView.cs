@@ -136,6 +136,7 @@ namespace Mivalor.Droid.Views.Discovery
                     this.resultChannelsAdapter.SetBoolLoadMore(false);
                 }
 
+                this.resultsRecyclerView.RemoveOnScrollListener(this.scrollListener);
                 this.resultsRecyclerView.AddOnScrollListener(this.scrollListener);
                 this.resultsRecyclerView.SetAdapter(this.resultChannelsAdapter);
                 this.IsSearching = false;
