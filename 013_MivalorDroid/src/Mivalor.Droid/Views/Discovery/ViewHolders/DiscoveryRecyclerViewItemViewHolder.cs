@@ -65,11 +65,12 @@ namespace Mivalor.Droid.Views.Discovery.ViewHolders
 
                     this.text.Text = text;
                 }
-
-                if (!string.IsNullOrEmpty(imgUrl))
+                else
                 {
-                    LoadImageUrl(imgUrl);
+                    this.text.Text = string.Empty;
                 }
+
+                LoadImageUrl(imgUrl);
 
                 SetPlusPremiumCell(musicAccessTypeId);
             });                       
