@@ -71,7 +71,7 @@ namespace Mivalor.Droid.Views.Music.MusicList
 			linearLayoutManager = new LinearLayoutManager(context);
 
 			offlineBar = (RelativeLayout)view.FindViewById(Resource.Id.offlineBar);
-			if (!this.visualElementsAvailabilityManager.IsOffllineModeAvailable(DroidApplication.CurrentChannel.Id))
+			if (DroidApplication.CurrentChannel == null || !this.visualElementsAvailabilityManager.IsOffllineModeAvailable(DroidApplication.CurrentChannel.Id))
 			{
 				offlineBar.Visibility = ViewStates.Gone;
 				offlineSwitch.Visibility = ViewStates.Gone;
