@@ -212,7 +212,7 @@ namespace Mivalor.Droid.Views.OnBoarding.CreateEditChannel
         {
             for (int i = 0; i < this.colorGallery.ChildCount; i++)
             {
-                var viewHolder = this.colorGallery.FindViewHolderForLayoutPosition(i) as Mivalor.Droid.Views.OnBoarding.CreateEditChannel.CustomizeChannel.ViewHolder.ColorSelectorViewHolder;
+                var viewHolder = this.colorGallery.GetChildViewHolder(this.colorGallery.GetChildAt(i)) as Mivalor.Droid.Views.OnBoarding.CreateEditChannel.CustomizeChannel.ViewHolder.ColorSelectorViewHolder;
                 viewHolder.SetCheckIcon(false);
             }
             var viewHolderSelected = this.colorGallery.FindViewHolderForLayoutPosition(position) as Mivalor.Droid.Views.OnBoarding.CreateEditChannel.CustomizeChannel.ViewHolder.ColorSelectorViewHolder;
