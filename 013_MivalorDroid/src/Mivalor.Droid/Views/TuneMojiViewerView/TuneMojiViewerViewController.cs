@@ -138,12 +138,12 @@ namespace Mivalor.Droid.ViewControllers.TuneMojiViewerViewController
                 if (e.Cancelled == false && e.Error == null)
                 {
                     var result = e.Result;
-                    if (ContextCompat.CheckSelfPermission(DroidApplication.currentActivity, Manifest.Permission.ReadExternalStorage) != Android.Content.PM.Permission.Granted)
+                    if (ContextCompat.CheckSelfPermission(DroidApplication.currentActivity, Manifest.Permission.WriteExternalStorage) != Android.Content.PM.Permission.Granted)
                     {
-                        ActivityCompat.RequestPermissions(DroidApplication.currentActivity, new string[] { Manifest.Permission.ReadExternalStorage }, 0);
+                        ActivityCompat.RequestPermissions(DroidApplication.currentActivity, new string[] { Manifest.Permission.WriteExternalStorage }, 0);
                     }
 
-                    if (ContextCompat.CheckSelfPermission(DroidApplication.currentActivity, Manifest.Permission.ReadExternalStorage) == Android.Content.PM.Permission.Granted)
+                    if (ContextCompat.CheckSelfPermission(DroidApplication.currentActivity, Manifest.Permission.WriteExternalStorage) == Android.Content.PM.Permission.Granted)
                     {
                         byte[] data = result;
                         string filename = "downloaded.mp4";
