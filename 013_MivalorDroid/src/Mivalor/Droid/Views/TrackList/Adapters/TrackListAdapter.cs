@@ -90,7 +90,7 @@ namespace Mivalor.Droid.Views.Adapters.TrackList
 
 			if(squareWithTextViewHolder != null)
 			{
-				if (resultFeed.imagesUrl[0].imageUrl != null)
+				if (resultFeed.imagesUrl != null && resultFeed.imagesUrl.Any() && resultFeed.imagesUrl[0].imageUrl != null)
 					squareWithTextViewHolder.LoadImageUrl(resultFeed.imagesUrl[0].imageUrl);
 
 				squareWithTextViewHolder.textView.Text = CultureInfo.CurrentCulture.TextInfo.ToTitleCase(resultFeed.name.ToLower());
@@ -113,8 +113,20 @@ namespace Mivalor.Droid.Views.Adapters.TrackList
             playlist.tracks.Add(trackResults.ToList()[position]);
 
             DroidApplication.ShowProgressBarFullScreen();
-            var channel = await dataManager.GetChannel(trackResults.ElementAt(position).ChannelId.ToString());
-            DroidApplication.HideProgressBarFullScreen();
+            var channelTask = dataManager.GetChannel(trackResults.ElementAt(position).ChannelId.ToString());
+            try
+            {
+                await channelTask;
+            }
+            catch (Exception)
+            {
+                return;
+            }
+            finally
+            {
+                DroidApplication.HideProgressBarFullScreen();
+            }
+            var channel = channelTask.Result;
 
             if (XLabs.Ioc.Resolver.Resolve<IPremiumManager>().CheckIfIHaveAccess(channel))
             {
