@@ -246,6 +246,7 @@ namespace Mivalor.Droid.ViewControllers.PhoneNumber
 
         private void OnError(object sender, EventArgs e)
         {
+            DroidApplication.HideProgressBarFullScreen();
             SetProgressBarVisibility(ViewStates.Gone);
         }
 
