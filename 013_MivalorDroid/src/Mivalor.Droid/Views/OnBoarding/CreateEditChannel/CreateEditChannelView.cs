@@ -231,6 +231,10 @@ namespace Mivalor.Droid.Views.OnBoarding.CreateEditChannel
             this.twitterFeed.Visibility = ViewStates.Gone;
             this.instagramFeed.Visibility = ViewStates.Gone;
             this.youtubeFeed.Visibility = ViewStates.Gone;
+            this.addFacebookFeed.Visibility = ViewStates.Visible;
+            this.addTwitterFeed.Visibility = ViewStates.Visible;
+            this.addInstagramFeed.Visibility = ViewStates.Visible;
+            this.addYoutubeFeed.Visibility = ViewStates.Visible;
 
             foreach (var feed in feeds)
             {

@@ -308,10 +308,10 @@ namespace Mivalor.Droid.Views.Adapters.MyChannels
         {
             for (int i = 0; i < colorGallery.ChildCount; i++)
             {
-                ((ColorSelectorViewHolder)colorGallery.FindViewHolderForLayoutPosition(i)).SetCheckIcon(false);
+                ((ColorSelectorViewHolder)colorGallery.GetChildViewHolder(colorGallery.GetChildAt(i))).SetCheckIcon(false);
             }
 
-            ((ColorSelectorViewHolder)colorGallery.FindViewHolderForLayoutPosition(position)).SetCheckIcon(true);
+            ((ColorSelectorViewHolder)colorGallery.FindViewHolderForLayoutPosition(position))?.SetCheckIcon(true);
         }
 
         public void ShowConnectedFeeds(IEnumerable<Feed> feeds)
@@ -325,6 +325,10 @@ namespace Mivalor.Droid.Views.Adapters.MyChannels
             this.twitterFeed.Visibility = ViewStates.Gone;
             this.instagramFeed.Visibility = ViewStates.Gone;
             this.youtubeFeed.Visibility = ViewStates.Gone;
+            this.addFacebookFeed.Visibility = ViewStates.Visible;
+            this.addTwitterFeed.Visibility = ViewStates.Visible;
+            this.addInstagramFeed.Visibility = ViewStates.Visible;
+            this.addYoutubeFeed.Visibility = ViewStates.Visible;
             foreach (var feed in feeds)
             {
                 switch (feed.SocialNetwork)
