@@ -486,6 +486,7 @@ namespace Mivalor.Droid.ViewControllers.TimelineView
                     adapter = new TimeLineAdapter(Activity, allPosts, onScrollListener, Resolver.Resolve<IColorsServices<Color>>(), userDialog, localizeServices, dataManager, subscriptionManager, true, socialInteractionManager, sessionManager, this.RandomPlay(), recyclerView);
                     adapter.TargetFragment = this;
                     recyclerView.SetAdapter(adapter);
+                    onLoadMoreListener.SetInfo(allPosts, adapter, onScrollListener);
                 }
                 refreshLayout.Refreshing = false;
             });
