@@ -52,6 +52,7 @@ namespace Mivalor.Logic.DownloadManager
         public void Pause()
         {
             isPause = true;
+            downloadService.Pause();
         }
 
         public void Stop()
@@ -59,6 +60,7 @@ namespace Mivalor.Logic.DownloadManager
             isPause = true;
             isEnable = false;
             isRunning = true;
+            downloadService.Pause();
         }
 
         public void SetCacheFolder(string path)
@@ -191,13 +193,13 @@ namespace Mivalor.Logic.DownloadManager
             }
             else 
             {
-                if (DownloadWhen.WhileListeningWithWiFi == Settings.DownloadWhen)
+                if (DownloadWhen.WhileListeningWithWiFi == Settings.DownloadWhen || DownloadWhen.WifiOnly == Settings.DownloadWhen)
                 {
-                    Start();
+                    Pause();
                 }
                 else if (DownloadWhen.Always == Settings.DownloadWhen)
                 {
-                    Pause();
+                    Start();
                 }
                 else
                 {
