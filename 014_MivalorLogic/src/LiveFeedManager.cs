@@ -102,7 +102,7 @@ namespace Mivalor.Logic.LiveFeed
 					match.ElapsedTime = "90:00";
 				}
 
-				onMatchTimeReceived.Invoke(this, match);
+				onMatchTimeReceived?.Invoke(this, match);
 			}
 		}
 
@@ -122,7 +122,7 @@ namespace Mivalor.Logic.LiveFeed
 						secondTimer.Stop();
 						matchData = JsonConvert.DeserializeObject<MatchData>(content);
 						match = matchFactory.Create(matchData);
-						onMatchReceived.Invoke(this, match);
+						onMatchReceived?.Invoke(this, match);
 						secondTimer.Start();
 					}
 				}
