@@ -182,7 +182,7 @@ namespace Mivalor.Logic.DataLogic
 			if (categories != null)
 			{
 				retCategories = categories.Where(item =>
-				       		System.Text.RegularExpressions.Regex.IsMatch(item.Name.ToLower(), filterString, System.Text.RegularExpressions.RegexOptions.IgnoreCase | System.Text.RegularExpressions.RegexOptions.CultureInvariant)
+				       		System.Text.RegularExpressions.Regex.IsMatch(item.Name.ToLower(), System.Text.RegularExpressions.Regex.Escape(filterString), System.Text.RegularExpressions.RegexOptions.IgnoreCase | System.Text.RegularExpressions.RegexOptions.CultureInvariant)
 						).ToList();
             }
             return retCategories;
@@ -195,7 +195,7 @@ namespace Mivalor.Logic.DataLogic
 			if (musicItems != null)
 			{
 				retMusicItems = musicItems.Where(item =>
-				       		System.Text.RegularExpressions.Regex.IsMatch(item.Name.ToLower(), filterString, System.Text.RegularExpressions.RegexOptions.IgnoreCase | System.Text.RegularExpressions.RegexOptions.CultureInvariant)
+				       		System.Text.RegularExpressions.Regex.IsMatch(item.Name.ToLower(), System.Text.RegularExpressions.Regex.Escape(filterString), System.Text.RegularExpressions.RegexOptions.IgnoreCase | System.Text.RegularExpressions.RegexOptions.CultureInvariant)
 						).ToList();
             }
             return retMusicItems;
@@ -208,7 +208,7 @@ namespace Mivalor.Logic.DataLogic
 			if (radioItems != null)
 			{
 				retRadioItems = radioItems.Where(item =>
-				       		System.Text.RegularExpressions.Regex.IsMatch(item.Name.ToLower(), filterString, System.Text.RegularExpressions.RegexOptions.IgnoreCase | System.Text.RegularExpressions.RegexOptions.CultureInvariant)
+				       		System.Text.RegularExpressions.Regex.IsMatch(item.Name.ToLower(), System.Text.RegularExpressions.Regex.Escape(filterString), System.Text.RegularExpressions.RegexOptions.IgnoreCase | System.Text.RegularExpressions.RegexOptions.CultureInvariant)
 						).ToList();
             }
             return retRadioItems;
@@ -221,7 +221,7 @@ namespace Mivalor.Logic.DataLogic
 	        if (podcastItems != null)
 	        {
 		        retPodcastItems = podcastItems.Where(item =>
-			        System.Text.RegularExpressions.Regex.IsMatch(item.Name.ToLower(), filterString,
+			        System.Text.RegularExpressions.Regex.IsMatch(item.Name.ToLower(), System.Text.RegularExpressions.Regex.Escape(filterString),
 				        System.Text.RegularExpressions.RegexOptions.IgnoreCase |
 				        System.Text.RegularExpressions.RegexOptions.CultureInvariant)
 		        ).ToList();
@@ -236,7 +236,7 @@ namespace Mivalor.Logic.DataLogic
 			if (tuneMojiItems != null)
 			{
 				retTuneMojiItems = tuneMojiItems.Where(item =>
-				       		System.Text.RegularExpressions.Regex.IsMatch(item.Title.ToLower(), filterString, System.Text.RegularExpressions.RegexOptions.IgnoreCase | System.Text.RegularExpressions.RegexOptions.CultureInvariant)
+				       		System.Text.RegularExpressions.Regex.IsMatch(item.Title.ToLower(), System.Text.RegularExpressions.Regex.Escape(filterString), System.Text.RegularExpressions.RegexOptions.IgnoreCase | System.Text.RegularExpressions.RegexOptions.CultureInvariant)
 						).ToList();
             }
             return retTuneMojiItems;
