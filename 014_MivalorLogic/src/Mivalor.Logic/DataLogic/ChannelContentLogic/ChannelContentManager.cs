@@ -213,6 +213,11 @@ namespace Mivalor.Logic.DataLogic.ChannelContentLogic
         {
             ChannelData channelData =
                 await channelsManager.GetChannel(id, TokenForQueriesChecker.CancellationToken);
+            if (channelData == null)
+            {
+                ondataError?.Invoke(this, EventArgs.Empty);
+                return;
+            }
 
             Channel channel = channelFactory.Create(channelData);
             LoadCurrentChannel(channel);
