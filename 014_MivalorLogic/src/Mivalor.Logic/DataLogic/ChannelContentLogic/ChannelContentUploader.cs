@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.Net.Http;
 using System.Threading.Tasks;
 using Bellalix.Models.Channels;
@@ -42,12 +43,26 @@ namespace Mivalor.Logic.DataLogic.ChannelContentLogic
             switch (mediaItem.Type)
             {
                 case MediaType.Image:
-                    await UpdateImage(channel, mediaItem, isGeolocated);
+                    try
+                    {
+                        await UpdateImage(channel, mediaItem, isGeolocated);
+                    }
+                    catch (Exception ex)
+                    {
+                        Debug.WriteLine(ex.ToString());
+                    }
                     break;
                 case MediaType.Video:
-                    videoEditor.Compress(mediaItem, (processedVideo =>
+                    videoEditor.Compress(mediaItem, (async processedVideo =>
                     {
-                        OnCompressed(channel, mediaItem, processedVideo, isGeolocated, videoThumbnail);
+                        try
+                        {
+                            await OnCompressed(channel, mediaItem, processedVideo, isGeolocated, videoThumbnail);
+                        }
+                        catch (Exception ex)
+                        {
+                            Debug.WriteLine(ex.ToString());
+                        }
                     }));
                     break;
             }
@@ -88,6 +103,7 @@ namespace Mivalor.Logic.DataLogic.ChannelContentLogic
             processedVideo.ProfileType = originalVideo.ProfileType;
             processedVideo.Title = originalVideo.Title;
             processedVideo.Description = originalVideo.Description;
+            SetLocation(processedVideo, isGeolocated);
             if (videoThumbnail == null)
             {
                 var thumbnail = videoEditor.GetThumbnail(originalVideo);
