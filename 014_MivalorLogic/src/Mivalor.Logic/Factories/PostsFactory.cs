@@ -438,8 +438,11 @@ namespace Mivalor.Logic.Factories
             foreach (AssetBase asset in multinetworkAsset.Assets.ToList())
             {
                 PostBase post = this.Create(asset, color, channelName);
-                post.IsEditable = multinetworkAsset.IsEditable;
-                multinetworkPostBase.Posts.Add(post);
+                if (post != null)
+                {
+                    post.IsEditable = multinetworkAsset.IsEditable;
+                    multinetworkPostBase.Posts.Add(post);
+                }
             }
 
             return multinetworkPostBase;
