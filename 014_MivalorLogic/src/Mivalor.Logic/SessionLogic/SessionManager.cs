@@ -262,6 +262,7 @@ namespace Mivalor.Logic.SessionLogic
                 socialLogin.LogoutGoogle();
                 premiumLogicManager.Reset();
                 Settings.ResetSettings();
+                sessionMemory = null;
                 cacheManager.ResetData();
                 onLogout?.Invoke(this, EventArgs.Empty);
                 canLogout = false;
