@@ -236,6 +236,7 @@ namespace Mivalor.Logic.DataLogic.SearchLogic
             {
                 Channels = ProcessRetrievedChannels(channelsTask.Result),
             };
+            dataStorage.FoundChannels = searches.Channels;
             discoverySearch?.Invoke(this, searches);
         }
 
