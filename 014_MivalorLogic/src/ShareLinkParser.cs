@@ -45,11 +45,18 @@ namespace Mivalor.Logic.Share
             {
                 ShareModel = JsonConvert.DeserializeObject<ShareModel>(infoLink);
 
-                Task.Run(() =>
+                Task.Run(async () =>
                 {
                     if (isLogged)
                     {
-                        GetShareClientModel();
+                        try
+                        {
+                            await GetShareClientModel();
+                        }
+                        catch
+                        {
+                            onBlockScreen?.Invoke(this, false);
+                        }
                     }
                     else
                     {
@@ -65,11 +72,18 @@ namespace Mivalor.Logic.Share
 
         public Task CheckIfWeHaveShareContentPending()
         {
-            Task.Run(() =>
+            Task.Run(async () =>
             {
                 if (isLogged)
                 {
-                    GetShareClientModel();
+                    try
+                    {
+                        await GetShareClientModel();
+                    }
+                    catch
+                    {
+                        onBlockScreen?.Invoke(this, false);
+                    }
                 }
             });
 
