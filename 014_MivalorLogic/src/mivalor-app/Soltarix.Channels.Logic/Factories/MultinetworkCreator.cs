@@ -80,6 +80,10 @@ namespace Mivalor.Logic.Factories
                     multinetworkAssetsList.Add(currentAsset.Id, assetList);
                     multinetworkAssetsList[currentAsset.Id].Add(asset);
                 }
+                else
+                {
+                    return;
+                }
                 multinetworkAssets.Add(asset.Id, asset);
             }
         }
