@@ -62,6 +62,24 @@ namespace SelvaVik.Tests.Jobs.Browse
         }
 
         [Fact]
+        public void SearchStillAnswersWhenThePersonComesBackToTheApp()
+        {
+            using (var app = new AppOnPhone())
+            {
+                var person = new Person(app).SignIn();
+                app.Device.TapItem("bottom_navigation", 3);
+                var activity = app.Device.Activity;
+                activity.PerformPause();
+                activity.PerformStop();
+                activity.PerformStart();
+                activity.PerformResume();
+                app.Device.Type("search_header_edittext", "sport");
+                app.Device.Enter("search_header_edittext");
+                Assert.Equal(new[] { "Sportnews" }, person.Texts("titleChannel"));
+            }
+        }
+
+        [Fact]
         public void SearchSuggestsTheCategoriesAndSearchesThePickedOne()
         {
             using (var app = new AppOnPhone())
