@@ -55,13 +55,13 @@ namespace SelvaVik.Tests.Jobs.Browse
                 Assert.True(person.PostRow("post 21") > 0);
                 Assert.Equal(-1, person.PostRow("post 1"));
 
-                person.Posts.ScrollBy(0, 100000);
-                app.Device.WaitIdle();
-                Assert.True(person.PostRow("post 1") > 0);
-
                 person.AddPost("post 22");
                 app.Device.Refresh("swipeContainer");
                 Assert.True(person.PostRow("post 22") > 0);
+
+                person.Posts.ScrollBy(0, 100000);
+                app.Device.WaitIdle();
+                Assert.True(person.PostRow("post 1") > 0);
             }
         }
 
