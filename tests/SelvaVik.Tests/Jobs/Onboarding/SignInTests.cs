@@ -1,3 +1,5 @@
+using Mivalor.Logic.SessionLogic;
+using XLabs.Ioc;
 using Xunit;
 using static SelvaVik.Tests.Jobs.Onboarding.Steps;
 
@@ -73,6 +75,7 @@ namespace SelvaVik.Tests.Jobs.Onboarding
 
                 app.WaitFor("registerButton");
                 Assert.Null(app.Device.Find("bottom_navigation"));
+                Assert.Null(Resolver.Resolve<ISessionManager>().Session);
                 app.Restart();
                 app.WaitFor("registerButton");
                 Assert.Null(app.Device.Find("bottom_navigation"));
