@@ -154,7 +154,7 @@ namespace Mivalor.Logic.Factories
                 var multintworkAsset = new MultinetworkAsset
                                            {
                                                Id = multinetworkAssetsList[key].First().Id,
-                                               MultinetworkType = MultinetworkType.Network,
+                                               MultinetworkType = MultinetworkType.SocialNetworkPost,
                                                Time = multinetworkAssetsList[key].Min(a => a.Time),
                                                StartTime = multinetworkAssetsList[key].Min(a => a.StartTime),
                                                User = new Bellalix.Models.Channels.User
