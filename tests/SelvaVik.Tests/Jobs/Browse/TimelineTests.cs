@@ -66,6 +66,29 @@ namespace SelvaVik.Tests.Jobs.Browse
         }
 
         [Fact]
+        public void PostsSharingAHashtagOnTwoNetworksOfAChannelShowAsOneGroupedPost()
+        {
+            using (var app = new AppOnPhone())
+            {
+                var person = new Person(app);
+                var feeds = new JArray(new JObject { ["Id"] = "seaside", ["Name"] = "Seaside", ["Type"] = "Facebook" }, new JObject { ["Id"] = "seaside", ["Name"] = "seaside", ["Type"] = "Instagram" }, new JObject { ["Id"] = "1003", ["Name"] = "seaside", ["Type"] = "Twitter" });
+                person.Call(HttpMethod.Post, "api/channel", new JObject { ["Name"] = "beach", ["SocialNetworks"] = feeds });
+                person.SignIn();
+                app.Device.TapItem("bottom_navigation", 2);
+                app.Device.TapItem("recyclerView", 2);
+                app.WaitFor("swipeContainer");
+
+                var grouped = person.PostRow("#sea");
+                Assert.True(grouped > 0);
+                var row = person.Posts.FindViewHolderForAdapterPosition(grouped).ItemView.Descendants().OfType<Android.Widget.TextView>().Where(v => v.IsShown).Select(v => v.Text).ToArray();
+                Assert.Contains("1/2", row);
+                Assert.Contains("#sea #sun", row);
+                Assert.Equal(-1, person.PostRow("#sea #sun"));
+                Assert.True(person.PostRow("#sun") > grouped);
+            }
+        }
+
+        [Fact]
         public void FollowingAChannelAddsItToFavoritesAndUnfollowingTakesItOut()
         {
             using (var app = new AppOnPhone())
