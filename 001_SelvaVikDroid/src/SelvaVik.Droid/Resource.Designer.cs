@@ -1,1464 +1,1564 @@
 #pragma warning disable 1591
 
-namespace SelvaVik.Droid
-{
+namespace SelvaVik.Droid {
+	using System;
 	
-	public partial class Resource
-	{
-		
-		public partial class Id
-		{
-			
-			public const int AgreeChecked = 2131493314;
-			
-			public const int BackgroundColorRelativeLayout = 2131493095;
-			
-			public const int Button1Relative = 2131493169;
-			
-			public const int ButtonRelative = 2131493032;
-			
-			public const int ButtonRelative1 = 2131493034;
-			
-			public const int CloseButton = 2131493437;
-			
-			public const int CreateChannelButton = 2131493313;
-			
-			public const int LocalWebView = 2131493354;
-			
-			public const int MainPageDroid = 2131493237;
-			
-			public const int OnBoardButton = 2131493127;
-			
-			public const int ResendEmailButton = 2131493033;
-			
-			public const int SubtitleTextView = 2131493456;
-			
-			public const int TitleTextView = 2131493455;
-			
-			public const int access_text_view = 2131493347;
-			
-			public const int action0 = 2131493291;
-			
-			public const int action_bar = 2131492989;
-			
-			public const int action_bar_activity_content = 2131492865;
-			
-			public const int action_bar_container = 2131492988;
-			
-			public const int action_bar_root = 2131492984;
-			
-			public const int action_bar_spinner = 2131492866;
-			
-			public const int action_bar_subtitle = 2131492955;
-			
-			public const int action_bar_title = 2131492954;
-			
-			public const int action_container = 2131493284;
-			
-			public const int action_context_bar = 2131492990;
-			
-			public const int action_discovery = 2131493585;
-			
-			public const int action_divider = 2131493295;
-			
-			public const int action_favorites = 2131493586;
-			
-			public const int action_image = 2131493285;
-			
-			public const int action_menu_divider = 2131492867;
-			
-			public const int action_menu_presenter = 2131492868;
-			
-			public const int action_mode_bar = 2131492986;
-			
-			public const int action_mode_bar_stub = 2131492985;
-			
-			public const int action_mode_close_button = 2131492956;
-			
-			public const int action_mychannels = 2131493587;
-			
-			public const int action_search = 2131493588;
-			
-			public const int action_text = 2131493286;
-			
-			public const int actions = 2131493304;
-			
-			public const int activity_chooser_view_content = 2131492957;
-			
-			public const int @add = 2131492918;
-			
-			public const int addButton = 2131493334;
-			
-			public const int addChannelsProgressBar = 2131493379;
-			
-			public const int addFacebookFeed = 2131493074;
-			
-			public const int addFeedLabel = 2131493073;
-			
-			public const int addFeeds = 2131493228;
-			
-			public const int addFeedsLayout = 2131493072;
-			
-			public const int addImageLabel = 2131493053;
-			
-			public const int addInstagramFeed = 2131493076;
-			
-			public const int addTextPhoto = 2131493094;
-			
-			public const int addTwitterFeed = 2131493075;
-			
-			public const int addYoutubeFeed = 2131493077;
-			
-			public const int adjust_height = 2131492879;
-			
-			public const int adjust_width = 2131492880;
-			
-			public const int afterFreeTrialDaysTextView = 2131493444;
-			
-			public const int agreeCheck = 2131493082;
-			
-			public const int agreeCheckText = 2131493084;
-			
-			public const int alertTitle = 2131492977;
-			
-			public const int all = 2131492943;
-			
-			public const int alpha_image_view_id = 2131493329;
-			
-			public const int always = 2131492923;
-			
-			public const int alwaysRadioButton = 2131493408;
-			
-			public const int always_description_textview_id = 2131493413;
-			
-			public const int always_title_textview_id = 2131493412;
-			
-			public const int appBar = 2131493209;
-			
-			public const int app_link_textview_id = 2131493362;
-			
-			public const int arrowCategories = 2131493395;
-			
-			public const int arrowSearch = 2131493393;
-			
-			public const int arrowSwipe = 2131493283;
-			
-			public const int artistName = 2131493324;
-			
-			public const int audioArtist = 2131493518;
-			
-			public const int audioData = 2131493515;
-			
-			public const int audioQualityTitle = 2131493414;
-			
-			public const int audioRadioGroup = 2131493415;
-			
-			public const int audioTitle = 2131493517;
-			
-			public const int audio_data_relative_layout_id = 2131493516;
-			
-			public const int audio_download_high_description_textview_id = 2131493423;
-			
-			public const int audio_download_high_speed_textview_id = 2131493424;
-			
-			public const int audio_download_high_title_textview_id = 2131493422;
-			
-			public const int audio_download_low_description_textview_id = 2131493420;
-			
-			public const int audio_download_low_speed_textview_id = 2131493421;
-			
-			public const int audio_download_low_title_textview_id = 2131493419;
-			
-			public const int audio_download_quality_low_relative_layout_id = 2131493418;
-			
-			public const int auto = 2131492885;
-			
-			public const int automatic = 2131492899;
-			
-			public const int backButton = 2131493050;
-			
-			public const int backButtonHeader = 2131493152;
-			
-			public const int backGroundColor = 2131493333;
-			
-			public const int back_button_id = 2131493398;
-			
-			public const int back_image_button_id = 2131493541;
-			
-			public const int backbutton_imageview_id = 2131493005;
-			
-			public const int backgroundCard = 2131493322;
-			
-			public const int backgroundImage = 2131493027;
-			
-			public const int backgroundTextView = 2131493096;
-			
-			public const int background_imageview_id = 2131493545;
-			
-			public const int basic = 2131492952;
-			
-			public const int beginning = 2131492920;
-			
-			public const int binButton = 2131493167;
-			
-			public const int bottom = 2131492893;
-			
-			public const int bottomArrows = 2131493098;
-			
-			public const int bottom_line_view_id = 2131493521;
-			
-			public const int bottom_navigation = 2131493250;
-			
-			public const int box_count = 2131492891;
-			
-			public const int build_version_name_layout_id = 2131493012;
-			
-			public const int build_version_name_textview_id = 2131493013;
-			
-			public const int build_version_textview_id = 2131493014;
-			
-			public const int button = 2131492892;
-			
-			public const int button0 = 2131493123;
-			
-			public const int button1 = 2131493124;
-			
-			public const int button2 = 2131493390;
-			
-			public const int buttonPanel = 2131492964;
-			
-			public const int button_add_response = 2131493184;
-			
-			public const int button_attachment = 2131493179;
-			
-			public const int button_login = 2131493189;
-			
-			public const int button_refresh = 2131493185;
-			
-			public const int button_send = 2131493180;
-			
-			public const int button_update = 2131493193;
-			
-			public const int buttonsRelativeLayout = 2131493490;
-			
-			public const int buttons_relative_layout_id = 2131493470;
-			
-			public const int cameraPreview = 2131493372;
-			
-			public const int cameraSwitchButton = 2131493377;
-			
-			public const int cancel_action = 2131493292;
-			
-			public const int cancel_button = 2131493040;
-			
-			public const int caption = 2131493371;
-			
-			public const int card = 2131493321;
-			
-			public const int center = 2131492896;
-			
-			public const int centerImage = 2131493242;
-			
-			public const int center_horizontal = 2131492933;
-			
-			public const int center_vertical = 2131492934;
-			
-			public const int chains = 2131492953;
-			
-			public const int change_button_id = 2131493351;
-			
-			public const int change_phone_textview_id = 2131493352;
-			
-			public const int change_phonenumber_relative_layout_id = 2131493350;
-			
-			public const int channelColor = 2131493015;
-			
-			public const int channelDescription = 2131493532;
-			
-			public const int channelImage = 2131493052;
-			
-			public const int channelNameTextView = 2131493440;
-			
-			public const int channelTitle = 2131493531;
-			
-			public const int checkIcon = 2131493086;
-			
-			public const int checkbox = 2131492980;
-			
-			public const int chronometer = 2131493300;
-			
-			public const int circleImageView = 2131493369;
-			
-			public const int circle_image_view_id = 2131493544;
-			
-			public const int clearButton = 2131493435;
-			
-			public const int clearSearchImage = 2131493275;
-			
-			public const int clearTitle = 2131493404;
-			
-			public const int clear_relative_layout_id = 2131493403;
-			
-			public const int clip_horizontal = 2131492939;
-			
-			public const int clip_vertical = 2131492940;
-			
-			public const int closeAddFeedButton = 2131493089;
-			
-			public const int closeAddFeedIcon = 2131493090;
-			
-			public const int closeButton = 2131493449;
-			
-			public const int close_button_image_view_id = 2131493130;
-			
-			public const int collapseActionView = 2131492924;
-			
-			public const int collapsingToolbar = 2131493264;
-			
-			public const int collapsing_toolbar = 2131493210;
-			
-			public const int colorGallery = 2131493059;
-			
-			public const int colorItem = 2131493085;
-			
-			public const int colorLabel = 2131493058;
-			
-			public const int colorLayout = 2131493502;
-			
-			public const int com_facebook_body_frame = 2131493044;
-			
-			public const int com_facebook_button_xout = 2131493046;
-			
-			public const int com_facebook_device_auth_instructions = 2131493039;
-			
-			public const int com_facebook_fragment_container = 2131493036;
-			
-			public const int com_facebook_login_activity_progress_bar = 2131493041;
-			
-			public const int com_facebook_smart_instructions_0 = 2131493042;
-			
-			public const int com_facebook_smart_instructions_or = 2131493043;
-			
-			public const int com_facebook_tooltip_bubble_view_bottom_pointer = 2131493048;
-			
-			public const int com_facebook_tooltip_bubble_view_text_body = 2131493047;
-			
-			public const int com_facebook_tooltip_bubble_view_top_pointer = 2131493045;
-			
-			public const int conectFeeds = 2131493214;
-			
-			public const int confirmButton = 2131493448;
-			
-			public const int confirmNumberButton = 2131493461;
-			
-			public const int confirmation_code = 2131493037;
-			
-			public const int connectedFeedsLayout = 2131493060;
-			
-			public const int contact_us_button_id = 2131493011;
-			
-			public const int contact_us_linear_layout = 2131493009;
-			
-			public const int contact_us_textview_id = 2131493010;
-			
-			public const int container = 2131493104;
-			
-			public const int contentPanel = 2131492967;
-			
-			public const int contentRelativeLayout = 2131493511;
-			
-			public const int content_frame = 2131493249;
-			
-			public const int continer = 2131493370;
-			
-			public const int coordinator = 2131493105;
-			
-			public const int coverImage = 2131493328;
-			
-			public const int custom = 2131492974;
-			
-			public const int customPanel = 2131492973;
-			
-			public const int dark = 2131492886;
-			
-			public const int dateMatch = 2131493200;
-			
-			public const int decor_content_parent = 2131492987;
-			
-			public const int default_activity_button = 2131492960;
-			
-			public const int deleteButton = 2131493080;
-			
-			public const int deleteButtonLabel = 2131493081;
-			
-			public const int description_edittext_id = 2131493057;
-			
-			public const int description_textview_id = 2131493056;
-			
-			public const int design_bottom_sheet = 2131493107;
-			
-			public const int design_menu_item_action_area = 2131493114;
-			
-			public const int design_menu_item_action_area_stub = 2131493113;
-			
-			public const int design_menu_item_text = 2131493112;
-			
-			public const int design_navigation_view = 2131493111;
-			
-			public const int detail = 2131493287;
-			
-			public const int did_not_receive_sms_text_view_id = 2131493138;
-			
-			public const int disableHome = 2131492907;
-			
-			public const int discoveryItemRecyclerView = 2131493117;
-			
-			public const int display_always = 2131492900;
-			
-			public const int done_image_view_id = 2131493340;
-			
-			public const int downloadRadioGroup = 2131493406;
-			
-			public const int downloadTitle = 2131493405;
-			
-			public const int editButton = 2131493339;
-			
-			public const int editName = 2131493055;
-			
-			public const int editTextChannelName = 2131493311;
-			
-			public const int editTextEmail = 2131493125;
-			
-			public const int editTextPassword = 2131493126;
-			
-			public const int editTextRelative = 2131493310;
-			
-			public const int edit_image_button_id = 2131493543;
-			
-			public const int edit_query = 2131492991;
-			
-			public const int edit_text_linear_layout_id = 2131493134;
-			
-			public const int emailIcon = 2131493246;
-			
-			public const int end = 2131492921;
-			
-			public const int end_padder = 2131493309;
-			
-			public const int enterAlways = 2131492928;
-			
-			public const int enterAlwaysCollapsed = 2131492929;
-			
-			public const int enterCodeEditText = 2131493451;
-			
-			public const int enterPhoneEditText = 2131493459;
-			
-			public const int exitUntilCollapsed = 2131492930;
-			
-			public const int expand_activities_button = 2131492958;
-			
-			public const int expanded_menu = 2131492979;
-			
-			public const int facebooIcon = 2131493244;
-			
-			public const int facebookAddRelative = 2131493229;
-			
-			public const int facebookButton = 2131493216;
-			
-			public const int facebookFeed = 2131493062;
-			
-			public const int facebookIcon = 2131493480;
-			
-			public const int facebookLayout = 2131493479;
-			
-			public const int facebookName = 2131493217;
-			
-			public const int facebookNameEnter = 2131493230;
-			
-			public const int facebookNumberLikes = 2131493481;
-			
-			public const int facebookRelative = 2131493215;
-			
-			public const int feedIcon = 2131493088;
-			
-			public const int feedLabel = 2131493061;
-			
-			public const int feedName = 2131493091;
-			
-			public const int fill = 2131492941;
-			
-			public const int fill_horizontal = 2131492942;
-			
-			public const int fill_vertical = 2131492935;
-			
-			public const int filterAll = 2131493257;
-			
-			public const int filterAllButton = 2131493258;
-			
-			public const int filterLayout = 2131493276;
-			
-			public const int filterPodcast = 2131493261;
-			
-			public const int filterPodcastButton = 2131493262;
-			
-			public const int filterRadio = 2131493259;
-			
-			public const int filterRadioButton = 2131493260;
-			
-			public const int filters = 2131493256;
-			
-			public const int fingerHeader = 2131493278;
-			
-			public const int fingerHold = 2131493280;
-			
-			public const int firstFeed = 2131493066;
-			
-			public const int fiveFeed = 2131493070;
-			
-			public const int @fixed = 2131492945;
-			
-			public const int followButton = 2131493492;
-			
-			public const int followSpinner = 2131493255;
-			
-			public const int followSpinnerMain = 2131493247;
-			
-			public const int follow_button_id = 2131493471;
-			
-			public const int follow_textview_id = 2131493472;
-			
-			public const int forgotButton = 2131493128;
-			
-			public const int fourFeed = 2131493069;
-			
-			public const int frameLayoutYoutue = 2131493158;
-			
-			public const int frameYoutube = 2131493538;
-			
-			public const int freeTrialDaysTextView = 2131493443;
-			
-			public const int freeTrialRelativeLayout = 2131493442;
-			
-			public const int fullpostFrame = 2131493253;
-			
-			public const int fullscreenIcon = 2131493157;
-			
-			public const int googleIcon = 2131493245;
-			
-			public const int googleLayout = 2131493539;
-			
-			public const int gradientImageShadow = 2131493017;
-			
-			public const int gradientShadow = 2131493019;
-			
-			public const int group_story_recyclerview_id = 2131493170;
-			
-			public const int header = 2131493049;
-			
-			public const int headerDescription = 2131493499;
-			
-			public const int headerImage = 2131493161;
-			
-			public const int headerLayout = 2131493522;
-			
-			public const int header_description_text_view_id = 2131493469;
-			
-			public const int header_image_view_id = 2131493466;
-			
-			public const int header_relative_layout_id = 2131493150;
-			
-			public const int header_title_text_view_id = 2131493468;
-			
-			public const int highRadioButton = 2131493417;
-			
-			public const int high_desc_textview_id = 2131493433;
-			
-			public const int high_speed_relative_layout_id = 2131493431;
-			
-			public const int high_speed_textview_id = 2131493434;
-			
-			public const int high_title_textview_id = 2131493432;
-			
-			public const int hightRadioButton = 2131493426;
-			
-			public const int home = 2131492869;
-			
-			public const int homeAsUp = 2131492908;
-			
-			public const int horizontal_line_view = 2131493349;
-			
-			public const int how_it_work_desc_textview_id = 2131493357;
-			
-			public const int how_it_work_title_textview_id = 2131493356;
-			
-			public const int icon = 2131492962;
-			
-			public const int icon_group = 2131493305;
-			
-			public const int icon_only = 2131492882;
-			
-			public const int idNumberTextview = 2131493524;
-			
-			public const int ifRoom = 2131492925;
-			
-			public const int image = 2131492959;
-			
-			public const int imageCircle = 2131493093;
-			
-			public const int imageRelative = 2131493507;
-			
-			public const int imageTap = 2131493552;
-			
-			public const int imageView = 2131493016;
-			
-			public const int imageView1 = 2131493168;
-			
-			public const int imageView2 = 2131493438;
-			
-			public const int imageViewFacebookIcon = 2131493163;
-			
-			public const int imeisearch = 2131493274;
-			
-			public const int info = 2131493301;
-			
-			public const int info_relative_layout_id = 2131493355;
-			
-			public const int info_text_view_id = 2131493137;
-			
-			public const int inline = 2131492894;
-			
-			public const int input_email = 2131493175;
-			
-			public const int input_message = 2131493177;
-			
-			public const int input_name = 2131493174;
-			
-			public const int input_password = 2131493188;
-			
-			public const int input_subject = 2131493176;
-			
-			public const int instagramAddRelative = 2131493233;
-			
-			public const int instagramButton = 2131493222;
-			
-			public const int instagramEnterName = 2131493234;
-			
-			public const int instagramFeed = 2131493064;
-			
-			public const int instagramIcon = 2131493483;
-			
-			public const int instagramLayout = 2131493482;
-			
-			public const int instagramName = 2131493223;
-			
-			public const int instagramNumberLikes = 2131493484;
-			
-			public const int instagramRelative = 2131493221;
-			
-			public const int invader = 2131493332;
-			
-			public const int itemDescription = 2131493533;
-			
-			public const int itemTitle = 2131493530;
-			
-			public const int item_touch_helper_previous_elevation = 2131492864;
-			
-			public const int kikButton = 2131493550;
-			
-			public const int labelTextView = 2131493520;
-			
-			public const int label_author = 2131493195;
-			
-			public const int label_date = 2131493196;
-			
-			public const int label_description_relative_layout_id = 2131493519;
-			
-			public const int label_last_updated = 2131493182;
-			
-			public const int label_message = 2131493171;
-			
-			public const int label_text = 2131493197;
-			
-			public const int label_title = 2131493191;
-			
-			public const int label_version = 2131493192;
-			
-			public const int large = 2131492902;
-			
-			public const int largeLabel = 2131493103;
-			
-			public const int layout = 2131493118;
-			
-			public const int layout0 = 2131493383;
-			
-			public const int layout1 = 2131493386;
-			
-			public const int layout2 = 2131493389;
-			
-			public const int left = 2131492897;
-			
-			public const int leftImage = 2131493204;
-			
-			public const int leftText = 2131493205;
-			
-			public const int light = 2131492887;
-			
-			public const int like_icon_imageview_id = 2131493508;
-			
-			public const int like_imageview_id = 2131493510;
-			
-			public const int like_textview_id = 2131493509;
-			
-			public const int mivalorIcon = 2131493525;
-			
-			public const int line1 = 2131493306;
-			
-			public const int line3 = 2131493308;
-			
-			public const int lineButton = 2131493549;
-			
-			public const int linearAddFeeds = 2131493227;
-			
-			public const int linearContecedFeeds = 2131493213;
-			
-			public const int linearLayout = 2131493457;
-			
-			public const int linearLayout1 = 2131493028;
-			
-			public const int linearLayout2 = 2131493534;
-			
-			public const int linkButton = 2131493551;
-			
-			public const int listMode = 2131492905;
-			
-			public const int list_attachments = 2131493198;
-			
-			public const int list_feedback_messages = 2131493186;
-			
-			public const int list_image = 2131493148;
-			
-			public const int list_item = 2131492961;
-			
-			public const int ll_mask = 2131493156;
-			
-			public const int localTeam = 2131493201;
-			
-			public const int location = 2131493503;
-			
-			public const int loginButton = 2131493035;
-			
-			public const int loginRegisterButtonsRelativeLayout = 2131493238;
-			
-			public const int loginRelativeLayout = 2131493241;
-			
-			public const int logo_mno = 2131493239;
-			
-			public const int logout_button = 2131493399;
-			
-			public const int lowRadioButton = 2131493416;
-			
-			public const int low_desc_textview_id = 2131493429;
-			
-			public const int low_speed_relative_layout_id = 2131493427;
-			
-			public const int low_speed_textview_id = 2131493430;
-			
-			public const int low_title_textview_id = 2131493428;
-			
-			public const int lyricfindImage = 2131493570;
-			
-			public const int main_container = 2131493248;
-			
-			public const int main_relative_layout_id = 2131493513;
-			
-			public const int main_toolbar = 2131493022;
-			
-			public const int masked = 2131493584;
-			
-			public const int media_actions = 2131493294;
-			
-			public const int menuButton = 2131493325;
-			
-			public const int menuImageButton = 2131493326;
-			
-			public const int messageButton = 2131493547;
-			
-			public const int messengerFacebookButton = 2131493546;
-			
-			public const int messenger_send_button = 2131493277;
-			
-			public const int middle = 2131492922;
-			
-			public const int mini = 2131492944;
-			
-			public const int minimize_image_button_id = 2131493557;
-			
-			public const int minutText = 2131493206;
-			
-			public const int moreText = 2131493116;
-			
-			public const int multiply = 2131492913;
-			
-			public const int music_list_fragment = 2131493336;
-			
-			public const int nameLabel = 2131493054;
-			
-			public const int navigation_header_container = 2131493110;
-			
-			public const int never = 2131492926;
-			
-			public const int never_display = 2131492901;
-			
-			public const int nextButton = 2131493099;
-			
-			public const int nextbuttontrack = 2131493290;
-			
-			public const int none = 2131492881;
-			
-			public const int normal = 2131492903;
-			
-			public const int notConfirmNumberButton = 2131493463;
-			
-			public const int not_a_robot_text_view_id = 2131493146;
-			
-			public const int notification_background = 2131493303;
-			
-			public const int notification_main_column = 2131493297;
-			
-			public const int notification_main_column_container = 2131493296;
-			
-			public const int offlineBar = 2131493342;
-			
-			public const int offlineCheck = 2131493331;
-			
-			public const int offlineSwitch = 2131493344;
-			
-			public const int offlineText = 2131493343;
-			
-			public const int okButton = 2131493078;
-			
-			public const int okButtonLabel = 2131493079;
-			
-			public const int onlyFollowButton = 2131493498;
-			
-			public const int onlyFollowButtonRelativeLayout = 2131493497;
-			
-			public const int onlyPlayButtonRelativeLayout = 2131493494;
-			
-			public const int only_button_relative_layout_id = 2131493475;
-			
-			public const int only_follow_button_id = 2131493476;
-			
-			public const int only_follow_textview_id = 2131493477;
-			
-			public const int open_graph = 2131492888;
-			
-			public const int options_recycler_view = 2131493381;
-			
-			public const int os_bgimage_notif_bgimage = 2131493317;
-			
-			public const int os_bgimage_notif_bgimage_align_layout = 2131493316;
-			
-			public const int os_bgimage_notif_bgimage_right_aligned = 2131493318;
-			
-			public const int os_bgimage_notif_body = 2131493320;
-			
-			public const int os_bgimage_notif_title = 2131493319;
-			
-			public const int oval = 2131493465;
-			
-			public const int packed = 2131492950;
-			
-			public const int page = 2131492889;
-			
-			public const int parallax = 2131492937;
-			
-			public const int parent = 2131492947;
-			
-			public const int parentPanel = 2131492966;
-			
-			public const int parentRel = 2131493535;
-			
-			public const int phone_image_view_id = 2131493139;
-			
-			public const int phone_number_edit_text_id = 2131493143;
-			
-			public const int phone_number_relative_layout_id = 2131493141;
-			
-			public const int phone_number_text_view_id = 2131493140;
-			
-			public const int phone_number_textview_id = 2131493353;
-			
-			public const int pin = 2131492938;
-			
-			public const int playButton = 2131493154;
-			
-			public const int playButton2 = 2131493495;
-			
-			public const int playShuffleButton = 2131493493;
-			
-			public const int playShuffleButton2 = 2131493496;
-			
-			public const int play_button_id = 2131493474;
-			
-			public const int play_button_id_solo = 2131493473;
-			
-			public const int playlistHeader = 2131493337;
-			
-			public const int playlistName = 2131493338;
-			
-			public const int playpausebutton = 2131493289;
-			
-			public const int plus_premium_framelayout_id = 2131493120;
-			
-			public const int plus_premium_imageview_id = 2131493121;
-			
-			public const int plus_premium_textview_id = 2131493122;
-			
-			public const int postHeaderLayout = 2131493500;
-			
-			public const int prefixTextview = 2131493458;
-			
-			public const int prefix_spinner_id = 2131493142;
-			
-			public const int prefix_text_view_id = 2131493345;
-			
-			public const int premiumBlockerView = 2131493506;
-			
-			public const int premiumChannelImage = 2131493018;
-			
-			public const int premiumChannelImage0 = 2131493385;
-			
-			public const int premiumChannelImage1 = 2131493388;
-			
-			public const int premiumChannelImage2 = 2131493391;
-			
-			public const int premium_text_view = 2131493348;
-			
-			public const int prevbutton = 2131493288;
-			
-			public const int priceLinearLayout = 2131493445;
-			
-			public const int priceTextView = 2131493446;
-			
-			public const int productionPreview = 2131493252;
-			
-			public const int progressBar = 2131493101;
-			
-			public const int progressBar1 = 2131493529;
-			
-			public const int progressMain = 2131493271;
-			
-			public const int progressView = 2131493580;
-			
-			public const int progress_bar = 2131493038;
-			
-			public const int progress_circular = 2131492870;
-			
-			public const int progress_horizontal = 2131492871;
-			
-			public const int radio = 2131492982;
-			
-			public const int radioGroupStreamQuality = 2131493425;
-			
-			public const int reSendButton = 2131493149;
-			
-			public const int recButton = 2131493378;
-			
-			public const int recCircle = 2131493375;
-			
-			public const int recCounter = 2131493373;
-			
-			public const int recyclerView = 2131493097;
-			
-			public const int recyclerViewResults = 2131493023;
-			
-			public const int registerButton = 2131493240;
-			
-			public const int relFullMinimize = 2131493556;
-			
-			public const int relativeButtons = 2131493441;
-			
-			public const int relativeLayout = 2131493021;
-			
-			public const int relativeLayout1 = 2131493026;
-			
-			public const int relativeLayout2 = 2131493315;
-			
-			public const int relativeLayoutForTutorial = 2131493251;
-			
-			public const int relativeLayoutImageView = 2131493536;
-			
-			public const int relativeLayoutInfoContent = 2131493160;
-			
-			public const int relativeLayoutMediaContent = 2131493153;
-			
-			public const int relative_layout_parent_id = 2131493129;
-			
-			public const int relative_layout_toolbar_container_id = 2131493540;
-			
-			public const int remove_imageview_id = 2131493341;
-			
-			public const int reorder_grey_imageview_id = 2131493327;
-			
-			public const int resendMessageButton = 2131493454;
-			
-			public const int resendMessageTextView = 2131493453;
-			
-			public const int resultMatch = 2131493203;
-			
-			public const int right = 2131492898;
-			
-			public const int rightImage = 2131493207;
-			
-			public const int rightText = 2131493208;
-			
-			public const int right_icon = 2131493302;
-			
-			public const int right_side = 2131493298;
-			
-			public const int robot_relative_layout_id = 2131493145;
-			
-			public const int rootLayout = 2131493087;
-			
-			public const int rubbish_image_view_id = 2131493330;
-			
-			public const int screen = 2131492914;
-			
-			public const int scroll = 2131492931;
-			
-			public const int scrollIndicatorDown = 2131492972;
-			
-			public const int scrollIndicatorUp = 2131492968;
-			
-			public const int scrollView = 2131492969;
-			
-			public const int scrollView1 = 2131493025;
-			
-			public const int scrollable = 2131492946;
-			
-			public const int searchCategories = 2131493394;
-			
-			public const int searchFeedsField = 2131493380;
-			
-			public const int searchField = 2131493273;
-			
-			public const int searchLayout = 2131493272;
-			
-			public const int searchSwipe = 2131493396;
-			
-			public const int searchText = 2131493392;
-			
-			public const int search_badge = 2131492993;
-			
-			public const int search_bar = 2131492992;
-			
-			public const int search_button = 2131492994;
-			
-			public const int search_close_btn = 2131492999;
-			
-			public const int search_edit_frame = 2131492995;
-			
-			public const int search_go_btn = 2131493001;
-			
-			public const int search_mag_icon = 2131492996;
-			
-			public const int search_plate = 2131492997;
-			
-			public const int search_src_text = 2131492998;
-			
-			public const int search_voice_btn = 2131493002;
-			
-			public const int secondFeed = 2131493067;
-			
-			public const int seekBar1 = 2131493563;
-			
-			public const int select_dialog_listview = 2131493003;
-			
-			public const int sendCodeButton = 2131493452;
-			
-			public const int sendPhoneButton = 2131493460;
-			
-			public const int send_phone_number_button_id = 2131493144;
-			
-			public const int send_sms_number_button_id = 2131493136;
-			
-			public const int separator = 2131493462;
-			
-			public const int separatorLine = 2131493269;
-			
-			public const int settings_image_button_id = 2131493542;
-			
-			public const int settings_image_row_id = 2131493401;
-			
-			public const int settings_label_row_id = 2131493400;
-			
-			public const int shareButton = 2131493335;
-			
-			public const int shortcut = 2131492981;
-			
-			public const int showCustom = 2131492909;
-			
-			public const int showHome = 2131492910;
-			
-			public const int showTitle = 2131492911;
-			
-			public const int sixFeed = 2131493071;
-			
-			public const int small = 2131492904;
-			
-			public const int smallLabel = 2131493102;
-			
-			public const int sms_image_view_id = 2131493131;
-			
-			public const int sms_number_edit_text_id = 2131493135;
-			
-			public const int sms_number_relative_layout_id = 2131493133;
-			
-			public const int sms_number_text_view_id = 2131493132;
-			
-			public const int snackbar_action = 2131493109;
-			
-			public const int snackbar_text = 2131493108;
-			
-			public const int snap = 2131492932;
-			
-			public const int socialLayout = 2131493478;
-			
-			public const int socialMediaButton = 2131493504;
-			
-			public const int songTitle = 2131493323;
-			
-			public const int spacer = 2131492965;
-			
-			public const int spinner = 2131493083;
-			
-			public const int split_action_bar = 2131492872;
-			
-			public const int spread = 2131492948;
-			
-			public const int spread_inside = 2131492951;
-			
-			public const int src_atop = 2131492915;
-			
-			public const int src_in = 2131492916;
-			
-			public const int src_over = 2131492917;
-			
-			public const int standard = 2131492883;
-			
-			public const int start = 2131492936;
-			
-			public const int status_bar_latest_event_content = 2131493293;
-			
-			public const int storageTitle = 2131493436;
-			
-			public const int storage_used_textview_id = 2131493402;
-			
-			public const int submenuarrow = 2131492983;
-			
-			public const int submit_area = 2131493000;
-			
-			public const int subtitleTextView = 2131493450;
-			
-			public const int swipeContainer = 2131493464;
-			
-			public const int swipeText = 2131493282;
-			
-			public const int tabMode = 2131492906;
-			
-			public const int terms_and_conditions_button_id = 2131493008;
-			
-			public const int terms_and_conditions_linear_layout = 2131493006;
-			
-			public const int terms_and_conditions_textview_id = 2131493007;
-			
-			public const int text = 2131493119;
-			
-			public const int text0 = 2131493384;
-			
-			public const int text1 = 2131493387;
-			
-			public const int text2 = 2131493307;
-			
-			public const int textHeader = 2131493279;
-			
-			public const int textHold = 2131493281;
-			
-			public const int textLayout = 2131493501;
-			
-			public const int textSpace = 2131493159;
-			
-			public const int textSpacerNoButtons = 2131492971;
-			
-			public const int textSpacerNoTitle = 2131492970;
-			
-			public const int textTimer = 2131493374;
-			
-			public const int textView = 2131493382;
-			
-			public const int textViewContent = 2131493166;
-			
-			public const int textViewDataTitle = 2131493165;
-			
-			public const int textViewErrorMessage = 2131493312;
-			
-			public const int textViewName = 2131493162;
-			
-			public const int textViewSubtitle = 2131493030;
-			
-			public const int textViewSubtitle1 = 2131493031;
-			
-			public const int textViewTap = 2131493553;
-			
-			public const int textViewTimeAgo = 2131493164;
-			
-			public const int textViewTitle = 2131493029;
-			
-			public const int textViewVersionBuild = 2131493100;
-			
-			public const int text_headline = 2131493187;
-			
-			public const int text_input_password_toggle = 2131493115;
-			
-			public const int textinput_counter = 2131492876;
-			
-			public const int textinput_error = 2131492877;
-			
-			public const int texts_relative_layout_id = 2131493514;
-			
-			public const int thirdFeed = 2131493068;
-			
-			public const int thumbnail = 2131493147;
-			
-			public const int tiers_and_benefits_bronze_benefits_textview_id = 2131493361;
-			
-			public const int tiers_and_benefits_bronze_condition_textview_id = 2131493360;
-			
-			public const int tiers_and_benefits_bronze_title_textview_id = 2131493359;
-			
-			public const int tiers_and_benefits_gold_benefits_textview_id = 2131493368;
-			
-			public const int tiers_and_benefits_gold_condition_textview_id = 2131493367;
-			
-			public const int tiers_and_benefits_gold_title_textview_id = 2131493366;
-			
-			public const int tiers_and_benefits_silver_benefits_textview_id = 2131493365;
-			
-			public const int tiers_and_benefits_silver_condition_textview_id = 2131493364;
-			
-			public const int tiers_and_benefits_silver_title_textview_id = 2131493363;
-			
-			public const int tiers_and_benefits_title_textview_id = 2131493358;
-			
-			public const int time = 2131493299;
-			
-			public const int timeMatch = 2131493199;
-			
-			public const int timePost = 2131493505;
-			
-			public const int timeTextView = 2131493447;
-			
-			public const int timeTextview = 2131493526;
-			
-			public const int title = 2131492963;
-			
-			public const int titleChannel = 2131493020;
-			
-			public const int titleDividerNoCustom = 2131492978;
-			
-			public const int titleHeader = 2131493151;
-			
-			public const int titleLabel = 2131493051;
-			
-			public const int titleTextView = 2131493439;
-			
-			public const int titleTextview = 2131493523;
-			
-			public const int title_description_relative_layout_id = 2131493467;
-			
-			public const int title_header_id = 2131493397;
-			
-			public const int title_template = 2131492976;
-			
-			public const int title_text_view_id = 2131493004;
-			
-			public const int toolbar = 2131493211;
-			
-			public const int toolbar_title = 2131493212;
-			
-			public const int top = 2131492895;
-			
-			public const int topPanel = 2131492975;
-			
-			public const int topPostIcon = 2131493527;
-			
-			public const int top_labels_layout = 2131493346;
-			
-			public const int touch_outside = 2131493106;
-			
-			public const int transition_current_scene = 2131492874;
-			
-			public const int transition_scene_layoutid_cache = 2131492875;
-			
-			public const int tutorialBar = 2131493263;
-			
-			public const int tutorialRelative = 2131493265;
-			
-			public const int tutorialSecondTextView = 2131493267;
-			
-			public const int tutorialTextView = 2131493266;
-			
-			public const int tutorialThirdTextView = 2131493268;
-			
-			public const int twitterAddRelative = 2131493231;
-			
-			public const int twitterButton = 2131493219;
-			
-			public const int twitterFeed = 2131493063;
-			
-			public const int twitterIcon = 2131493243;
-			
-			public const int twitterLayout = 2131493485;
-			
-			public const int twitterName = 2131493220;
-			
-			public const int twitterNameEnter = 2131493232;
-			
-			public const int twitterNumberLikes = 2131493486;
-			
-			public const int twitterRelative = 2131493218;
-			
-			public const int twoButtonsRelativeLayout = 2131493491;
-			
-			public const int unknown = 2131492890;
-			
-			public const int up = 2131492873;
-			
-			public const int upFab = 2131493024;
-			
-			public const int useLogo = 2131492912;
-			
-			public const int videoButton = 2131493376;
-			
-			public const int videoPlayImageView = 2131493512;
-			
-			public const int videoView = 2131493155;
-			
-			public const int videoViewBackground = 2131493537;
-			
-			public const int viewListIcon = 2131493528;
-			
-			public const int viewPlayerMusic = 2131493254;
-			
-			public const int view_header = 2131493190;
-			
-			public const int view_list_image_button_id = 2131493558;
-			
-			public const int view_offset_helper = 2131492878;
-			
-			public const int viewpager = 2131493270;
-			
-			public const int viewplayerchild = 2131493554;
-			
-			public const int viewplayercounter = 2131493564;
-			
-			public const int viewplayerdescriptionlyrics = 2131493568;
-			
-			public const int viewplayerdescriptionlyricsnext = 2131493569;
-			
-			public const int viewplayerdescriptionlyricsprev = 2131493567;
-			
-			public const int viewplayerdescriptionradios = 2131493566;
-			
-			public const int viewplayerfullartistname = 2131493560;
-			
-			public const int viewplayerfullbg = 2131493555;
-			
-			public const int viewplayerfullcontrolslayout = 2131493561;
-			
-			public const int viewplayerfullimage = 2131493576;
-			
-			public const int viewplayerfullimagelayout = 2131493562;
-			
-			public const int viewplayerfullnext = 2131493574;
-			
-			public const int viewplayerfullplaypause = 2131493573;
-			
-			public const int viewplayerfullprev = 2131493572;
-			
-			public const int viewplayerfullrandom = 2131493571;
-			
-			public const int viewplayerfullrepeat = 2131493575;
-			
-			public const int viewplayerfullsongname = 2131493559;
-			
-			public const int viewplayerfullviewactivityindicator = 2131493577;
-			
-			public const int viewplayerminiimageview = 2131493579;
-			
-			public const int viewplayerminilayout = 2131493578;
-			
-			public const int viewplayerminiplaypause = 2131493581;
-			
-			public const int viewplayerminiviewactivityindicator = 2131493582;
-			
-			public const int viewplayertotalcounter = 2131493565;
-			
-			public const int visible = 2131493583;
-			
-			public const int visitorTeam = 2131493202;
-			
-			public const int web_update_details = 2131493194;
-			
-			public const int wellComeMessageRelative = 2131493092;
-			
-			public const int whatsapButton = 2131493548;
-			
-			public const int wide = 2131492884;
-			
-			public const int wifiRadioButton = 2131493407;
-			
-			public const int wifi_description_textview_id = 2131493411;
-			
-			public const int wifi_relative_layout_id = 2131493409;
-			
-			public const int wifi_title_textview_id = 2131493410;
-			
-			public const int withText = 2131492927;
-			
-			public const int wrap = 2131492949;
-			
-			public const int wrap_content = 2131492919;
-			
-			public const int wrapper_attachments = 2131493178;
-			
-			public const int wrapper_feedback = 2131493173;
-			
-			public const int wrapper_feedback_scroll = 2131493172;
-			
-			public const int wrapper_messages = 2131493181;
-			
-			public const int wrapper_messages_buttons = 2131493183;
-			
-			public const int youtubeAddRelative = 2131493235;
-			
-			public const int youtubeButton = 2131493225;
-			
-			public const int youtubeEnterName = 2131493236;
-			
-			public const int youtubeFeed = 2131493065;
-			
-			public const int youtubeIcon = 2131493488;
-			
-			public const int youtubeLayout = 2131493487;
-			
-			public const int youtubeName = 2131493226;
-			
-			public const int youtubeNumberLikes = 2131493489;
-			
-			public const int youtubeRelative = 2131493224;
-		}
+	
+	/// <summary>
+	///  This class was automatically generated by the
+	///  aapt tool from the resource data it found.  It
+	///  should not be modified by hand.
+	/// </summary>
+	public partial class Resource {
+
+		public partial class Id {
+
+            static Id()
+            {
+                global::Android.Runtime.ResourceIdManager.UpdateIdValues();
+            }
+
+            private Id()
+            {
+            }
+        }
+
+		public partial class Integer {
+
+			// aapt resource value: 0x7f050001
+			public const int abc_config_activityDefaultDur = 2131165185;
+
+			// aapt resource value: 0x7f050002
+			public const int abc_config_activityShortDur = 2131165186;
+
+			// aapt resource value: 0x7f050006
+			public const int app_bar_elevation_anim_duration = 2131165190;
+
+			// aapt resource value: 0x7f050007
+			public const int bottom_sheet_slide_duration = 2131165191;
+
+			// aapt resource value: 0x7f050003
+			public const int cancel_button_image_alpha = 2131165187;
+
+			// aapt resource value: 0x7f050005
+			public const int design_snackbar_text_max_lines = 2131165189;
+
+			// aapt resource value: 0x7f050000
+			public const int google_play_services_version = 2131165184;
+
+			// aapt resource value: 0x7f050008
+			public const int hide_password_duration = 2131165192;
+
+			// aapt resource value: 0x7f050009
+			public const int show_password_duration = 2131165193;
+
+			// aapt resource value: 0x7f050004
+			public const int status_bar_notification_info_maxnum = 2131165188;
+
+			static Integer() {
+				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
+			}
+
+            private Integer()
+            {
+            }
+        }
+
+		public partial class Layout {
+
+			// aapt resource value: 0x7f030000
+			public const int abc_action_bar_title_item = 2130903040;
+
+			// aapt resource value: 0x7f030001
+			public const int abc_action_bar_up_container = 2130903041;
+
+			// aapt resource value: 0x7f030002
+			public const int abc_action_bar_view_list_nav_layout = 2130903042;
+
+			// aapt resource value: 0x7f030003
+			public const int abc_action_menu_item_layout = 2130903043;
+
+			// aapt resource value: 0x7f030004
+			public const int abc_action_menu_layout = 2130903044;
+
+			// aapt resource value: 0x7f030005
+			public const int abc_action_mode_bar = 2130903045;
+
+			// aapt resource value: 0x7f030006
+			public const int abc_action_mode_close_item_material = 2130903046;
+
+			// aapt resource value: 0x7f030007
+			public const int abc_activity_chooser_view = 2130903047;
+
+			// aapt resource value: 0x7f030008
+			public const int abc_activity_chooser_view_list_item = 2130903048;
+
+			// aapt resource value: 0x7f030009
+			public const int abc_alert_dialog_button_bar_material = 2130903049;
+
+			// aapt resource value: 0x7f03000a
+			public const int abc_alert_dialog_material = 2130903050;
+
+			// aapt resource value: 0x7f03000b
+			public const int abc_alert_dialog_title_material = 2130903051;
+
+			// aapt resource value: 0x7f03000c
+			public const int abc_dialog_title_material = 2130903052;
+
+			// aapt resource value: 0x7f03000d
+			public const int abc_expanded_menu_layout = 2130903053;
+
+			// aapt resource value: 0x7f03000e
+			public const int abc_list_menu_item_checkbox = 2130903054;
+
+			// aapt resource value: 0x7f03000f
+			public const int abc_list_menu_item_icon = 2130903055;
+
+			// aapt resource value: 0x7f030010
+			public const int abc_list_menu_item_layout = 2130903056;
+
+			// aapt resource value: 0x7f030011
+			public const int abc_list_menu_item_radio = 2130903057;
+
+			// aapt resource value: 0x7f030012
+			public const int abc_popup_menu_header_item_layout = 2130903058;
+
+			// aapt resource value: 0x7f030013
+			public const int abc_popup_menu_item_layout = 2130903059;
+
+			// aapt resource value: 0x7f030014
+			public const int abc_screen_content_include = 2130903060;
+
+			// aapt resource value: 0x7f030015
+			public const int abc_screen_simple = 2130903061;
+
+			// aapt resource value: 0x7f030016
+			public const int abc_screen_simple_overlay_action_mode = 2130903062;
+
+			// aapt resource value: 0x7f030017
+			public const int abc_screen_toolbar = 2130903063;
+
+			// aapt resource value: 0x7f030018
+			public const int abc_search_dropdown_item_icons_2line = 2130903064;
+
+			// aapt resource value: 0x7f030019
+			public const int abc_search_view = 2130903065;
+
+			// aapt resource value: 0x7f03001a
+			public const int abc_select_dialog_material = 2130903066;
+
+			// aapt resource value: 0x7f03001b
+			public const int AboutFragment = 2130903067;
+
+			// aapt resource value: 0x7f03001c
+			public const int BubbleItem = 2130903068;
+
+			// aapt resource value: 0x7f03001d
+			public const int ChannelListTunemojiItem = 2130903069;
+
+			// aapt resource value: 0x7f03001e
+			public const int ChannelsListLayout = 2130903070;
+
+			// aapt resource value: 0x7f03001f
+			public const int ChekYourEmail = 2130903071;
+
+			// aapt resource value: 0x7f030020
+			public const int com_facebook_activity_layout = 2130903072;
+
+			// aapt resource value: 0x7f030021
+			public const int com_facebook_device_auth_dialog_fragment = 2130903073;
+
+			// aapt resource value: 0x7f030022
+			public const int com_facebook_login_fragment = 2130903074;
+
+			// aapt resource value: 0x7f030023
+			public const int com_facebook_smart_device_dialog_fragment = 2130903075;
+
+			// aapt resource value: 0x7f030024
+			public const int com_facebook_tooltip_bubble = 2130903076;
+
+			// aapt resource value: 0x7f030025
+			public const int CreateChannelMyChannels = 2130903077;
+
+			// aapt resource value: 0x7f030026
+			public const int CreateEditChannel = 2130903078;
+
+			// aapt resource value: 0x7f030027
+			public const int CreateEditChannelColorItem = 2130903079;
+
+			// aapt resource value: 0x7f030028
+			public const int CreateEditChannelFeedItem = 2130903080;
+
+			// aapt resource value: 0x7f030029
+			public const int CustomizeChannelBubbleColorItem = 2130903081;
+
+			// aapt resource value: 0x7f03002a
+			public const int CustomizeYourChannelFragment = 2130903082;
+
+			// aapt resource value: 0x7f03002b
+			public const int design_bottom_navigation_item = 2130903083;
+
+			// aapt resource value: 0x7f03002c
+			public const int design_bottom_sheet_dialog = 2130903084;
+
+			// aapt resource value: 0x7f03002d
+			public const int design_layout_snackbar = 2130903085;
+
+			// aapt resource value: 0x7f03002e
+			public const int design_layout_snackbar_include = 2130903086;
+
+			// aapt resource value: 0x7f03002f
+			public const int design_layout_tab_icon = 2130903087;
+
+			// aapt resource value: 0x7f030030
+			public const int design_layout_tab_text = 2130903088;
+
+			// aapt resource value: 0x7f030031
+			public const int design_menu_item_action_area = 2130903089;
+
+			// aapt resource value: 0x7f030032
+			public const int design_navigation_item = 2130903090;
+
+			// aapt resource value: 0x7f030033
+			public const int design_navigation_item_header = 2130903091;
+
+			// aapt resource value: 0x7f030034
+			public const int design_navigation_item_separator = 2130903092;
+
+			// aapt resource value: 0x7f030035
+			public const int design_navigation_item_subheader = 2130903093;
+
+			// aapt resource value: 0x7f030036
+			public const int design_navigation_menu = 2130903094;
+
+			// aapt resource value: 0x7f030037
+			public const int design_navigation_menu_item = 2130903095;
+
+			// aapt resource value: 0x7f030038
+			public const int design_text_input_password_icon = 2130903096;
+
+			// aapt resource value: 0x7f030039
+			public const int DiscoveryItem = 2130903097;
+
+			// aapt resource value: 0x7f03003a
+			public const int DiscoveryMusicTitleItem = 2130903098;
+
+			// aapt resource value: 0x7f03003b
+			public const int DiscoveryRecyclerViewItem = 2130903099;
+
+			// aapt resource value: 0x7f03003c
+			public const int DiscoveryRecyclerViewTunemojiItem = 2130903100;
+
+			// aapt resource value: 0x7f03003d
+			public const int DiscoveryTuneMojiItem = 2130903101;
+
+			// aapt resource value: 0x7f03003e
+			public const int EmailAndPasswordLayout = 2130903102;
+
+			// aapt resource value: 0x7f03003f
+			public const int EnterCodeNumberFragment = 2130903103;
+
+			// aapt resource value: 0x7f030040
+			public const int EnterPhoneNumberFragment = 2130903104;
+
+			// aapt resource value: 0x7f030041
+			public const int FeedSearchRow = 2130903105;
+
+			// aapt resource value: 0x7f030042
+			public const int ForgotPasswordLayout = 2130903106;
+
+			// aapt resource value: 0x7f030043
+			public const int FullPostLayout = 2130903107;
+
+			// aapt resource value: 0x7f030044
+			public const int FullPostYouTubeFragment = 2130903108;
+
+			// aapt resource value: 0x7f030045
+			public const int GettingStartedLayout = 2130903109;
+
+			// aapt resource value: 0x7f030046
+			public const int GroupStoryViewFragment = 2130903110;
+
+			// aapt resource value: 0x7f030047
+			public const int hockeyapp_activity_expiry_info = 2130903111;
+
+			// aapt resource value: 0x7f030048
+			public const int hockeyapp_activity_feedback = 2130903112;
+
+			// aapt resource value: 0x7f030049
+			public const int hockeyapp_activity_login = 2130903113;
+
+			// aapt resource value: 0x7f03004a
+			public const int hockeyapp_activity_update = 2130903114;
+
+			// aapt resource value: 0x7f03004b
+			public const int hockeyapp_fragment_update = 2130903115;
+
+			// aapt resource value: 0x7f03004c
+			public const int hockeyapp_view_feedback_message = 2130903116;
+
+			// aapt resource value: 0x7f03004d
+			public const int LiveSoccerEventHeader = 2130903117;
+
+			// aapt resource value: 0x7f03004e
+			public const int LiveSoccerEventItem = 2130903118;
+
+			// aapt resource value: 0x7f03004f
+			public const int LiveSoccerEventLayout = 2130903119;
+
+			// aapt resource value: 0x7f030050
+			public const int LoadingScreenOnBoarding = 2130903120;
+
+			// aapt resource value: 0x7f030051
+			public const int LoginViewFragment = 2130903121;
+
+			// aapt resource value: 0x7f030052
+			public const int Main = 2130903122;
+
+			// aapt resource value: 0x7f030053
+			public const int MainDiscovery = 2130903123;
+
+			// aapt resource value: 0x7f030054
+			public const int MainFavorites = 2130903124;
+
+			// aapt resource value: 0x7f030055
+			public const int MainFragment = 2130903125;
+
+			// aapt resource value: 0x7f030056
+			public const int MainMyChannels = 2130903126;
+
+			// aapt resource value: 0x7f030057
+			public const int MainPageDroid = 2130903127;
+
+			// aapt resource value: 0x7f030058
+			public const int MainSearch = 2130903128;
+
+			// aapt resource value: 0x7f030059
+			public const int messenger_button_send_blue_large = 2130903129;
+
+			// aapt resource value: 0x7f03005a
+			public const int messenger_button_send_blue_round = 2130903130;
+
+			// aapt resource value: 0x7f03005b
+			public const int messenger_button_send_blue_small = 2130903131;
+
+			// aapt resource value: 0x7f03005c
+			public const int messenger_button_send_white_large = 2130903132;
+
+			// aapt resource value: 0x7f03005d
+			public const int messenger_button_send_white_round = 2130903133;
+
+			// aapt resource value: 0x7f03005e
+			public const int messenger_button_send_white_small = 2130903134;
+
+			// aapt resource value: 0x7f03005f
+			public const int MyChannelsTutorialView = 2130903135;
+
+			// aapt resource value: 0x7f030060
+			public const int MyPlaylistsLayout = 2130903136;
+
+			// aapt resource value: 0x7f030061
+			public const int notification_action = 2130903137;
+
+			// aapt resource value: 0x7f030062
+			public const int notification_action_tombstone = 2130903138;
+
+			// aapt resource value: 0x7f030063
+			public const int notification_layout_big = 2130903139;
+
+			// aapt resource value: 0x7f030064
+			public const int notification_media_action = 2130903140;
+
+			// aapt resource value: 0x7f030065
+			public const int notification_media_cancel_action = 2130903141;
+
+			// aapt resource value: 0x7f030066
+			public const int notification_template_big_media = 2130903142;
+
+			// aapt resource value: 0x7f030067
+			public const int notification_template_big_media_custom = 2130903143;
+
+			// aapt resource value: 0x7f030068
+			public const int notification_template_big_media_narrow = 2130903144;
+
+			// aapt resource value: 0x7f030069
+			public const int notification_template_big_media_narrow_custom = 2130903145;
+
+			// aapt resource value: 0x7f03006a
+			public const int notification_template_custom_big = 2130903146;
+
+			// aapt resource value: 0x7f03006b
+			public const int notification_template_icon_group = 2130903147;
+
+			// aapt resource value: 0x7f03006c
+			public const int notification_template_lines_media = 2130903148;
+
+			// aapt resource value: 0x7f03006d
+			public const int notification_template_media = 2130903149;
+
+			// aapt resource value: 0x7f03006e
+			public const int notification_template_media_custom = 2130903150;
+
+			// aapt resource value: 0x7f03006f
+			public const int notification_template_part_chronometer = 2130903151;
+
+			// aapt resource value: 0x7f030070
+			public const int notification_template_part_time = 2130903152;
+
+			// aapt resource value: 0x7f030071
+			public const int OnBoardingChannelNameLayout = 2130903153;
+
+			// aapt resource value: 0x7f030072
+			public const int OnBoardingCustomizeChannelLayout = 2130903154;
+
+			// aapt resource value: 0x7f030073
+			public const int onesignal_bgimage_notif_layout = 2130903155;
+
+			// aapt resource value: 0x7f030074
+			public const int PlaylistItemLayout = 2130903156;
+
+			// aapt resource value: 0x7f030075
+			public const int PlaylistLayout = 2130903157;
+
+			// aapt resource value: 0x7f030076
+			public const int prefix_spinner_item = 2130903158;
+
+			// aapt resource value: 0x7f030077
+			public const int PremiumContentFragment = 2130903159;
+
+			// aapt resource value: 0x7f030078
+			public const int ProductionPreviewLayout = 2130903160;
+
+			// aapt resource value: 0x7f030079
+			public const int ProductionViewLayout = 2130903161;
+
+			// aapt resource value: 0x7f03007a
+			public const int RecyclerViewMagazines = 2130903162;
+
+			// aapt resource value: 0x7f03007b
+			public const int RowFeedCreateChannelLayout = 2130903163;
+
+			// aapt resource value: 0x7f03007c
+			public const int SearchEmptyEndItem = 2130903164;
+
+			// aapt resource value: 0x7f03007d
+			public const int SearchFeedsLayout = 2130903165;
+
+			// aapt resource value: 0x7f03007e
+			public const int SearchHorizontalItem = 2130903166;
+
+			// aapt resource value: 0x7f03007f
+			public const int SearchMusicResult = 2130903167;
+
+			// aapt resource value: 0x7f030080
+			public const int SearchResultItem = 2130903168;
+
+			// aapt resource value: 0x7f030081
+			public const int SearchResultItemLeft = 2130903169;
+
+			// aapt resource value: 0x7f030082
+			public const int SearchResultItemRight = 2130903170;
+
+			// aapt resource value: 0x7f030083
+			public const int SearchTextView = 2130903171;
+
+			// aapt resource value: 0x7f030084
+			public const int SearchTunemojiItem = 2130903172;
+
+			// aapt resource value: 0x7f030085
+			public const int SearchTutorialLayout = 2130903173;
+
+			// aapt resource value: 0x7f030086
+			public const int select_dialog_item_material = 2130903174;
+
+			// aapt resource value: 0x7f030087
+			public const int select_dialog_multichoice_material = 2130903175;
+
+			// aapt resource value: 0x7f030088
+			public const int select_dialog_singlechoice_material = 2130903176;
+
+			// aapt resource value: 0x7f030089
+			public const int SettingsFragment = 2130903177;
+
+			// aapt resource value: 0x7f03008a
+			public const int SettingsListItem = 2130903178;
+
+			// aapt resource value: 0x7f03008b
+			public const int SettingsOffline = 2130903179;
+
+			// aapt resource value: 0x7f03008c
+			public const int SettingsStreamQuality = 2130903180;
+
+			// aapt resource value: 0x7f03008d
+			public const int StorageButton = 2130903181;
+
+			// aapt resource value: 0x7f03008e
+			public const int SubscriptionConfirm = 2130903182;
+
+			// aapt resource value: 0x7f03008f
+			public const int SubscriptionNotificationCode = 2130903183;
+
+			// aapt resource value: 0x7f030090
+			public const int SubscriptionNotificationPhone = 2130903184;
+
+			// aapt resource value: 0x7f030091
+			public const int SubscriptionVerifyPhoneNumber = 2130903185;
+
+			// aapt resource value: 0x7f030092
+			public const int support_simple_spinner_dropdown_item = 2130903186;
+
+			// aapt resource value: 0x7f030093
+			public const int TimeLineFragment = 2130903187;
+
+			// aapt resource value: 0x7f030094
+			public const int TimelineHeaderFragment = 2130903188;
+
+			// aapt resource value: 0x7f030095
+			public const int TimeLineHeaderNew = 2130903189;
+
+			// aapt resource value: 0x7f030096
+			public const int TimeLineItemDrop = 2130903190;
+
+			// aapt resource value: 0x7f030097
+			public const int TimeLineItemImageRectangleWithoutText = 2130903191;
+
+			// aapt resource value: 0x7f030098
+			public const int TimeLineItemImageRectangleWithText = 2130903192;
+
+			// aapt resource value: 0x7f030099
+			public const int TimeLineItemImageSquareWithoutText = 2130903193;
+
+			// aapt resource value: 0x7f03009a
+			public const int TimeLineItemImageSquareWithText = 2130903194;
+
+			// aapt resource value: 0x7f03009b
+			public const int TimeLineItemImageVerticalWithoutText = 2130903195;
+
+			// aapt resource value: 0x7f03009c
+			public const int TimeLineItemImageVerticalWithText = 2130903196;
+
+			// aapt resource value: 0x7f03009d
+			public const int TimeLineItemMultinetworkContent = 2130903197;
+
+			// aapt resource value: 0x7f03009e
+			public const int TimeLineItemMultinetworkRecyclerView = 2130903198;
+
+			// aapt resource value: 0x7f03009f
+			public const int TimeLineItemPlaylist = 2130903199;
+
+			// aapt resource value: 0x7f0300a0
+			public const int TimeLineItemPodcast = 2130903200;
+
+			// aapt resource value: 0x7f0300a1
+			public const int TimeLineItemProgressBar = 2130903201;
+
+			// aapt resource value: 0x7f0300a2
+			public const int TimeLineItemRadio = 2130903202;
+
+			// aapt resource value: 0x7f0300a3
+			public const int TimeLineItemRss = 2130903203;
+
+			// aapt resource value: 0x7f0300a4
+			public const int TimeLineItemText = 2130903204;
+
+			// aapt resource value: 0x7f0300a5
+			public const int TimeLineItemTopPostRecyclerView = 2130903205;
+
+			// aapt resource value: 0x7f0300a6
+			public const int TimeLineItemVideo = 2130903206;
+
+			// aapt resource value: 0x7f0300a7
+			public const int TimeLineMyChannelHeader = 2130903207;
+
+			// aapt resource value: 0x7f0300a8
+			public const int toolbar = 2130903208;
+
+			// aapt resource value: 0x7f0300a9
+			public const int TuneMojiViewer = 2130903209;
+
+			// aapt resource value: 0x7f0300aa
+			public const int TuneMojiViewerJoin = 2130903210;
+
+			// aapt resource value: 0x7f0300ab
+			public const int TutorialChannelLayout = 2130903211;
+
+			// aapt resource value: 0x7f0300ac
+			public const int ViewPlayer = 2130903212;
+
+			// aapt resource value: 0x7f0300ad
+			public const int WebLayout = 2130903213;
+
+			static Layout() {
+				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
+			}
+
+            private Layout()
+            {
+            }
+        }
+
+		public partial class Menu {
+
+			// aapt resource value: 0x7f0d0000
+			public const int my_navigation_items = 2131689472;
+
+			static Menu() {
+				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
+			}
+
+            private Menu()
+            {
+            }
+        }
+
+		public partial class Raw {
+
+			// aapt resource value: 0x7f040000
+			public const int consumer_onesignal_keep = 2131099648;
+
+			// aapt resource value: 0x7f040001
+			public const int gtm_analytics = 2131099649;
+
+			// aapt resource value: 0x7f040002
+			public const int video_login_splash = 2131099650;
+
+			static Raw() {
+				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
+			}
+
+            private Raw()
+            {
+            }
+        }
+
+		public partial class String {
+
+			// aapt resource value: 0x7f09002d
+			public const int ApplicationName = 2131230765;
+
+			// aapt resource value: 0x7f09002c
+			public const int Hello = 2131230764;
+
+			// aapt resource value: 0x7f09002e
+			public const int abc_action_bar_home_description = 2131230766;
+
+			// aapt resource value: 0x7f09002f
+			public const int abc_action_bar_home_description_format = 2131230767;
+
+			// aapt resource value: 0x7f090030
+			public const int abc_action_bar_home_subtitle_description_format = 2131230768;
+
+			// aapt resource value: 0x7f090031
+			public const int abc_action_bar_up_description = 2131230769;
+
+			// aapt resource value: 0x7f090032
+			public const int abc_action_menu_overflow_description = 2131230770;
+
+			// aapt resource value: 0x7f090033
+			public const int abc_action_mode_done = 2131230771;
+
+			// aapt resource value: 0x7f090034
+			public const int abc_activity_chooser_view_see_all = 2131230772;
+
+			// aapt resource value: 0x7f090035
+			public const int abc_activitychooserview_choose_application = 2131230773;
+
+			// aapt resource value: 0x7f090036
+			public const int abc_capital_off = 2131230774;
+
+			// aapt resource value: 0x7f090037
+			public const int abc_capital_on = 2131230775;
+
+			// aapt resource value: 0x7f090043
+			public const int abc_font_family_body_1_material = 2131230787;
+
+			// aapt resource value: 0x7f090044
+			public const int abc_font_family_body_2_material = 2131230788;
+
+			// aapt resource value: 0x7f090045
+			public const int abc_font_family_button_material = 2131230789;
+
+			// aapt resource value: 0x7f090046
+			public const int abc_font_family_caption_material = 2131230790;
+
+			// aapt resource value: 0x7f090047
+			public const int abc_font_family_display_1_material = 2131230791;
+
+			// aapt resource value: 0x7f090048
+			public const int abc_font_family_display_2_material = 2131230792;
+
+			// aapt resource value: 0x7f090049
+			public const int abc_font_family_display_3_material = 2131230793;
+
+			// aapt resource value: 0x7f09004a
+			public const int abc_font_family_display_4_material = 2131230794;
+
+			// aapt resource value: 0x7f09004b
+			public const int abc_font_family_headline_material = 2131230795;
+
+			// aapt resource value: 0x7f09004c
+			public const int abc_font_family_menu_material = 2131230796;
+
+			// aapt resource value: 0x7f09004d
+			public const int abc_font_family_subhead_material = 2131230797;
+
+			// aapt resource value: 0x7f09004e
+			public const int abc_font_family_title_material = 2131230798;
+
+			// aapt resource value: 0x7f090038
+			public const int abc_search_hint = 2131230776;
+
+			// aapt resource value: 0x7f090039
+			public const int abc_searchview_description_clear = 2131230777;
+
+			// aapt resource value: 0x7f09003a
+			public const int abc_searchview_description_query = 2131230778;
+
+			// aapt resource value: 0x7f09003b
+			public const int abc_searchview_description_search = 2131230779;
+
+			// aapt resource value: 0x7f09003c
+			public const int abc_searchview_description_submit = 2131230780;
+
+			// aapt resource value: 0x7f09003d
+			public const int abc_searchview_description_voice = 2131230781;
+
+			// aapt resource value: 0x7f09003e
+			public const int abc_shareactionprovider_share_with = 2131230782;
+
+			// aapt resource value: 0x7f09003f
+			public const int abc_shareactionprovider_share_with_application = 2131230783;
+
+			// aapt resource value: 0x7f090040
+			public const int abc_toolbar_collapse_description = 2131230784;
+
+			// aapt resource value: 0x7f090058
+			public const int app_id = 2131230808;
+
+			// aapt resource value: 0x7f090059
+			public const int app_name = 2131230809;
+
+			// aapt resource value: 0x7f09004f
+			public const int appbar_scrolling_view_behavior = 2131230799;
+
+			// aapt resource value: 0x7f090050
+			public const int bottom_sheet_behavior = 2131230800;
+
+			// aapt resource value: 0x7f0900ad
+			public const int branch_key = 2131230893;
+
+			// aapt resource value: 0x7f090051
+			public const int character_counter_pattern = 2131230801;
+
+			// aapt resource value: 0x7f090014
+			public const int com_facebook_device_auth_instructions = 2131230740;
+
+			// aapt resource value: 0x7f090015
+			public const int com_facebook_image_download_unknown_error = 2131230741;
+
+			// aapt resource value: 0x7f090016
+			public const int com_facebook_internet_permission_error_message = 2131230742;
+
+			// aapt resource value: 0x7f090017
+			public const int com_facebook_internet_permission_error_title = 2131230743;
+
+			// aapt resource value: 0x7f090018
+			public const int com_facebook_like_button_liked = 2131230744;
+
+			// aapt resource value: 0x7f090019
+			public const int com_facebook_like_button_not_liked = 2131230745;
+
+			// aapt resource value: 0x7f09001a
+			public const int com_facebook_loading = 2131230746;
+
+			// aapt resource value: 0x7f09001b
+			public const int com_facebook_loginview_cancel_action = 2131230747;
+
+			// aapt resource value: 0x7f09001c
+			public const int com_facebook_loginview_log_in_button = 2131230748;
+
+			// aapt resource value: 0x7f09001d
+			public const int com_facebook_loginview_log_in_button_continue = 2131230749;
+
+			// aapt resource value: 0x7f09001e
+			public const int com_facebook_loginview_log_in_button_long = 2131230750;
+
+			// aapt resource value: 0x7f09001f
+			public const int com_facebook_loginview_log_out_action = 2131230751;
+
+			// aapt resource value: 0x7f090020
+			public const int com_facebook_loginview_log_out_button = 2131230752;
+
+			// aapt resource value: 0x7f090021
+			public const int com_facebook_loginview_logged_in_as = 2131230753;
+
+			// aapt resource value: 0x7f090022
+			public const int com_facebook_loginview_logged_in_using_facebook = 2131230754;
+
+			// aapt resource value: 0x7f090023
+			public const int com_facebook_send_button_text = 2131230755;
+
+			// aapt resource value: 0x7f090024
+			public const int com_facebook_share_button_text = 2131230756;
+
+			// aapt resource value: 0x7f090025
+			public const int com_facebook_smart_device_instructions = 2131230757;
+
+			// aapt resource value: 0x7f090026
+			public const int com_facebook_smart_device_instructions_or = 2131230758;
+
+			// aapt resource value: 0x7f090027
+			public const int com_facebook_smart_login_confirmation_cancel = 2131230759;
+
+			// aapt resource value: 0x7f090028
+			public const int com_facebook_smart_login_confirmation_continue_as = 2131230760;
+
+			// aapt resource value: 0x7f090029
+			public const int com_facebook_smart_login_confirmation_title = 2131230761;
+
+			// aapt resource value: 0x7f09002a
+			public const int com_facebook_tooltip_default = 2131230762;
+
+			// aapt resource value: 0x7f090001
+			public const int common_google_play_services_enable_button = 2131230721;
+
+			// aapt resource value: 0x7f090002
+			public const int common_google_play_services_enable_text = 2131230722;
+
+			// aapt resource value: 0x7f090003
+			public const int common_google_play_services_enable_title = 2131230723;
+
+			// aapt resource value: 0x7f090004
+			public const int common_google_play_services_install_button = 2131230724;
+
+			// aapt resource value: 0x7f090005
+			public const int common_google_play_services_install_text_phone = 2131230725;
+
+			// aapt resource value: 0x7f090006
+			public const int common_google_play_services_install_text_tablet = 2131230726;
+
+			// aapt resource value: 0x7f090007
+			public const int common_google_play_services_install_title = 2131230727;
+
+			// aapt resource value: 0x7f090008
+			public const int common_google_play_services_notification_ticker = 2131230728;
+
+			// aapt resource value: 0x7f090000
+			public const int common_google_play_services_unknown_issue = 2131230720;
+
+			// aapt resource value: 0x7f090009
+			public const int common_google_play_services_unsupported_text = 2131230729;
+
+			// aapt resource value: 0x7f09000a
+			public const int common_google_play_services_unsupported_title = 2131230730;
+
+			// aapt resource value: 0x7f09000b
+			public const int common_google_play_services_update_button = 2131230731;
+
+			// aapt resource value: 0x7f09000c
+			public const int common_google_play_services_update_text = 2131230732;
+
+			// aapt resource value: 0x7f09000d
+			public const int common_google_play_services_update_title = 2131230733;
+
+			// aapt resource value: 0x7f09000e
+			public const int common_google_play_services_updating_text = 2131230734;
+
+			// aapt resource value: 0x7f09000f
+			public const int common_google_play_services_updating_title = 2131230735;
+
+			// aapt resource value: 0x7f090010
+			public const int common_google_play_services_wear_update_text = 2131230736;
+
+			// aapt resource value: 0x7f090011
+			public const int common_open_on_phone = 2131230737;
+
+			// aapt resource value: 0x7f090012
+			public const int common_signin_button_text = 2131230738;
+
+			// aapt resource value: 0x7f090013
+			public const int common_signin_button_text_long = 2131230739;
+
+			// aapt resource value: 0x7f0900ac
+			public const int hello = 2131230892;
+
+			// aapt resource value: 0x7f09005b
+			public const int hockeyapp_crash_dialog_app_name_fallback = 2131230811;
+
+			// aapt resource value: 0x7f09005c
+			public const int hockeyapp_crash_dialog_message = 2131230812;
+
+			// aapt resource value: 0x7f09005d
+			public const int hockeyapp_crash_dialog_negative_button = 2131230813;
+
+			// aapt resource value: 0x7f09005e
+			public const int hockeyapp_crash_dialog_neutral_button = 2131230814;
+
+			// aapt resource value: 0x7f09005f
+			public const int hockeyapp_crash_dialog_positive_button = 2131230815;
+
+			// aapt resource value: 0x7f090060
+			public const int hockeyapp_crash_dialog_title = 2131230816;
+
+			// aapt resource value: 0x7f090061
+			public const int hockeyapp_dialog_error_message = 2131230817;
+
+			// aapt resource value: 0x7f090062
+			public const int hockeyapp_dialog_error_title = 2131230818;
+
+			// aapt resource value: 0x7f090063
+			public const int hockeyapp_dialog_negative_button = 2131230819;
+
+			// aapt resource value: 0x7f090064
+			public const int hockeyapp_dialog_positive_button = 2131230820;
+
+			// aapt resource value: 0x7f090065
+			public const int hockeyapp_download_failed_dialog_message = 2131230821;
+
+			// aapt resource value: 0x7f090066
+			public const int hockeyapp_download_failed_dialog_negative_button = 2131230822;
+
+			// aapt resource value: 0x7f090067
+			public const int hockeyapp_download_failed_dialog_positive_button = 2131230823;
+
+			// aapt resource value: 0x7f090068
+			public const int hockeyapp_download_failed_dialog_title = 2131230824;
+
+			// aapt resource value: 0x7f090069
+			public const int hockeyapp_error_no_network_message = 2131230825;
+
+			// aapt resource value: 0x7f09006a
+			public const int hockeyapp_expiry_info_text = 2131230826;
+
+			// aapt resource value: 0x7f09006b
+			public const int hockeyapp_expiry_info_title = 2131230827;
+
+			// aapt resource value: 0x7f09006c
+			public const int hockeyapp_feedback_attach_file = 2131230828;
+
+			// aapt resource value: 0x7f09006d
+			public const int hockeyapp_feedback_attach_picture = 2131230829;
+
+			// aapt resource value: 0x7f09006e
+			public const int hockeyapp_feedback_attachment_added = 2131230830;
+
+			// aapt resource value: 0x7f09006f
+			public const int hockeyapp_feedback_attachment_button_text = 2131230831;
+
+			// aapt resource value: 0x7f090070
+			public const int hockeyapp_feedback_attachment_error = 2131230832;
+
+			// aapt resource value: 0x7f090071
+			public const int hockeyapp_feedback_attachment_loading = 2131230833;
+
+			// aapt resource value: 0x7f090072
+			public const int hockeyapp_feedback_attachment_remove_description = 2131230834;
+
+			// aapt resource value: 0x7f090073
+			public const int hockeyapp_feedback_attachment_removed = 2131230835;
+
+			// aapt resource value: 0x7f090074
+			public const int hockeyapp_feedback_email_hint = 2131230836;
+
+			// aapt resource value: 0x7f090075
+			public const int hockeyapp_feedback_email_hint_required = 2131230837;
+
+			// aapt resource value: 0x7f090076
+			public const int hockeyapp_feedback_failed_text = 2131230838;
+
+			// aapt resource value: 0x7f090077
+			public const int hockeyapp_feedback_failed_title = 2131230839;
+
+			// aapt resource value: 0x7f090078
+			public const int hockeyapp_feedback_fetching_feedback_text = 2131230840;
+
+			// aapt resource value: 0x7f090079
+			public const int hockeyapp_feedback_generic_error = 2131230841;
+
+			// aapt resource value: 0x7f09007a
+			public const int hockeyapp_feedback_last_updated_text = 2131230842;
+
+			// aapt resource value: 0x7f09007b
+			public const int hockeyapp_feedback_max_attachments_allowed = 2131230843;
+
+			// aapt resource value: 0x7f09007c
+			public const int hockeyapp_feedback_message_hint = 2131230844;
+
+			// aapt resource value: 0x7f09007d
+			public const int hockeyapp_feedback_message_hint_required = 2131230845;
+
+			// aapt resource value: 0x7f09007e
+			public const int hockeyapp_feedback_name_hint = 2131230846;
+
+			// aapt resource value: 0x7f09007f
+			public const int hockeyapp_feedback_name_hint_required = 2131230847;
+
+			// aapt resource value: 0x7f090080
+			public const int hockeyapp_feedback_refresh_button_text = 2131230848;
+
+			// aapt resource value: 0x7f090081
+			public const int hockeyapp_feedback_response_button_text = 2131230849;
+
+			// aapt resource value: 0x7f090082
+			public const int hockeyapp_feedback_select_file = 2131230850;
+
+			// aapt resource value: 0x7f090083
+			public const int hockeyapp_feedback_select_picture = 2131230851;
+
+			// aapt resource value: 0x7f090084
+			public const int hockeyapp_feedback_send_button_text = 2131230852;
+
+			// aapt resource value: 0x7f090085
+			public const int hockeyapp_feedback_send_generic_error = 2131230853;
+
+			// aapt resource value: 0x7f090086
+			public const int hockeyapp_feedback_send_network_error = 2131230854;
+
+			// aapt resource value: 0x7f090087
+			public const int hockeyapp_feedback_sending_feedback_text = 2131230855;
+
+			// aapt resource value: 0x7f090088
+			public const int hockeyapp_feedback_sent_toast = 2131230856;
+
+			// aapt resource value: 0x7f090089
+			public const int hockeyapp_feedback_subject_hint = 2131230857;
+
+			// aapt resource value: 0x7f09008a
+			public const int hockeyapp_feedback_subject_hint_required = 2131230858;
+
+			// aapt resource value: 0x7f09008b
+			public const int hockeyapp_feedback_title = 2131230859;
+
+			// aapt resource value: 0x7f09008c
+			public const int hockeyapp_feedback_validate_email_empty = 2131230860;
+
+			// aapt resource value: 0x7f09008d
+			public const int hockeyapp_feedback_validate_email_error = 2131230861;
+
+			// aapt resource value: 0x7f09008e
+			public const int hockeyapp_feedback_validate_name_error = 2131230862;
+
+			// aapt resource value: 0x7f09008f
+			public const int hockeyapp_feedback_validate_subject_error = 2131230863;
+
+			// aapt resource value: 0x7f090090
+			public const int hockeyapp_feedback_validate_text_error = 2131230864;
+
+			// aapt resource value: 0x7f090091
+			public const int hockeyapp_login_email_hint = 2131230865;
+
+			// aapt resource value: 0x7f090092
+			public const int hockeyapp_login_email_hint_required = 2131230866;
+
+			// aapt resource value: 0x7f090093
+			public const int hockeyapp_login_headline_text = 2131230867;
+
+			// aapt resource value: 0x7f090094
+			public const int hockeyapp_login_headline_text_email_only = 2131230868;
+
+			// aapt resource value: 0x7f090095
+			public const int hockeyapp_login_login_button_text = 2131230869;
+
+			// aapt resource value: 0x7f090096
+			public const int hockeyapp_login_missing_credentials_toast = 2131230870;
+
+			// aapt resource value: 0x7f090097
+			public const int hockeyapp_login_password_hint = 2131230871;
+
+			// aapt resource value: 0x7f090098
+			public const int hockeyapp_login_password_hint_required = 2131230872;
+
+			// aapt resource value: 0x7f090099
+			public const int hockeyapp_paint_dialog_message = 2131230873;
+
+			// aapt resource value: 0x7f09009a
+			public const int hockeyapp_paint_dialog_negative_button = 2131230874;
+
+			// aapt resource value: 0x7f09009b
+			public const int hockeyapp_paint_dialog_neutral_button = 2131230875;
+
+			// aapt resource value: 0x7f09009c
+			public const int hockeyapp_paint_dialog_positive_button = 2131230876;
+
+			// aapt resource value: 0x7f09009d
+			public const int hockeyapp_paint_indicator_toast = 2131230877;
+
+			// aapt resource value: 0x7f09009e
+			public const int hockeyapp_paint_menu_clear = 2131230878;
+
+			// aapt resource value: 0x7f09009f
+			public const int hockeyapp_paint_menu_save = 2131230879;
+
+			// aapt resource value: 0x7f0900a0
+			public const int hockeyapp_paint_menu_undo = 2131230880;
+
+			// aapt resource value: 0x7f0900a1
+			public const int hockeyapp_permission_dialog_negative_button = 2131230881;
+
+			// aapt resource value: 0x7f0900a2
+			public const int hockeyapp_permission_dialog_positive_button = 2131230882;
+
+			// aapt resource value: 0x7f0900a3
+			public const int hockeyapp_permission_update_message = 2131230883;
+
+			// aapt resource value: 0x7f0900a4
+			public const int hockeyapp_permission_update_title = 2131230884;
+
+			// aapt resource value: 0x7f0900a5
+			public const int hockeyapp_update_button = 2131230885;
+
+			// aapt resource value: 0x7f0900a6
+			public const int hockeyapp_update_dialog_message = 2131230886;
+
+			// aapt resource value: 0x7f0900a7
+			public const int hockeyapp_update_dialog_negative_button = 2131230887;
+
+			// aapt resource value: 0x7f0900a8
+			public const int hockeyapp_update_dialog_positive_button = 2131230888;
+
+			// aapt resource value: 0x7f0900a9
+			public const int hockeyapp_update_dialog_title = 2131230889;
+
+			// aapt resource value: 0x7f0900aa
+			public const int hockeyapp_update_mandatory_toast = 2131230890;
+
+			// aapt resource value: 0x7f0900ab
+			public const int hockeyapp_update_version_details_label = 2131230891;
+
+			// aapt resource value: 0x7f090057
+			public const int library_name = 2131230807;
+
+			// aapt resource value: 0x7f09005a
+			public const int likwidlink = 2131230810;
+
+			// aapt resource value: 0x7f09002b
+			public const int messenger_send_button_text = 2131230763;
+
+			// aapt resource value: 0x7f090052
+			public const int password_toggle_content_description = 2131230802;
+
+			// aapt resource value: 0x7f090053
+			public const int path_password_eye = 2131230803;
+
+			// aapt resource value: 0x7f090054
+			public const int path_password_eye_mask_strike_through = 2131230804;
+
+			// aapt resource value: 0x7f090055
+			public const int path_password_eye_mask_visible = 2131230805;
+
+			// aapt resource value: 0x7f090056
+			public const int path_password_strike_through = 2131230806;
+
+			// aapt resource value: 0x7f090041
+			public const int search_menu_title = 2131230785;
+
+			// aapt resource value: 0x7f090042
+			public const int status_bar_notification_info_overflow = 2131230786;
+
+			static String() {
+				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
+			}
+
+            private String()
+            {
+            }
+        }
+
+		public partial class Id {
+
+			// aapt resource value: 0x7f0c02d5
+			public const int curatedChannelsRecyclerView = 2131493589;
+
+			// aapt resource value: 0x7f0c02d6
+			public const int d_center_content = 2131493590;
+
+			// aapt resource value: 0x7f0c02d7
+			public const int filterMusic = 2131493591;
+
+			// aapt resource value: 0x7f0c02d8
+			public const int filterMusicButton = 2131493592;
+
+			// aapt resource value: 0x7f0c02d9
+			public const int filterSocialButton = 2131493593;
+
+			// aapt resource value: 0x7f0c02da
+			public const int filterTunemoji = 2131493594;
+
+			// aapt resource value: 0x7f0c02db
+			public const int filterTunemojiButton = 2131493595;
+
+			// aapt resource value: 0x7f0c02dc
+			public const int floatingActionButton = 2131493596;
+
+			// aapt resource value: 0x7f0c02dd
+			public const int podcastFilter = 2131493597;
+
+			// aapt resource value: 0x7f0c02de
+			public const int progressBarSearch = 2131493598;
+
+			// aapt resource value: 0x7f0c02df
+			public const int progressbar_layout = 2131493599;
+
+			// aapt resource value: 0x7f0c02e0
+			public const int radioFilter = 2131493600;
+
+			// aapt resource value: 0x7f0c02e1
+			public const int scroll_to_top_button = 2131493601;
+
+			// aapt resource value: 0x7f0c02e2
+			public const int search_autocomplete_textview = 2131493602;
+
+			// aapt resource value: 0x7f0c02e3
+			public const int search_channels_recyclerview = 2131493603;
+
+			// aapt resource value: 0x7f0c02e4
+			public const int search_header_edittext = 2131493604;
+
+			// aapt resource value: 0x7f0c02e5
+			public const int search_header_edittext_clear = 2131493605;
+
+			// aapt resource value: 0x7f0c02e6
+			public const int search_header_podcast_button = 2131493606;
+
+			// aapt resource value: 0x7f0c02e7
+			public const int search_header_podcast_text = 2131493607;
+
+			// aapt resource value: 0x7f0c02e8
+			public const int search_header_radio_button = 2131493608;
+
+			// aapt resource value: 0x7f0c02e9
+			public const int search_header_radio_text = 2131493609;
+
+			// aapt resource value: 0x7f0c02ea
+			public const int search_header_social_button = 2131493610;
+
+			// aapt resource value: 0x7f0c02eb
+			public const int search_header_social_text = 2131493611;
+
+			// aapt resource value: 0x7f0c02ec
+			public const int socialFilter = 2131493612;
+
+        }
+
+		public partial class Layout {
+
+			// aapt resource value: 0x7f0300ae
+			public const int DiscoverySelvaVikView = 2130903214;
+
+			// aapt resource value: 0x7f0300af
+			public const int MyChannelsFragment = 2130903215;
+
+			// aapt resource value: 0x7f0300b0
+			public const int SearchSelvaVikView = 2130903216;
+
+        }
+
+		public partial class Animation {
+
+			// aapt resource value: 0x7f010000
+			public const int ScaleGrow = 2130771968;
+
+			// aapt resource value: 0x7f010001
+			public const int ScaleReduce = 2130771969;
+
+			// aapt resource value: 0x7f010002
+			public const int fab_appear = 2130771970;
+
+			// aapt resource value: 0x7f010003
+			public const int fab_disappear = 2130771971;
+
+			// aapt resource value: 0x7f010004
+			public const int slid_in_left = 2130771972;
+
+			// aapt resource value: 0x7f010005
+			public const int slide_in_down = 2130771973;
+
+			// aapt resource value: 0x7f010006
+			public const int slide_in_right = 2130771974;
+
+			// aapt resource value: 0x7f010007
+			public const int slide_in_up = 2130771975;
+
+			// aapt resource value: 0x7f010008
+			public const int slide_out_down = 2130771976;
+
+			// aapt resource value: 0x7f010009
+			public const int slide_out_left = 2130771977;
+
+			// aapt resource value: 0x7f01000a
+			public const int slide_out_right = 2130771978;
+
+			// aapt resource value: 0x7f01000b
+			public const int slide_out_up = 2130771979;
+
+			// aapt resource value: 0x7f01000c
+			public const int slidedown = 2130771980;
+
+			// aapt resource value: 0x7f01000d
+			public const int slideup = 2130771981;
+
+			static Animation() {
+				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
+			}
+
+            private Animation()
+            {
+            }
+        }
+
+		public partial class Array {
+
+			// aapt resource value: 0x7f0a0000
+			public const int prefix_array = 2131361792;
+
+			static Array() {
+				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
+			}
+
+            private Array()
+            {
+            }
+        }
+
+		public partial class Color {
+
+			// aapt resource value: 0x7f0b0000
+			public const int Grey5 = 2131427328;
+
+			static Color() {
+				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
+			}
+
+            private Color()
+            {
+            }
+        }
+
+		public partial class Dimension {
+
+			// aapt resource value: 0x7f0e0000
+			public const int DiscoveryItem_RootPadding = 2131623936;
+
+			// aapt resource value: 0x7f0e0001
+			public const int timelinePostSpacing = 2131623937;
+
+			static Dimension() {
+				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
+			}
+
+            private Dimension()
+            {
+            }
+        }
+
+		public partial class Drawable {
+
+			// aapt resource value: 0x7f020000
+			public const int DiscoveryItemDivider = 2130837504;
+
+			// aapt resource value: 0x7f020001
+			public const int PlaylistShareSelector = 2130837505;
+
+			// aapt resource value: 0x7f020002
+			public const int ic_add_white = 2130837506;
+
+			// aapt resource value: 0x7f020003
+			public const int ic_change_player = 2130837507;
+
+			// aapt resource value: 0x7f020004
+			public const int ic_facebook_dark = 2130837508;
+
+			// aapt resource value: 0x7f020005
+			public const int ic_facebook_gray = 2130837509;
+
+			// aapt resource value: 0x7f020006
+			public const int ic_goal = 2130837510;
+
+			// aapt resource value: 0x7f020007
+			public const int ic_instagram_dark = 2130837511;
+
+			// aapt resource value: 0x7f020008
+			public const int ic_instagram_gray = 2130837512;
+
+			// aapt resource value: 0x7f020009
+			public const int ic_loop = 2130837513;
+
+			// aapt resource value: 0x7f02000a
+			public const int ic_loop_pressed = 2130837514;
+
+			// aapt resource value: 0x7f02000b
+			public const int ic_next_track = 2130837515;
+
+			// aapt resource value: 0x7f02000c
+			public const int ic_next_track_pressed = 2130837516;
+
+			// aapt resource value: 0x7f02000d
+			public const int ic_pause = 2130837517;
+
+			// aapt resource value: 0x7f02000e
+			public const int ic_penalti = 2130837518;
+
+			// aapt resource value: 0x7f02000f
+			public const int ic_play = 2130837519;
+
+			// aapt resource value: 0x7f020010
+			public const int ic_play_light = 2130837520;
+
+			// aapt resource value: 0x7f020011
+			public const int ic_post_facebook = 2130837521;
+
+			// aapt resource value: 0x7f020012
+			public const int ic_post_instagram = 2130837522;
+
+			// aapt resource value: 0x7f020013
+			public const int ic_post_mivalor = 2130837523;
+
+			// aapt resource value: 0x7f020014
+			public const int ic_post_twitter = 2130837524;
+
+			// aapt resource value: 0x7f020015
+			public const int ic_post_youtube = 2130837525;
+
+			// aapt resource value: 0x7f020016
+			public const int ic_previous_track = 2130837526;
+
+			// aapt resource value: 0x7f020017
+			public const int ic_previous_track_disabled = 2130837527;
+
+			// aapt resource value: 0x7f020018
+			public const int ic_previous_track_pressed = 2130837528;
+
+			// aapt resource value: 0x7f020019
+			public const int ic_red_card = 2130837529;
+
+			// aapt resource value: 0x7f02001a
+			public const int ic_second_yellow_card = 2130837530;
+
+			// aapt resource value: 0x7f02001b
+			public const int ic_shuffle = 2130837531;
+
+			// aapt resource value: 0x7f02001c
+			public const int ic_shuffle_pressed = 2130837532;
+
+			// aapt resource value: 0x7f02001d
+			public const int ic_twitter_dark = 2130837533;
+
+			// aapt resource value: 0x7f02001e
+			public const int ic_twitter_gray = 2130837534;
+
+			// aapt resource value: 0x7f02001f
+			public const int ic_yellow_card = 2130837535;
+
+			// aapt resource value: 0x7f020020
+			public const int ic_youtube_dark = 2130837536;
+
+			// aapt resource value: 0x7f020021
+			public const int ic_youtube_grey = 2130837537;
+
+			// aapt resource value: 0x7f020022
+			public const int icon = 2130837538;
+
+			// aapt resource value: 0x7f020023
+			public const int join = 2130837539;
+
+			// aapt resource value: 0x7f020024
+			public const int placeholder_320_x_320 = 2130837540;
+
+			// aapt resource value: 0x7f020025
+			public const int placeholder_channel = 2130837541;
+
+			// aapt resource value: 0x7f020026
+			public const int player_actionbar_play = 2130837542;
+
+			// aapt resource value: 0x7f020027
+			public const int player_pause_nocircle = 2130837543;
+
+			// aapt resource value: 0x7f020028
+			public const int player_play_nocircle = 2130837544;
+
+			// aapt resource value: 0x7f020029
+			public const int profile = 2130837545;
+
+			// aapt resource value: 0x7f02002a
+			public const int progress = 2130837546;
+
+			// aapt resource value: 0x7f02002b
+			public const int social_channel_facebook_color = 2130837547;
+
+			// aapt resource value: 0x7f02002c
+			public const int social_channel_instaheart = 2130837548;
+
+			// aapt resource value: 0x7f02002d
+			public const int social_channel_instaheartfull = 2130837549;
+
+			// aapt resource value: 0x7f02002e
+			public const int social_channel_youtube_like = 2130837550;
+
+			static Drawable() {
+				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
+			}
+
+            private Drawable()
+            {
+            }
+        }
+
+		public partial class Style {
+
+			// aapt resource value: 0x7f100000
+			public const int Theme_AppCompat_Light_Dialog = 2131755008;
+
+			static Style() {
+				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
+			}
+
+            private Style()
+            {
+            }
+        }
+
+		public partial class String {
+
+			// aapt resource value: 0x7f0800ae
+			public const int analytics_id = 2131230894;
+
+			// aapt resource value: 0x7f0800af
+			public const int google_web_client_id = 2131230895;
+
+			// aapt resource value: 0x7f0800b0
+			public const int hockeyapp_id = 2131230896;
+
+			// aapt resource value: 0x7f0800b1
+			public const int onesignal_app_id = 2131230897;
+
+			// aapt resource value: 0x7f0800b2
+			public const int twitter_consumer_key = 2131230898;
+
+			// aapt resource value: 0x7f0800b3
+			public const int twitter_consumer_secret = 2131230899;
+        }
+
+		public partial class Id {
+
+			// aapt resource value: 0x7f0c02ed
+			public const int create_playlist_button_id = 2131493613;
+
+			// aapt resource value: 0x7f0c02ee
+			public const int create_playlist_progressbar_id = 2131493614;
+
+			// aapt resource value: 0x7f0c02ef
+			public const int playlist_imageview_id = 2131493615;
+
+			// aapt resource value: 0x7f0c02f0
+			public const int playlist_name_edittext_id = 2131493616;
+        }
+
+		public partial class Layout {
+
+			// aapt resource value: 0x7f0300b1
+			public const int create_playlist = 2130903217;
+        }
 	}
 }
+
 #pragma warning restore 1591
