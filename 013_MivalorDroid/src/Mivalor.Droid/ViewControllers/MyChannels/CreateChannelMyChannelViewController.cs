@@ -172,7 +172,7 @@ namespace Mivalor.Droid.ViewControllers.MyChannels
 			}
 		}
 
-		private void DeleteSocial(object sedner, int position)
+		private void DeleteSocial(object sender, int position)
 		{
 			if (networkChecker.IsOfflineMode())
 			{
@@ -542,7 +542,7 @@ namespace Mivalor.Droid.ViewControllers.MyChannels
 				}
 				if (createdChannel != null)
 				{
-					QuavotoMetodo(createdChannel);
+					UpdateCachedChannel(createdChannel);
 				}
 				createChannelView.SetProgressBarVisibility(ViewStates.Gone);
 				DroidApplication.currentActivity.RunOnUiThread(() =>
@@ -572,7 +572,7 @@ namespace Mivalor.Droid.ViewControllers.MyChannels
 					if (addedTrackToPlaylists)
 					{
 						await connectionChannelsManager.AddSocialNetworks(createdChannel.Id, listSocialNetwork);
-						QuavotoMetodo(createdChannel);
+						UpdateCachedChannel(createdChannel);
 						DroidApplication.currentActivity.RunOnUiThread(() =>
 						{
 							((FragmentActivity)DroidApplication.currentActivity).SupportFragmentManager.PopBackStack();
@@ -617,7 +617,7 @@ namespace Mivalor.Droid.ViewControllers.MyChannels
 				}
 				await customizeChannelManager.Customize(channel, avatarImage, null, CurrentColor, DescriptionChannel, listSocialNetwork);
 				await connectionChannelsManager.AddSocialNetworks(channel.Id, listSocialNetwork);
-				await QuavotoMetodo(channel);
+				await UpdateCachedChannel(channel);
 				if (timeLineViewController != null)
 				{
 					timeLineViewController.LoadEdit(channel);
@@ -631,7 +631,7 @@ namespace Mivalor.Droid.ViewControllers.MyChannels
 			}
 		}
 
-		private async Task QuavotoMetodo(Channel createdChannel)
+		private async Task UpdateCachedChannel(Channel createdChannel)
 		{
 			var item = await dataManager.GetChannelFromServer(createdChannel.Id);
 			if (avatarImage != null)
