@@ -661,7 +661,7 @@ namespace Mivalor.Droid.ViewControllers.MyChannels
 			{
 				deleteFragmentTimer.Stop();
 				IEnterPhoneNumberViewController phoneNumberViewController = Resolver.Resolve<IEnterPhoneNumberViewController>();
-				phoneNumberViewController.IsCommingFromSettings(false);;
+				phoneNumberViewController.IsCommingFromSettings(false);
 				((FragmentActivity)DroidApplication.currentActivity).SupportFragmentManager.BeginTransaction().Add(Resource.Id.MainPageDroid, (Android.Support.V4.App.Fragment)phoneNumberViewController).CommitAllowingStateLoss();
 			}
 		}

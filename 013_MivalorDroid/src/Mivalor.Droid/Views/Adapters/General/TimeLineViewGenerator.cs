@@ -48,7 +48,7 @@ namespace Mivalor.Droid.Views.Adapters.General
 	                return Resource.Layout.TimeLineItemPlaylist;
 				case TypePostTimeLine.LiveMusicPost:
 					return Resource.Layout.TimeLineItemRadio;
-	            default: return (int) 0;
+	            default: return 0;
 
 	        }
 	    }
