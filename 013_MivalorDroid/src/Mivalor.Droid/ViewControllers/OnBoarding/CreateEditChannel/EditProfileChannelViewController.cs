@@ -527,7 +527,7 @@ namespace Mivalor.Droid.ViewControllers.OnBoarding.CreateEditChannel
 
         private void NextPage()
         {
-            SendResultBack(0);
+            SendResultBack((int)Android.App.Result.Canceled);
 
             var mainViewController = DroidApplication.currentActivity.SupportFragmentManager.BackStackEntryCount;
             DroidApplication.currentActivity.SupportFragmentManager.PopBackStack();
