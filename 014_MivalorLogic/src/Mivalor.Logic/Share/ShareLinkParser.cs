@@ -49,14 +49,7 @@ namespace Mivalor.Logic.Share
                 {
                     if (isLogged)
                     {
-                        try
-                        {
-                            await GetShareClientModel();
-                        }
-                        catch
-                        {
-                            onBlockScreen?.Invoke(this, false);
-                        }
+                        await GetShareClientModelOrUnblock();
                     }
                     else
                     {
@@ -76,18 +69,23 @@ namespace Mivalor.Logic.Share
             {
                 if (isLogged)
                 {
-                    try
-                    {
-                        await GetShareClientModel();
-                    }
-                    catch
-                    {
-                        onBlockScreen?.Invoke(this, false);
-                    }
+                    await GetShareClientModelOrUnblock();
                 }
             });
 
             return Task.FromResult(0);
+        }
+
+        private async Task GetShareClientModelOrUnblock()
+        {
+            try
+            {
+                await GetShareClientModel();
+            }
+            catch
+            {
+                onBlockScreen?.Invoke(this, false);
+            }
         }
 
         public async Task GetShareClientModel()

@@ -113,10 +113,10 @@ namespace Mivalor.Droid.Views.Adapters.TrackList
             playlist.tracks.Add(trackResults.ToList()[position]);
 
             DroidApplication.ShowProgressBarFullScreen();
-            var channelTask = dataManager.GetChannel(trackResults.ElementAt(position).ChannelId.ToString());
+            Bellalix.Models.Channels.Channel channel;
             try
             {
-                await channelTask;
+                channel = await dataManager.GetChannel(trackResults.ElementAt(position).ChannelId.ToString());
             }
             catch (Exception)
             {
@@ -126,7 +126,6 @@ namespace Mivalor.Droid.Views.Adapters.TrackList
             {
                 DroidApplication.HideProgressBarFullScreen();
             }
-            var channel = channelTask.Result;
 
             if (XLabs.Ioc.Resolver.Resolve<IPremiumManager>().CheckIfIHaveAccess(channel))
             {
