@@ -559,12 +559,17 @@ namespace Android.Support.V4.App
         }
     }
 
+    /// <summary>The person allows what the app asks for, once the request has come up (after the code that asked).</summary>
     public class ActivityCompat : Android.Support.V4.Content.ContextCompat
     {
         public static void RequestPermissions(Activity activity, string[] permissions, int requestCode)
         {
             var results = permissions.Select(p => Android.Content.PM.Permission.Granted).ToArray();
-            UiThread.Post(() => activity.OnRequestPermissionsResult(requestCode, permissions, results));
+            UiThread.Post(() =>
+            {
+                Android.Host.Shell.GrantedPermissions.UnionWith(permissions);
+                activity.OnRequestPermissionsResult(requestCode, permissions, results);
+            });
         }
     }
 }

@@ -28,7 +28,7 @@ namespace Android.Support.V4.Content
     {
         public static Android.Content.PM.Permission CheckSelfPermission(Context context, string permission)
         {
-            return Android.Content.PM.Permission.Granted;
+            return Android.Host.Shell.GrantedPermissions.Contains(permission) ? Android.Content.PM.Permission.Granted : Android.Content.PM.Permission.Denied;
         }
 
         /// <summary>The colour from the app's Resources/values (colors.xml).</summary>

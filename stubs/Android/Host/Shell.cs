@@ -17,6 +17,9 @@ namespace Android.Host
 
         public static List<string> Toasts { get; } = new List<string>();
 
+        /// <summary>The permissions the person allowed when the app asked (none on a phone just started).</summary>
+        public static HashSet<string> GrantedPermissions { get; } = new HashSet<string>();
+
         public static List<Intent> StartedActivities { get; } = new List<Intent>();
 
         /// <summary>The request code of a result the app waits for (a picture picked), until the host answers it.</summary>
@@ -44,6 +47,7 @@ namespace Android.Host
             Toasts.Clear();
             StartedActivities.Clear();
             PendingRequest = null;
+            GrantedPermissions.Clear();
         }
     }
 }

@@ -81,6 +81,8 @@ namespace SelvaVik.Tests.Jobs.Browse
                 app.Device.Drag("recyclerView", 2, 1);
                 var mine = person.Texts("titleChannel").Skip(1).ToArray();
                 Assert.Equal("walks", mine[0]);
+                app.Device.Drag("recyclerView", 1, 0);
+                Assert.Equal(new[] { "Create" }.Concat(mine), person.Texts("titleChannel"));
                 app.Device.TapItem("bottom_navigation", 1);
                 app.Device.Drag("recyclerView", 1, 0);
                 var followed = person.Texts("titleChannel");
@@ -109,6 +111,8 @@ namespace SelvaVik.Tests.Jobs.Browse
                 app.Device.Tap("backButton");
                 Assert.Equal("Please enter a channel name.", app.Text("message"));
                 app.Device.Tap("button1");
+                Assert.Equal("ab", app.Text("editName"));
+                app.Device.Back();
 
                 app.Device.TapItem("options_recycler_view", 0);
                 Assert.Equal(person.Email.Split('@')[0], app.Text("editName"));

@@ -220,9 +220,10 @@ namespace SelvaVik.Tests.Jobs.Browse
             using (var app = new AppOnPhone())
             {
                 new Person(app).SignIn();
+                var video = Path.Combine(Android.OS.Environment.ExternalStorageDirectory.Path, "downloadedTuneMojis", "downloaded.mp4");
+                if (File.Exists(video)) File.Delete(video);
                 app.Device.OpenLink(Link(new JObject { ["ParentId"] = "-2", ["ChannelId"] = "401" }));
                 app.WaitFor("messageButton");
-                var video = Path.Combine(Android.OS.Environment.ExternalStorageDirectory.Path, "downloadedTuneMojis", "downloaded.mp4");
                 for (var end = DateTime.UtcNow.AddSeconds(10); !File.Exists(video) && DateTime.UtcNow < end;)
                 {
                     app.Device.WaitIdle();

@@ -157,6 +157,11 @@ namespace Mivalor.Droid.Adapters.MyChannels
             return viewHolder;
         }
 
+        public override int GetItemViewType(int position)
+        {
+            return position == 0 ? 1 : 0;
+        }
+
         public override long GetItemId(int position)
         {
             return position;
@@ -206,6 +211,7 @@ namespace Mivalor.Droid.Adapters.MyChannels
             {
                 updateManager.ReorderMyChannels(firstItemMovedPosition -1 , lastItemMovedPosition-1);
                 myChannels = dataManager.MyChannels;
+                firstItemMovedPosition = lastItemMovedPosition;
             }
         }
 

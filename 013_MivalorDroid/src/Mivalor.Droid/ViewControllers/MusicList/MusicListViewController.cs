@@ -386,11 +386,11 @@ namespace Mivalor.Droid.ViewControllers.MusicList
             musicListAdapter.NotifyDataSetChanged();
         }
 
-        private void OnSwitchEvent(object sender, bool e)
+        private async void OnSwitchEvent(object sender, bool e)
         {
             if (ContextCompat.CheckSelfPermission(DroidApplication.currentActivity, Manifest.Permission.WriteExternalStorage) != Permission.Granted)
             {
-                ActivityCompat.RequestPermissions(DroidApplication.currentActivity, new string[] { Manifest.Permission.WriteExternalStorage }, 0);
+                await Plugin.Permissions.CrossPermissions.Current.RequestPermissionsAsync(Plugin.Permissions.Abstractions.Permission.Storage);
             }
 
             if (ContextCompat.CheckSelfPermission(DroidApplication.currentActivity, Manifest.Permission.ReadExternalStorage) == Permission.Granted)

@@ -133,14 +133,14 @@ namespace Mivalor.Droid.ViewControllers.TuneMojiViewerViewController
                 shareService.OnUrlBuilded -= ShareUrl;
                 this.shareService.OnUrlBuilded += ShareUrl;
             });
-            webClient.DownloadDataCompleted += (object sender, DownloadDataCompletedEventArgs e) =>
+            webClient.DownloadDataCompleted += async (object sender, DownloadDataCompletedEventArgs e) =>
             {
                 if (e.Cancelled == false && e.Error == null)
                 {
                     var result = e.Result;
                     if (ContextCompat.CheckSelfPermission(DroidApplication.currentActivity, Manifest.Permission.WriteExternalStorage) != Android.Content.PM.Permission.Granted)
                     {
-                        ActivityCompat.RequestPermissions(DroidApplication.currentActivity, new string[] { Manifest.Permission.WriteExternalStorage }, 0);
+                        await Plugin.Permissions.CrossPermissions.Current.RequestPermissionsAsync(Plugin.Permissions.Abstractions.Permission.Storage);
                     }
 
                     if (ContextCompat.CheckSelfPermission(DroidApplication.currentActivity, Manifest.Permission.WriteExternalStorage) == Android.Content.PM.Permission.Granted)

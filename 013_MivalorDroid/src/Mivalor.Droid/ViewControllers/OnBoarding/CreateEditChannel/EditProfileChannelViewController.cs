@@ -513,10 +513,6 @@ namespace Mivalor.Droid.ViewControllers.OnBoarding.CreateEditChannel
                         NextPage();
                     }
                 }
-                else
-                {
-                    NextPage();
-                }
             }
         }
 

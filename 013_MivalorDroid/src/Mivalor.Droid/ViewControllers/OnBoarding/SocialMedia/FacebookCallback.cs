@@ -32,11 +32,11 @@ namespace Mivalor.Droid.ViewControllers.OnBoarding.SocialMedia
                 {
                     LoginManager.Instance.LogOut();
                 }
+            }
 
-                if (c != null)
-                {
-                    c(error);
-                }
+            if (c != null)
+            {
+                c(error);
             }
         }
 

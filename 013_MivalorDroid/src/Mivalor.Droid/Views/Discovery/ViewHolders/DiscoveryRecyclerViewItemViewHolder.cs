@@ -104,7 +104,7 @@ namespace Mivalor.Droid.Views.Discovery.ViewHolders
 
         private void SetPlusPremiumCell(MusicAccessTypeId musicAccessTypeId)
         {
-            if (musicAccessTypeId == MusicAccessTypeId.Free)
+            if (musicAccessTypeId == MusicAccessTypeId.Plus)
             {
                 SetPremiumCell(false);
             }

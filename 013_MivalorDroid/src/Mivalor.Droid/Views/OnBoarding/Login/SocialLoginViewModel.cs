@@ -19,9 +19,9 @@ namespace Mivalor.Droid.Views.OnBoarding.Login
         {
             if (shouldLogin)
             {
-                shouldLogin = false;
                 if (socialConnection != null)
                 {
+                    shouldLogin = false;
                     OnLoadFinish?.Invoke(this, socialConnection);
                 }
             }

@@ -90,6 +90,11 @@ namespace Mivalor.Droid.Views.Adapters.Music.MusicCreator
             }
         }
 
+        public override int GetItemViewType(int position)
+        {
+            return this.canCreatePlaylist && position == 0 ? 1 : 0;
+        }
+
         public override RecyclerView.ViewHolder OnCreateViewHolder(ViewGroup parent, int viewType)
         {
             var context = parent.Context;
